@@ -367,7 +367,7 @@ namespace com.quavanex.catjdialog.catjdghtml
                 }
                 else
                 {
-                    CATIJdgFrame anAncestorToRefresh = iFrame.getAncestorFrameToRefresh();
+                    CATIJdgFrame anAncestorToRefresh = (CATIJdgFrame) iFrame.getAncestorFrameToRefresh();
                     if (anAncestorToRefresh != null)
                     {
                         _trace.traceText("Current frame: " + iFrame + " has an ancestor to refresh: " + anAncestorToRefresh + " - rendering skipped.");

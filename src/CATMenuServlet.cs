@@ -20,7 +20,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				iRequest.setContentType("text/html; charset=utf-8");
 			
 			iRequest.setCache(false);
-			CATHTMLDocumentWriter iWriter = new CATDocWriterImpl(iSession, iRequest.getBrowserProperties(), 0);
+			CATDocWriterImpl iWriter = new CATDocWriterImpl(iSession, iRequest.getBrowserProperties(), 0);
 			
 			try
 			{

@@ -20,7 +20,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			System.String name = iRenderer.getName(iDialog);
 			// The hidden input carries the button's state back on post; the radio itself is named
 			// differently, so the two never clash in the form.
-			CATHiddenInput input = iDocumentWriter.addHiddenInput(name, "");
+			iDocumentWriter.addHiddenInput(name, "");
 			
 			iDocumentWriter.write("<input type=radio");
 			

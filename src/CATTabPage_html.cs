@@ -54,7 +54,7 @@ public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 		((CATCallbackSource)tp).addCallback(CATPrivate._refreshSelection, iRenderer, "onInternalChange", null);
 
 		// If no child is selected, nothing at all is written, not even the hidden selection input.
-		CATHTMLUtilities.DialogAndConstr child = CATHTMLUtilities.simplifyChild(tp.getChild(tp.getSelection()), new GC(0, 0, iPosition.w, iPosition.h, 0, 3));
+		CATHTMLUtilities.DialogAndConstr child = CATHTMLUtilities.simplifyChild(tp.getChild(tp.getSelection()), new com.quavanex.catjdialog.GC(0, 0, iPosition.w, iPosition.h, 0, 3));
 		if (child == null)
 		{ return; }
 

@@ -526,7 +526,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			_btig = new BrowserToolbarImageGen();
 		}
 		
-		private static CATScrollRenderer _sr = new CATScrollRenderer();
+		private static CATScrollRenderer _sr = CATScrollRenderer.get();
 		
 		private BrowserToolbarImageGen _btig;
 		
