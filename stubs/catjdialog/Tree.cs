@@ -4,6 +4,13 @@ using java.util;
 
 namespace com.quavanex.catjdialog
 {
+    public class CATToolbar : CATDialog
+    {
+        public virtual int getLayout() { return 0; }
+        public virtual CATMenuModel getModel() { return null; }
+        public virtual void _internalActivate(CATNotificationList iNotifications, string iItem) { }
+    }
+
     // ---------------------------------------------------------------- menus
     public class CATMenuModel
     {

@@ -154,13 +154,6 @@ namespace com.quavanex.catjdialog
         public virtual CATDialog getProperty() { return null; }
     }
 
-    public class CATToolbar : CATDialog
-    {
-        public virtual int getLayout() { return 0; }
-        public virtual CATMenuModel getModel() { return null; }
-        public virtual void _internalActivate(CATNotificationList iNotifications, string iItem) { }
-    }
-
     public class CATTabPage : CATDialog
     {
         public virtual string getSelection() { return null; }
