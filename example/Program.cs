@@ -1,4 +1,43 @@
+using System;
+using System.IO;
+using System.Threading;
+using com.quavanex.catjsystem;
+using com.quavanex.catjsystem.catjsyenv;
+using com.quavanex.catjdialog;
+using com.quavanex.catjdialog.catjdghtml;
+
+// The start: loads the settings, registers the servlets and the application's commands, listens.
 public static class Program
 {
-    public static void Main(string[] args) { }
+    public static CATServletHost CreateHost()
+    {
+        CATServletHost host = new CATServletHost(CATEnvironment.load(Path.Combine(AppContext.BaseDirectory, "settings", "CATSettings.txt")));
+        host.register("html", new CATHTMLServlet());
+        host.register("css", new CATCSSServlet());
+        host.register("draw", new CATDrawServlet());
+        host.register("htmlmenu", new CATMenuServlet());
+        host.register("tree", new CATTreeServlet());
+        host.register("hcb", new CATHTMLCallbackServlet());
+        host.register("uploadhtml", new CATHTMLUploadServlet());
+        host.register("kill", new CATKillServlet());
+        host.register("file", new CATFileServlet());
+        host.register("logout", new CATLogoutServlet());
+        host.register("upload2", new CATUploadServlet());
+
+        // commands
+        CATDocumentManager.registerCommand("Widgets", WidgetsCommand.create); host.register("widgetimage", new WidgetImageServlet());
+        CATDocumentManager.registerCommand("Table", TableCommand.create);
+        CATDocumentManager.registerCommand("Home", HomeCommand.create);
+        CATDocumentManager.registerCommand("Tree", TreeCommand.create);
+        // end commands
+        return host;
+    }
+
+    public static void Main(string[] args)
+    {
+        int port = int.Parse(args[0]);
+        CreateHost().listen(port);
+        Console.WriteLine("Listening on http://127.0.0.1:" + port + "/html");
+        Thread.Sleep(Timeout.Infinite);
+    }
 }

@@ -5,12 +5,10 @@ namespace com.quavanex.catjdialog.catjdghtml
 {
 	public class CATCSSServlet : com.quavanex.catjsystem.CATServlet
 	{
-		private static com.quavanex.catjsystem.CATTrace _trace;
+		private static com.quavanex.catjsystem.CATTrace _trace = new com.quavanex.catjsystem.CATTrace("CATHTML.CSSServlet");
 		/// <exception cref="java.io.IOException"></exception>
 		public override void request(string iPathInfo, com.quavanex.catjsystem.CATSession iSession, com.quavanex.catjsystem.CATServletRequest iRequest)
 		{
-			// The trace field is static and is never assigned in this class. It must be set before
-			// the first request reaches this line.
 			_trace.println(iPathInfo);
 			iRequest.setContentType("text/css");
 			long time = java.lang.System.currentTimeMillis();
@@ -20,9 +18,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 			// Last-Modified and Date share the same timestamp, so a browser may reuse the
 			// stylesheet for one hour.
 			iRequest.setDateHeader("Expires", time + 3600000L);
-			// The theme is looked up from the session and the full path info. The theme name
-			// passed to getCSS comes separately from the same path.
-			com.quavanex.catjdialog.theme.CATTheme theme = com.quavanex.catjdialog.catjdghtml.CATHTMLTheme.getTheme(iSession, iPathInfo);
+			// The theme is looked up from the session and the theme name of the path.
+			com.quavanex.catjdialog.theme.CATTheme theme = com.quavanex.catjdialog.catjdghtml.CATHTMLTheme.getTheme(iSession, iPathInfo.Substring(1));
 			com.quavanex.catjsystem.CATBrowserProperties properties = iRequest.getBrowserProperties();
 			java.io.PrintWriter w = new java.io.PrintWriter(iRequest.getOutput());
 			// The first character of the path info is dropped to get the theme name. For example,
@@ -62,8 +59,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			// one, resource URLs point directly at the servlet manager's "file" URI.
 			if (iSession.getProperty("CATJDialogProxy.URL") != null)
 			{
-				resourceURI = com.quavanex.catjdialog.catjdghtml.CATHTMLUtilities.convertURL("<" + resourceURI + ">");
-			    resourceURI = resourceURI.Substring(1, resourceURI.Length-1 - 1);
+				resourceURI = iSession.getProperty("CATJDialogProxy.URL") + "/file/" + "psID=" + iSession.getProperty("HTTP.Session") + "/";
 			}
 			println(sb, ".JdgDynImg {");
 			// The chroma filter is written only when CATDrawServlet has a transparent colour and

@@ -15,7 +15,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 /// </summary>
 public class CATDrawServlet : CATServlet
 {
-    public static CATIColor _transparentColor;
+    public static CATIColor _transparentColor = CATColorFactory.getColor(255, 0, 255);
 
 	private long _startup;
     private static bool ARGS_IN_PATH;

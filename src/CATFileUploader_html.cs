@@ -14,7 +14,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 ///<seealso cref="CATWidget_html" />
     public class CATFileUploader_html : CATHTMLWidgetRenderer
 {
-    private static CATSize BrowseButtonSize;
+    private static CATSize BrowseButtonSize = new CATSize(80, 22); // the browser's own "Browse..." button
 
     public override void render(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iDocumentWriter, CATDialog iDialog, CATRect iPosition)
     {

@@ -39,14 +39,14 @@ namespace com.quavanex.catjdialog.catjdghtml {
         /// Trace
         /// </summary>
         [com.ms.vjsharp.cor.JavaFlags(12)]
-        public static CATIMonitor _trace;
+        public static CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATHTMLCallbackServlet));
         
         /// <summary>
         /// Listener to start and use Asynchronous refresh
         /// - by subclassing method <code>onAsynchRefresh</code> might be
         /// overloaded to delay notification
         /// </summary>
-        private static Listener _listener;
+        private static Listener _listener = new Listener();
         
         /// <summary>
         /// Request
@@ -54,8 +54,6 @@ namespace com.quavanex.catjdialog.catjdghtml {
         [com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
         public override void request(/* final */System.String iPathInfo, CATSession iSession, com.quavanex.catjsystem.CATServletRequest iRequest) {
 
-            // The trace field is static and set nowhere in this class, so it must be assigned
-            // before the first request arrives or this line fails.
             _trace.traceText("(HTML) request(" + iPathInfo + ") - session: " + ((CATSession)iSession).getID() + " - parameters: " + iRequest.getParameters());
             // The ID parameter names the page's notifier; it must match the document manager name
             // used by Listener.onAsynchRefresh, since both build the same "CallbackQueue." key.
@@ -128,8 +126,6 @@ namespace com.quavanex.catjdialog.catjdghtml {
         public static void listen(CATDialog iDialog) {
             if (iDialog.getAsyncRefreshable()) {
                 _trace.traceText("Listen: " + iDialog);
-                // _listener is static and never assigned here, so it must be set before the first
-                // call.
                 _listener.listen(iDialog);
             }
         }

@@ -23,7 +23,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
         /// <summary>
         /// Animation trace
         /// </summary>
-        private static CATIMonitor _trace;
+        private static CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATHTMLPortletHelper));
 
         /// <summary>
         /// Constant to be used in {@link #initPortalSession(CATSession,int,String)}.
@@ -49,8 +49,6 @@ namespace com.quavanex.catjdialog.catjdghtml {
         //-------------------------------------------------------------------------
 
         private static void trace(System.String iMessage) {
-            // _trace is never assigned in this class, so it must be set before any helper method
-            // runs.
             _trace.traceText(iMessage);
         }
 

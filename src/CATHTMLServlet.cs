@@ -15,7 +15,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 {
 	public class CATHTMLServlet : CATServlet
 	{
-		private static CATIMonitor _trace;
+		private static CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATHTMLServlet));
 		private static Throwable THEME_INIT_ERROR;
 
 		public CATHTMLServlet ()
@@ -452,7 +452,6 @@ namespace com.quavanex.catjdialog.catjdghtml
 			writer.writeln("<script type=\"text/javascript\">\n");
 			writer.writeln("setTimeout(\"window.location.reload(true)\"," + millis + ");\n");
 			writer.writeln("</script>\n");
-			writer.writeln("</html>\n");
 		}
 	}
 }

@@ -610,5 +610,14 @@ namespace com.quavanex.catjdialog.catjdghtml
             }
             return chk;
         }
+
+        /** The iDigits lowest hexadecimal digits of the character code, in capitals */
+        private static String getHex(char c, int iDigits)
+        {
+            String hex = "";
+            for (int i = iDigits - 1; i >= 0; i--)
+                hex += "0123456789ABCDEF"[(c >> (4 * i)) & 0xF];
+            return hex;
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 
         private String resourcePath;
 
-        private static CATHTMLTheme defaultTheme;
+        private static CATHTMLTheme defaultTheme = new CATHTMLTheme();
 
         public static void reloadTheme()
         {
@@ -126,6 +126,26 @@ namespace com.quavanex.catjdialog.catjdghtml
             _themes = new Hashtable();
             _images = new Hashtable();
             resourcePath = null;
+        }
+
+        /**
+         * Gets a theme from its name: read once from resources/theme/<name>.theme under the
+         * install path, then kept in the list of loaded themes.
+         */
+        public virtual CATTheme getDynamicTheme(CATSession iSession, String iThemeName)
+        {
+            lock (this)
+            {
+                if (resourcePath == null)
+                    resourcePath = iSession.getEnv().getValue("CATInstallPath", null);
+                CATTheme aTheme = (CATTheme)_themes.get(iThemeName);
+                if (aTheme == null)
+                {
+                    aTheme = new CATTheme(iThemeName, CATUtilities.searchFile(resourcePath, "resources/theme/" + iThemeName + ".theme"), this);
+                    _themes.put(iThemeName, aTheme);
+                }
+                return aTheme;
+            }
         }
     }
 }

@@ -38,8 +38,8 @@ public partial class CATHTMLUtilities
   // Debug
   /////////////////
 
-  public static string[] DARK_COLOR_DEBUG;
-  public static string[] LIGHT_COLOR_DEBUG;
+  public static string[] DARK_COLOR_DEBUG = {"#800000", "#008000", "#000080", "#808000", "#800080", "#008080"};
+  public static string[] LIGHT_COLOR_DEBUG = {"#ffe0e0", "#e0ffe0", "#e0e0ff", "#ffffe0", "#ffe0ff", "#e0ffff"};
 
   /**
    * Tests if HTML debug mode is on.<br>
@@ -187,8 +187,8 @@ public partial class CATHTMLUtilities
 ////////////////////////
 // Text width
 /////////////////////////
-private static Hashtable _font2Sizer;
-private static string _averageString;
+private static Hashtable _font2Sizer = new Hashtable();
+private static string _averageString = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 /// <summary>
 /// Optimistic estimate: the width of iNbChars copies of the average character, found by scaling the
 /// width of _averageString. Integer division truncates, e.g. a width of 70 over 10 chars for 6
@@ -319,7 +319,7 @@ private class FontSizer  {
 /////////////////
 // TextSkin
 ////////////////
-    private static SkinDrawer _skinDrawer;
+    private static SkinDrawer _skinDrawer = new SkinDrawer();
 
     public static void renderTextSkin(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iWriter, CATDialog iDialog, string iText, string iSkinRootName) {
         CATTheme theme=CATHTMLTheme.getTheme(iDialog);
@@ -602,6 +602,15 @@ private class FontSizer  {
             // gives two items.
             array[i++]=decodeID((string)tk.nextToken());
             }
+        return array;
+    }
+
+    private static string[][] decodeListOfList(string iList, string iFirstSeparator, string iSecondSeparator) {
+        StringTokenizer tk=new StringTokenizer(iList,iFirstSeparator);
+        string [][] array=new string[tk.countTokens()][];
+        int i=0;
+        while (tk.hasMoreTokens())
+            array[i++]=decodeList((string)tk.nextToken(),iSecondSeparator);
         return array;
     }
 

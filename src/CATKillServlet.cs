@@ -8,7 +8,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 {
 	public class CATKillServlet : com.quavanex.catjsystem.CATServlet
 	{
-		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace;
+		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATKillServlet));
 		private static java.lang.Throwable THEME_INIT_ERROR;
 		public CATKillServlet()
 		{

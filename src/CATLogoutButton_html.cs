@@ -3,8 +3,8 @@ using System;
 namespace com.quavanex.catjdialog.catjdghtml
 {
 	/// <summary>
-	/// Draws the logout button from generated images; clicking calls STLogout and then navigates to
-	/// the "logout" servlet.
+	/// Draws the logout button from generated images; clicking calls STLogout, posts the click to
+	/// the model (Jdg_logout) and then navigates to the "logout" servlet.
 	/// </summary>
 	public class CATLogoutButton_html : CATHTMLWidgetRenderer
 	{
@@ -35,13 +35,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 			if (iButton.getEnable())
 			{
 				// The hidden input starts at "NotActivated"; translateMessage ignores that value,
-				// so a plain submit does not activate the button.
+				// so a plain submit does not activate the button; Jdg_logout sets it to "Activate".
 				iWriter.addHiddenInput(name, "NotActivated");
 				System.String normalURI = _ig.getImageURI((CATDialog)iButton, size, "Normal", iButton.getTitle());
 				
 				System.String highlightURI = _ig.getImageURI((CATDialog)iButton, size, "Highlight", iButton.getTitle());
 				
-				System.String onClick = "STLogout(); window.navigate('" + com.quavanex.catjsystem.CATServletManager.getURI(iButton.getSession(),"logout") + "');";
+				System.String onClick = "STLogout(); return Jdg_logout('" + name + "','" + iWriter.getFormName() + "','" + com.quavanex.catjsystem.CATServletManager.getURI(iButton.getSession(),"logout") + "');";
 				
 				CATButton_html.renderClickImage(iRenderer, iWriter, normalURI, highlightURI, "BUTTON@" + name, onClick, true, tooltip, false);
 			}

@@ -9,8 +9,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 {
 	public class CATMenuServlet : com.quavanex.catjsystem.CATServlet
 	{
-		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace;
-		private static char QUOTE;
+		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATMenuServlet));
+		private static char QUOTE = '\'';
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
 		public override void  request(System.String iPath, com.quavanex.catjsystem.CATSession iSession, com.quavanex.catjsystem.CATServletRequest iRequest)
 		{

@@ -157,7 +157,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		private void  renderScrollArrows(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iDocumentWriter, CATDialog iDialog, CATRect iPosition, bool iVertical)
 		{
 			System.String uniqueToken = ("SCROLL@" + iRenderer.getName(iDialog));
-			
+			iDocumentWriter.includeScript("Scroller.js");
 			CATTheme theme = CATHTMLTheme.getTheme(iDialog);
 			
 			CATSize ds;

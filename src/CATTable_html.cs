@@ -86,6 +86,15 @@ namespace com.quavanex.catjdialog.catjdghtml {
         private static string CUSTO_CANCEL;
         private static string[] _custoToolbar;
         private static string TABLE_CUSTO_CATALOG;
+        static CATTable_html() {
+            _trace = CATMonitorManager.getMonitor(typeof(CATTable_html));
+            CUSTO_RESET = "RESET";
+            CUSTO_APPLY = "APPLY";
+            CUSTO_OK = "OK";
+            CUSTO_CANCEL = "CANCEL";
+            _custoToolbar = new string[] {CUSTO_OK, CUSTO_APPLY, CUSTO_CANCEL, CUSTO_RESET};
+            TABLE_CUSTO_CATALOG = "JDialogTable";
+        }
 
         public static bool autoAdjustHeight() {
             return CATPrivate.getCachedBooleanEnv("CATHtmlAutoAdjustTableHeight", false);
@@ -436,7 +445,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                         iWriter.write(" width='");
                         iWriter.write(System.Convert.ToString((100 / nbMinCols)));
                         iWriter.write("%'>");
-                        CATHTMLUtilities.renderMinWidth(iWriter, charWidths[idx]);
+                        CATHTMLUtilities.renderMinWidth(iWriter, pixelWidths[idx]);
                     }
                     else {
                         iWriter.write(" width=");
@@ -494,7 +503,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                                 sortIcon = !lastSort._ascending ? "SortedDesc.gif" : "SortedAsc.gif";
                             }
                             iWriter.write("<A class=SortableHeader href=#");
-                            iWriter.write("name='SORT_");
+                            iWriter.write(" name='SORT_");
                             iWriter.write(System.Convert.ToString(col));
                             iWriter.write("@");
                             iWriter.write(htmlName);
@@ -533,7 +542,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                         for (int pos = 0; pos >= 0;) {
                             int percent = widthSentence.IndexOf('%', pos);
                             if (percent < 0) {
-                                if (pos < widthSentence.Length - 1) iWriter.write(widthSentence.Substring(pos));
+                                if (pos < widthSentence.Length) iWriter.write(widthSentence.Substring(pos));
                                 break;
                             }
                             if (percent > pos) iWriter.write(widthSentence.Substring(pos, percent - pos));
@@ -585,10 +594,10 @@ namespace com.quavanex.catjdialog.catjdghtml {
                                 if (charWidths[idx] != 0) iWriter.write(System.Convert.ToString(System.Math.Abs(charWidths[idx])));
                                 iWriter.write("\"");
                                 iWriter.write(">");
-                                iWriter.write("</TD>");
                             }
                             pos = percent + 2;
                         }
+                        iWriter.write("</TD>");
                     }
                     iWriter.writeln("</TR>");
                 }
@@ -809,6 +818,73 @@ namespace com.quavanex.catjdialog.catjdghtml {
 
         private static string encodeCell(CATCellSelection iCell) {
             return iCell._column + "-" + CATHTMLUtilities.encodeID(iCell._key);
+        }
+
+        public virtual object decodeCell(string iEncodedCell) {
+            int dash = iEncodedCell.IndexOf('-');
+            return new CATCellSelection(Integer.parseInt(iEncodedCell.Substring(0, dash)), CATHTMLUtilities.decodeID(iEncodedCell.Substring(dash + 1)));
+        }
+
+        /// <summary>
+        /// The page posts "name&amp;Action" (Go/, Sort/, ShiftLeft/, ShiftRight/, Custo[/button],
+        /// ToolbarCommand/, Link/, CellAction/, Filter/) and the fields Selection, ShiftSelectedID,
+        /// and while customising ViewCol/, NbRows, ColConstr/, ColWidth/. Anything but a selection
+        /// changes the page, so the cached page (J13) is dropped.
+        /// </summary>
+        public override void translateMessage(CATNotificationList iNotifications, CATDialog iDialog, string iMessage, string iMessageEx) {
+            CATTable table = (CATTable) iDialog;
+            _trace.traceText("translateMessage(" + iMessageEx + ", " + iMessage + ")");
+            if (iMessageEx == null || iMessage == null) return;
+            if (iMessageEx.Equals("Selection")) {
+                if (table.getSelectionMode() == 1) table._internalSetSelectedKeys(iNotifications, CATHTMLUtilities.decodeIDArray(iMessage));
+                else if (table.getSelectionMode() == 2) table._internalSetSelection(iNotifications, iMessage.Length > 0 ? (CATCellSelection) decodeCell(iMessage) : null);
+                return;
+            }
+            if (iMessageEx.Equals("ShiftSelectedID")) {
+                table._internalSetShiftID(iMessage);
+                return;
+            }
+            if (iMessageEx.Equals("Action") && iMessage.Length == 0) return;
+            CATHTMLUtilities.invalidateDataCaching(table);
+            CATKeyTableModel model = table.getKeyModel();
+            CATSetting prefs = table._internalGetPrefsRepo();
+            if (iMessageEx.Equals("Action")) {
+                int slash = iMessage.IndexOf('/');
+                string action = slash < 0 ? iMessage : iMessage.Substring(0, slash), arg = slash < 0 ? null : iMessage.Substring(slash + 1);
+                if (action.Equals("Go")) table.setFirstLine(Integer.parseInt(arg));
+                else if (action.Equals("Sort")) table._internalSort(iNotifications, Integer.parseInt(arg.Substring(2)), arg[0] == 'A');
+                else if (action.Equals("Filter")) {
+                    int sep = arg.IndexOf('/');
+                    string filter = arg.Substring(sep + 1);
+                    table._internalSetFilter(iNotifications, Integer.parseInt(arg.Substring(0, sep)), filter.Length > 0 ? filter : null);
+                }
+                else if ((action.Equals("ShiftLeft") || action.Equals("ShiftRight")) && prefs != null) {
+                    int[] order = CATJDialogPrefs.getAllColsOrder(prefs, table, model);
+                    int idx = Integer.parseInt(arg), other = action.Equals("ShiftLeft") ? idx - 1 : idx + 1;
+                    if (other < 0 || other >= order.Length) return;
+                    int col = order[idx];
+                    order[idx] = order[other];
+                    order[other] = col;
+                    CATJDialogPrefs.setAllColsOrder(prefs, table, model, order);
+                }
+                else if (action.Equals("Custo")) {
+                    if (arg == null) table._internalSetPrefsRepo(new CATSetting(table.getSession().getEnv(), false));
+                    else if (prefs != null) new CATTable_html.EndCustoListener(this, arg, table, iNotifications);
+                }
+                else if (action.Equals("ToolbarCommand")) table._internalActivateToolbar(iNotifications, arg);
+                else if (action.Equals("Link")) table._internalActivateLink(iNotifications, (CATCellSelection) decodeCell(arg));
+                else if (action.Equals("CellAction")) table._internalActivateCell(iNotifications, (CATCellSelection) decodeCell(arg));
+                return;
+            }
+            if (prefs == null) return;
+            int slashEx = iMessageEx.IndexOf('/');
+            int column = slashEx < 0 ? -1 : Integer.parseInt(iMessageEx.Substring(slashEx + 1));
+            if (iMessageEx.StartsWith("ViewCol/", StringComparison.Ordinal)) CATJDialogPrefs.setDisplayedCol(prefs, table, model, column, iMessage.Equals("on"));
+            else if (iMessageEx.Equals("NbRows")) {
+                if (iMessage.Length > 0) CATJDialogPrefs.setMinimumHeight(prefs, table, model, Integer.parseInt(iMessage));
+            }
+            else if (iMessageEx.StartsWith("ColConstr/", StringComparison.Ordinal)) CATJDialogPrefs.setColConstr(prefs, table, model, column, iMessage.Equals("fixed"));
+            else if (iMessageEx.StartsWith("ColWidth/", StringComparison.Ordinal)) CATJDialogPrefs.setColWidth(prefs, table, model, column, iMessage.Length > 0 ? Integer.parseInt(iMessage) : 0);
         }
 
         public override CATSize computeSize(CATDialog iDialog) {

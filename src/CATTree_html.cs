@@ -128,7 +128,7 @@ namespace com.quavanex.catjdialog.catjdghtml
             CallbackData data = new CallbackData(tree, iRenderer.getFrame(), iDocumentWriter.getFormName());
             // Callbacks are registered on every render, each with fresh CallbackData holding the
             // current frame and form.
-            tree.addCallback(CATPrivate._refreshScrollbar, this, "onNewSelection", data); //$NON-NLS-1$
+            tree.addCallback(CATPrivate._refreshSelection, this, "onNewSelection", data); //$NON-NLS-1$
             iDialog.addCallback(CATPrivate._refreshTree, this, "onContentChanged", data); //$NON-NLS-1$
             // A node-refresh notification built with an empty path is passed as the notification
             // to listen for.

@@ -124,7 +124,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				}
 				// Content.
 				CATHTMLUtilities.DialogAndConstr dc=CATHTMLUtilities.simplifyChild(wpf.getContent(),new GC(0,0,wm_c,hm_c,0,3));
-				iWriter.write("<td class=WebPartFrameContent");
+				iWriter.write("<td class=WebPartContent");
 				if(CATPosition.isLooseConstr(iPosition))
 				{
 					if(CATPosition.isHJust(iPosition)) iWriter.write(" width='100%'");

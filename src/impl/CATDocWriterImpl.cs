@@ -19,7 +19,7 @@ public class CATDocWriterImpl : CATHTMLDocumentWriter, CATHTMLRootDef
 	public static int POST_METHOD=0;
 	public static int GET_METHOD =1;
 
-    public  static CATTrace   _trace;	
+    public  static CATTrace   _trace = new CATTrace("CATHTML.DocWriter");	
 
 
     private   int		_mode  = FULLPAGE_MODE;

@@ -9,7 +9,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 	[com.ms.vjsharp.cor.JavaInterfaces("2;com/quavanex/catjdialog/catjdghtml/impl/CATIJdgFrame;com/quavanex/catjdialog/catjdghtml/CATHTMLRenderer;")]
 	public partial class CATJdgFrameImpl : CATIJdgFrame, CATHTMLRenderer
 	{
-		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace;
+		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace = com.quavanex.catjsystem.catjsymonitor.CATMonitorManager.getMonitor(typeof(CATJdgFrameImpl));
 		/// <summary>
 		/// Pop-up window feature strings; the SHOW variant also turns on the browser toolbar and
 		/// address bar.
@@ -813,7 +813,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 							System.Text.StringBuilder cbInitScript = new System.Text.StringBuilder();
 							cbInitScript.Append("<script type=\"text/javascript\">\n");
 							cbInitScript.Append("function initCallback() {\n");
-							cbInitScript.Append("var callbackRequestURL='" + CATServletManager.getURI(iDialog.getSession(), "hcb") + "?ID=" + getId() + "';\n");
+							cbInitScript.Append("var callbackRequestURL='" + CATServletManager.getURI(iDialog.getSession(), "hcb") + "?ID=" + CATDocumentManager.getDocumentManager(iDialog).getName() + "';\n");
 							cbInitScript.Append("getHiddenIframe(window, 'CB').location.replace(callbackRequestURL);\n");
 							cbInitScript.Append("}\n");
 							cbInitScript.Append("</script>\n");
@@ -854,6 +854,47 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 					documentWriter.newline();
 				}
 			}
+		}
+		
+		/// <summary>
+		/// Renders this frame's document for iRoot: keeps the writer (getId reads its form name),
+		/// writes the frame path as a hidden JdgFrame input so the next post comes back to this
+		/// frame, then lets the style manager, or the default root rendering, write the root.
+		/// </summary>
+		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
+		public virtual void  renderFrame(CATDialog iRoot, CATDocWriterImpl iWriter, System.String iPathInfo, java.util.Hashtable iParams)
+		{
+			_trace.traceText(new java.lang.StringBuffer().append("renderFrame: ").append((System.Object) this).ToString());
+			_curWriter = iWriter;
+			isWPS = getSessionManager().getWPSIFrameEnable();
+			iWriter.addHiddenInput(CATHTMLFrame.PATH_PARAMNAME, getPath());
+			if (iRoot == null)
+				return ;
+			if (_styleManager != null)
+				_styleManager.renderFrameRoot(iRoot, this, iWriter, iPathInfo, iParams);
+			else
+				renderFrameRoot(iRoot, this, iWriter, iParams, CATPosition.FILL);
+		}
+		
+		/// <summary>
+		/// Default root rendering of a frame: the root's renderer chooses the document type (page or
+		/// frameset), then the root is rendered at its computed size, raised to the wWidth/wHeight
+		/// parameters when given (the portlet helper passes them).
+		/// </summary>
+		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
+		public static void  renderFrameRoot(CATDialog iRoot, CATHTMLRenderer iRenderer, CATDocWriterImpl iWriter, java.util.Hashtable iParams, int iJustification)
+		{
+			CATHTMLWidgetRenderer renderer = (CATHTMLWidgetRenderer) iRoot.getExtension("html");
+			CATSize size = renderer.computeSize(iRoot);
+			System.String w = (iParams != null)?(System.String) iParams.get("wWidth"):null;
+			System.String h = (iParams != null)?(System.String) iParams.get("wHeight"):null;
+			if (w != null)
+				size.w = System.Math.Max(size.w, java.lang.Integer.parseInt(w));
+			if (h != null)
+				size.h = System.Math.Max(size.h, java.lang.Integer.parseInt(h));
+			CATPosition position = new CATPosition(0, 0, size.w, size.h, iJustification);
+			renderer.renderDocumentRoot(iRenderer, iWriter, iRoot, position);
+			iRenderer.render(iWriter, iRoot, position);
 		}
 		
 		public virtual CATSize getSize(System.Object iDialog)

@@ -1,7 +1,7 @@
-// =====================================================================================
-// Placeholders for com.quavanex.catjdialog (the widget model).
-// Only the members the code base uses are declared. Bodies are dummies.
-// =====================================================================================
+// Stand-in for the widget model (com.quavanex.catjdialog): dialog tree, callbacks, notifications, sizes and CATPrivate.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using com.quavanex.catjsystem;
 using java.util;
 
@@ -12,7 +12,8 @@ namespace com.quavanex.catjdialog
     {
         public int w;
         public int h;
-        public CATSize(int w, int h) { }
+        public CATSize(int w, int h) { this.w = w; this.h = h; }
+        public override string ToString() { return "CATSize(" + w + "," + h + ")"; }
     }
 
     public class CATRect
@@ -21,91 +22,338 @@ namespace com.quavanex.catjdialog
         public int y;
         public int w;
         public int h;
-        public CATRect(int x, int y, int w, int h) { }
-    }
-
-    // Grid constraints of a CATFrame child.
-    public class GC
-    {
-        public int _x;
-        public int _y;
-        public int _w;
-        public int _h;
-        public int _align;
-        public int _justify;
-        public GC(int x, int y, int w, int h, int align, int justify) { }
-    }
-
-    public class CATGrid
-    {
-        public virtual int getFirstColumn() { return 0; }
-        public virtual int getLastColumn() { return 0; }
-        public virtual int getFirstRow() { return 0; }
-        public virtual int getLastRow() { return 0; }
-        public virtual int getColumnWidth(int iColumn) { return 0; }
-        public virtual int getRowHeight(int iRow) { return 0; }
-        public virtual object getComponent(int x, int y) { return null; }
-        public virtual CATRect getPosition(int x, int y) { return null; }
-    }
-
-    public class CATGridLayout
-    {
-        public static CATGrid buildGrid(CATSize iSize, CATDialog[] iComponents, GC[] iConstraints, Hashtable iColumnW, Hashtable iRowW, CATIDialogSizer iSizer, int iHSpacing, int iVSpacing, CATSize oPreferredSize) { return null; }
-        public static CATSize getMinimumSize(CATDialog[] iComponents, GC[] iConstraints, Hashtable iColumnW, Hashtable iRowW, CATIDialogSizer iSizer, int iHSpacing, int iVSpacing) { return null; }
+        public CATRect(int x, int y, int w, int h) { this.x = x; this.y = y; this.w = w; this.h = h; }
+        public override string ToString() { return "CATRect(" + x + "," + y + "," + w + "," + h + ")"; }
     }
 
     // ---------------------------------------------------------------- notifications / callbacks
+    // Notifications match when they are the same object, or of the same class with the same name.
     public class CATNotification
     {
-        public CATNotification(string iName) { }
+        private string _name;
+        public CATNotification(string iName) { _name = iName; }
+        public virtual string getName() { return _name; }
+        public override bool Equals(object iOther)
+        {
+            if (ReferenceEquals(this, iOther)) return true;
+            return iOther != null && iOther.GetType() == GetType() && _name == ((CATNotification)iOther)._name;
+        }
+        public override int GetHashCode() { return GetType().GetHashCode() ^ (_name == null ? 0 : _name.GetHashCode()); }
+        public override string ToString() { return GetType().Name + "(" + _name + ")"; }
     }
 
+    // A notification that carries the item or value it is about (toolbar item, menu command, ...).
+    public class CATItemNotification : CATNotification
+    {
+        private string _item;
+        public CATItemNotification(string iName, string iItem) : base(iName) { _item = iItem; }
+        public virtual string getItem() { return _item; }
+    }
+
+    // Collects what the renderers' translateMessage calls produce; flush() dispatches it in order.
     public class CATNotificationList
     {
-        // (the code calls "new CATNotificationList()": the implicit default constructor suffices)
-        public virtual void add(CATCallbackSource iSource, CATNotification iNotification) { }
-        public virtual void flush() { }
+        private List<KeyValuePair<CATCallbackSource, CATNotification>> _list = new List<KeyValuePair<CATCallbackSource, CATNotification>>();
+
+        public virtual void add(CATCallbackSource iSource, CATNotification iNotification)
+        {
+            _list.Add(new KeyValuePair<CATCallbackSource, CATNotification>(iSource, iNotification));
+        }
+
+        public virtual void flush()
+        {
+            // Callbacks may add more notifications; they are dispatched in the same flush.
+            for (int i = 0; i < _list.Count; i++)
+                _list[i].Key.sendNotification(_list[i].Value);
+            _list.Clear();
+        }
     }
 
+    // Callbacks by method name: target.method(CATDialog iSource, CATNotification iNotification, object iData).
     public class CATCallbackSource
     {
-        public virtual void addCallback(CATNotification iNotification, object iListener, string iMethodName, object iData) { }
-        public virtual void removeCallback(CATNotification iNotification, object iListener, string iMethodName, object iData) { }
-        public virtual bool hasCallback(CATNotification iNotification) { return false; }
+        private class Callback
+        {
+            public CATNotification _notification;
+            public object _target;
+            public string _method;
+            public object _data;
+        }
+
+        private List<Callback> _callbacks;
+
+        // The same notification, target and method registered again replaces the data: renderers
+        // register on every render and the latest data (frame, form) is the one that counts.
+        public virtual void addCallback(CATNotification iNotification, object iListener, string iMethodName, object iData)
+        {
+            lock (this)
+            {
+                if (_callbacks == null)
+                    _callbacks = new List<Callback>();
+                foreach (Callback c in _callbacks)
+                    if (c._target == iListener && c._method == iMethodName && c._notification.Equals(iNotification))
+                    {
+                        c._data = iData;
+                        return;
+                    }
+                Callback n = new Callback();
+                n._notification = iNotification; n._target = iListener; n._method = iMethodName; n._data = iData;
+                _callbacks.Add(n);
+            }
+        }
+
+        public virtual void removeCallback(CATNotification iNotification, object iListener, string iMethodName, object iData)
+        {
+            lock (this)
+            {
+                if (_callbacks != null)
+                    _callbacks.RemoveAll(c => c._target == iListener && c._method == iMethodName && c._notification.Equals(iNotification) && Equals(c._data, iData));
+            }
+        }
+
+        public virtual bool hasCallback(CATNotification iNotification)
+        {
+            lock (this)
+            {
+                return _callbacks != null && _callbacks.Exists(c => c._notification.Equals(iNotification));
+            }
+        }
+
+        // Calls, in registration order, every callback registered for this notification.
+        public virtual void sendNotification(CATNotification iNotification)
+        {
+            Callback[] matching;
+            lock (this)
+            {
+                if (_callbacks == null)
+                    return;
+                matching = _callbacks.FindAll(c => c._notification.Equals(iNotification)).ToArray();
+            }
+            foreach (Callback c in matching)
+                invoke(c._target, c._method, this as CATDialog, iNotification, c._data);
+        }
+
+        internal static void invoke(object iTarget, string iMethod, CATDialog iSource, CATNotification iNotification, object iData)
+        {
+            MethodInfo m = iTarget.GetType().GetMethod(iMethod, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance,
+                null, new Type[] { typeof(CATDialog), typeof(CATNotification), typeof(object) }, null);
+            if (m == null)
+                throw new MissingMethodException(iTarget.GetType().FullName, iMethod);
+            try
+            {
+                m.Invoke(iTarget, new object[] { iSource, iNotification, iData });
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
     }
 
     public class CATMenuNotification : CATNotification
     {
-        public CATMenuNotification() : base(null) { } // placeholder artefact (C# needs a base-constructor call); never called by the code
-        public virtual void set(object iContext, string iCommand) { }
+        private object _context;
+        private string _command;
+        public CATMenuNotification() : base(null) { }
+        public virtual void set(object iContext, string iCommand) { _context = iContext; _command = iCommand; }
+        public virtual object getContext() { return _context; }
+        public virtual string getCommand() { return _command; }
     }
 
+    // Sent by a tree to refresh one node: the key path names it.
     public class CATNodeRefreshNotification : CATNotification
     {
+        private string[] _keyPath;
         public CATNodeRefreshNotification(string iName) : base(iName) { }
-        public virtual string[] getKeyPath() { return null; }
+        public CATNodeRefreshNotification(string iName, string[] iKeyPath) : base(iName) { _keyPath = iKeyPath; }
+        public virtual string[] getKeyPath() { return _keyPath; }
     }
 
     // ---------------------------------------------------------------- renderer-side interfaces
     public interface CATILayoutWidgetRenderer { }
-    public interface CATIDialogSizer { }
+
+    // Gives the size a child takes in a layout (the renderers implement it).
+    public interface CATIDialogSizer
+    {
+        CATSize getSize(object iDialog);
+    }
 
     // ---------------------------------------------------------------- the dialog base class
     public class CATDialog : CATCallbackSource
     {
-        public virtual CATSession getSession() { return null; }
-        public virtual string getName() { return null; }
-        public virtual string getPath() { return null; }
-        public virtual CATDialog getParent() { return null; }
-        public virtual CATDialog getChild(string iName) { return null; }
-        public virtual Enumeration getChildren() { return null; }
-        public virtual object getExtension(string iName) { return null; }
-        public virtual bool getVisibility() { return false; }
-        public virtual bool isDisplayed() { return false; }
-        public virtual bool getAsyncRefreshable() { return false; }
-        public virtual string getNLS(string iKey, string iDefault) { return null; }
-        public virtual CATNotification getDestroyNotification() { return null; }
-        public virtual void sendNotification(CATNotification iNotification) { }
+        private static readonly CATNotification _destroy = new CATNotification("Destroy");
+        private static readonly Dictionary<string, object> _extensions = new Dictionary<string, object>();
+
+        private CATDialog _parent;
+        internal string _name;
+        private List<CATDialog> _children = new List<CATDialog>();
+        private bool _visible = true;
+        private bool _enable = true;
+        private bool _asyncRefreshable;
+        private string _title;
+        private string _tooltip;
+        internal CATSessionManager _sessionManager; // set on the roots the session manager creates
+
+        public CATDialog(CATDialog iParent, string iName)
+        {
+            _name = iName;
+            _parent = iParent;
+            if (iParent != null)
+                iParent.addChild(this);
+        }
+
+        // Adds a child at the end; subclasses hook here (e.g. CATFrame sends its new-child notification).
+        protected virtual void addChild(CATDialog iChild)
+        {
+            lock (_children) _children.Add(iChild);
+        }
+
+        protected virtual void removeChild(CATDialog iChild)
+        {
+            lock (_children) _children.Remove(iChild);
+        }
+
+        // Destroys the children, sends the destroy notification and leaves the parent.
+        public virtual void destroy()
+        {
+            foreach (CATDialog c in childArray())
+                c.destroy();
+            sendNotification(getDestroyNotification());
+            if (_parent != null)
+                _parent.removeChild(this);
+            _parent = null;
+        }
+
+        internal CATDialog[] childArray()
+        {
+            lock (_children) return _children.ToArray();
+        }
+
+        public virtual CATSession getSession()
+        {
+            CATDialog d = this;
+            while (d._parent != null)
+                d = d._parent;
+            return d._sessionManager != null ? d._sessionManager.getSession() : null;
+        }
+
+        public virtual string getName() { return _name; }
+
+        public virtual string getPath()
+        {
+            return (_parent != null ? _parent.getPath() : "") + "/" + _name;
+        }
+
+        public virtual CATDialog getParent() { return _parent; }
+
+        public virtual CATDialog getChild(string iName)
+        {
+            foreach (CATDialog c in childArray())
+                if (c._name == iName)
+                    return c;
+            return null;
+        }
+
+        public virtual Enumeration getChildren() { return new ArrayEnumeration(childArray()); }
+
+        // The renderer named <ClassName>_<iName> in namespace com.quavanex.catjdialog.catjdg<iName>,
+        // for this class or the nearest base class that has one; one instance per renderer class.
+        public virtual object getExtension(string iName)
+        {
+            for (Type t = GetType(); t != null && t != typeof(CATCallbackSource); t = t.BaseType)
+            {
+                string name = "com.quavanex.catjdialog.catjdg" + iName + "." + t.Name + "_" + iName;
+                lock (_extensions)
+                {
+                    object ext;
+                    if (_extensions.TryGetValue(name, out ext))
+                        return ext;
+                    foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                    {
+                        Type r = a.GetType(name);
+                        if (r != null)
+                        {
+                            try { ext = Activator.CreateInstance(r); }
+                            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+                            _extensions[name] = ext;
+                            return ext;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        public virtual bool getVisibility() { return _visible; }
+
+        public virtual void setVisibility(bool iVisible)
+        {
+            if (_visible == iVisible) return;
+            _visible = iVisible;
+            sendNotification(CATPrivate._refreshVisibility);
+        }
+
+        // Shown in the page: visible, and so are all its ancestors, each showing this child.
+        public virtual bool isDisplayed()
+        {
+            if (!_visible) return false;
+            if (_parent == null) return true;
+            return _parent.isChildDisplayed(this) && _parent.isDisplayed();
+        }
+
+        // Whether this container shows the given child (a tab page shows only the selected one).
+        protected virtual bool isChildDisplayed(CATDialog iChild) { return true; }
+
+        public virtual bool getAsyncRefreshable() { return _asyncRefreshable; }
+        public virtual void setAsyncRefreshable(bool iFlag) { _asyncRefreshable = iFlag; }
+
+        public virtual bool getEnable() { return _enable; }
+
+        public virtual void setEnable(bool iEnable)
+        {
+            if (_enable == iEnable) return;
+            _enable = iEnable;
+            sendNotification(CATPrivate._refreshContent);
+        }
+
+        public virtual string getTitle() { return _title; }
+
+        public virtual void setTitle(string iTitle)
+        {
+            if (_title == iTitle) return;
+            _title = iTitle;
+            sendNotification(CATPrivate._refreshTitle);
+        }
+
+        public virtual string getTooltip() { return _tooltip; }
+        public virtual void setTooltip(string iTooltip) { _tooltip = iTooltip; }
+
+        // The text of iKey in the message catalog named after this dialog's class, else iDefault.
+        public virtual string getNLS(string iKey, string iDefault)
+        {
+            CATSession s = getSession();
+            CATMsgCatalog c = s != null ? s.getMessageCatalog() : null;
+            string v = c != null ? c.get(GetType().Name, iKey) : null;
+            return v != null ? v : iDefault;
+        }
+
+        public virtual CATNotification getDestroyNotification() { return _destroy; }
+
+        public override string ToString() { return GetType().Name + "(" + getPath() + ")"; }
+    }
+
+    // java.util.Enumeration over a snapshot array.
+    internal class ArrayEnumeration : Enumeration
+    {
+        private object[] _items;
+        private int _pos;
+        public ArrayEnumeration(object[] iItems) { _items = iItems; }
+        public bool hasMoreElements() { return _pos < _items.Length; }
+        public object nextElement()
+        {
+            if (_pos >= _items.Length) throw new InvalidOperationException("No more elements");
+            return _items[_pos++];
+        }
     }
 
     public interface CATITitleDialog
@@ -145,54 +393,46 @@ namespace com.quavanex.catjdialog
         public static readonly CATNotification _refreshTree = new CATNotification("refreshTree");
         public static readonly CATNotification _refreshText = new CATNotification("refreshText");
         public static readonly CATNotification _asynchronousRefresh = new CATNotification("asynchronousRefresh");
+        public static readonly CATNotification _endOfEventProcessing = new CATNotification("endOfEventProcessing");
+
+        private const string END_LISTENERS = "CATJDialog.EndOfEventProcessing";
+
+        // Nothing in the model waits for the start of event processing: the notifications are
+        // dispatched by the list's flush that follows.
         public static void fireBeforeEventProcessing(CATSession iSession, CATNotificationList iNotifications) { }
-        public static void fireEndOfEventProcessing(CATSession iSession) { }
-        public static void registerToEndOfEventProcessing(CATSession iSession, object iListener, string iMethodName, object iData) { }
-    }
 
-    // ---------------------------------------------------------------- session / documents
-    public class CATSessionManager
-    {
-        protected CATSession _session;
-        protected string _clipboard;
-        public CATSessionManager(CATBrowserProperties iBrowser, CATSession iSession, int iMode) { }
-        public static CATSessionManager getSessionManager(CATSession iSession) { return null; }
-        public static void setSessionManager(CATSession iSession, CATSessionManager iManager) { }
-        public virtual CATSession getSession() { return null; }
-        public virtual CATBrowserProperties getBrowser() { return null; }
-        public virtual int getSessionType() { return 0; }
-        public virtual CATDialog getDialog(string iPath) { return null; }
-        public virtual CATDocumentManager getCommandWindow(string iID) { return null; }
-        public virtual bool isCloseRequested() { return false; }
-        public virtual string getRestartCommand() { return null; }
-        public virtual string getRestartDocument() { return null; }
-        public virtual CATDocumentManager newCommandWindow(string iID, bool iAutoKill) { return null; }
-        public virtual string newURLWindow(string iID, string iURL, CATSize iDefaultSize) { return null; }
-        public virtual void setBookmark(string iURL, string iName) { }
-        public virtual void setClipboard(string iText) { }
-    }
+        // Calls once, in registration order, each listener registered for the end of the current
+        // event processing of that session (listener.method(null, _endOfEventProcessing, data)).
+        public static void fireEndOfEventProcessing(CATSession iSession)
+        {
+            for (;;)
+            {
+                List<object[]> listeners;
+                lock (iSession)
+                {
+                    listeners = (List<object[]>)iSession.getProperty(END_LISTENERS);
+                    if (listeners == null || listeners.Count == 0)
+                        return;
+                    iSession.removeProperty(END_LISTENERS);
+                }
+                // A listener may register another one: the loop runs it too.
+                foreach (object[] l in listeners)
+                    CATCallbackSource.invoke(l[0], (string)l[1], null, _endOfEventProcessing, l[2]);
+            }
+        }
 
-    public class CATDocumentManager : CATDialog
-    {
-        public static CATDocumentManager getDocumentManager(CATDialog iDialog) { return null; }
-        public static string getDocument(CATDialog iDialog) { return null; }
-        public virtual CATDialog getCommand() { return null; }
-        public virtual CATDialog getActiveCommand() { return null; }
-        public virtual CATNotification getActiveCommandChangedNotification() { return null; }
-        public virtual bool isTerminated() { return false; }
-        public virtual void stack(string iCommand, string iArgument) { }
-        public virtual void _internalSetPageID(string iPageID) { }
-        public virtual void _internalDoActivate(bool iFlag, string iCommand, string iDocument) { }
-    }
-
-    public class CATCommandContainer : CATDialog
-    {
-        public virtual CATDialog getActiveCommand() { return null; }
-    }
-
-    public class CATWorkArea : CATDialog
-    {
-        public virtual CATCommandContainer getPersistentArea() { return null; }
-        public virtual CATCommandContainer getTransientArea() { return null; }
+        public static void registerToEndOfEventProcessing(CATSession iSession, object iListener, string iMethodName, object iData)
+        {
+            lock (iSession)
+            {
+                List<object[]> listeners = (List<object[]>)iSession.getProperty(END_LISTENERS);
+                if (listeners == null)
+                {
+                    listeners = new List<object[]>();
+                    iSession.setProperty(END_LISTENERS, listeners);
+                }
+                listeners.Add(new object[] { iListener, iMethodName, iData });
+            }
+        }
     }
 }

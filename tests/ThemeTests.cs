@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using SkiaSharp;
+using Xunit;
+using com.quavanex.catjsystem;
+using com.quavanex.catjdialog.catjdghtml;
+
+// J4 (the theme stylesheet) and J5 (generated images), through the host's dispatch.
+public class ThemeTests
+{
+    private const string IE = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
+
+    private static string Hex(string iText) { return CATUtilities.encodeToHexString(iText); }
+
+    private static string Rule(string iCss, string iSelector)
+    {
+        int start = iCss.IndexOf("\n" + iSelector + " {\n", StringComparison.Ordinal);
+        Assert.True(start >= 0, "no rule " + iSelector);
+        return iCss.Substring(start + 1, iCss.IndexOf("}", start, StringComparison.Ordinal) - start);
+    }
+
+    [Fact]
+    public void J4_StylesheetIsBuiltFromTheThemeValues()
+    {
+        CATHttpResponse r = new Client().Get("/css/Classic");
+        Assert.Equal(200, r.status);
+        Assert.StartsWith("text/css", r.headers["Content-Type"]);
+        string css = "\n" + r.text();
+        string body = Rule(css, ".JdgDefBody");
+        Assert.Contains("background-color:#ece9d8;", body);   // flat skin "Background"
+        Assert.Contains("color:#000000;", body);              // colour "Text"
+        Assert.Contains("font-size:9pt;", body);              // font "Font"
+        Assert.Contains("font-family: DejaVu Sans;", body);
+        Assert.Contains("font-weight: bold;", Rule(css, "td.TableHeader"));
+        Assert.Contains("margin:4 0 4 0;", Rule(css, "h2"));
+        Assert.Contains("padding-left: 3 ;", Rule(css, "td.Table4Bis"));
+        // Flat web-part border skin: the rule the web-part renderer's content cell uses.
+        Assert.Contains("border-color: #7a96c2;", Rule(css, "td.WebPartContent"));
+        Assert.Contains("url(/file/resources/graphic/Theme_Classic/Tree_V.gif)", Rule(css, "td.TreeV"));
+    }
+
+    [Fact]
+    public void J4_ProxySessionGetsProxiedResourceURLs()
+    {
+        Client c = new Client();
+        Assert.Equal(200, c.Get("/css/Classic").status);
+        c.Session.setProperty("CATJDialogProxy.URL", "http://proxy.example/app");
+        c.Session.setProperty("HTTP.Session", "S1");
+        CATHttpResponse r = c.Get("/css/Classic");
+        Assert.Equal(200, r.status);
+        Assert.Contains("cursor: url(http://proxy.example/app/file/psID=S1/resources/graphic/slider.cur);", r.text());
+    }
+
+    [Fact]
+    public void J4_IEGetsChromaFilterAndHandCursor()
+    {
+        Client c = new Client();
+        c.UserAgent = IE;
+        string css = "\n" + c.Get("/css/Classic").text();
+        Assert.Contains("Chroma(color=" + CATDrawServlet._transparentColor.getName() + ")", Rule(css, ".JdgDynImg"));
+        Assert.Contains("cursor: hand;", Rule(css, "td.TreeNode"));
+    }
+
+    private static SKBitmap Draw(Client iClient, string iArgs, string iType)
+    {
+        CATHttpResponse r = iClient.Get("/draw?Args=" + iArgs);
+        Assert.Equal(200, r.status);
+        Assert.Equal(iType, r.headers["Content-Type"]);
+        return SKBitmap.Decode(r.body);
+    }
+
+    [Fact]
+    public void J5_ButtonImageIsAPngOfTheAskedSizeWithTitleOnSkin()
+    {
+        CATSimpleImageGenerator.get("Button");
+        SKBitmap png = Draw(new Client(), "Classic/SIButton/80/24/" + Hex("Normal") + "/" + Hex("OK"), "image/png");
+        Assert.Equal(80, png.Width);
+        Assert.Equal(24, png.Height);
+        Assert.Equal(new SKColor(0x7a, 0x7a, 0x7a), png.GetPixel(0, 0));     // border of skin Button.Normal
+        Assert.Equal(new SKColor(0xe8, 0xe6, 0xdc), png.GetPixel(5, 5));     // its colour
+        int dark = 0;                                                        // the title, in Button.Normal.Text
+        for (int x = 30; x < 50; x++)
+            for (int y = 6; y < 18; y++)
+                if (png.GetPixel(x, y).Red < 0x60) dark++;
+        Assert.True(dark > 10, "no title drawn");
+    }
+
+    [Fact]
+    public void J5_IEGetsAJpeg()
+    {
+        CATSimpleImageGenerator.get("Button");
+        Client c = new Client();
+        c.UserAgent = IE;
+        SKBitmap jpeg = Draw(c, "Classic/SIButton/40/20/" + Hex("Highlight") + "/" + Hex("Go"), "image/jpeg");
+        Assert.Equal(40, jpeg.Width);
+        Assert.Equal(20, jpeg.Height);
+    }
+
+    [Fact]
+    public void J5_UnknownGeneratorIs404()
+    {
+        Assert.Equal(404, new Client().Get("/draw?Args=Classic/NoSuchGenerator/10/10/null").status);
+    }
+
+    [Fact]
+    public void J5_WebPartTitleIsDrawnAtTheSizeItsGeneratorGives()
+    {
+        CATOverlayImageGenerator g = CATOverlayImageGenerator.get("WebPartFrame");
+        com.quavanex.catjdialog.CATSize size = g.getImageSize(CATHTMLTheme.getTheme(NewSession(), "Classic"), new string[] { "Title", null, "Part" });
+        SKBitmap png = Draw(new Client(), "Classic/" + g.getName() + "/" + size.w + "/" + size.h + "/" + Hex("Title") + "/null/" + Hex("Part"), "image/png");
+        Assert.Equal(size.w, png.Width);
+        Assert.Equal(size.h, png.Height);
+        Assert.Equal(new SKColor(0x7a, 0x96, 0xc2), png.GetPixel(0, 0));     // border of skin WebPartFrame.Title
+    }
+
+    [Fact]
+    public void J5_DoppleGangerSizeHoldsBothImagesSideBySide()
+    {
+        CATDoppleGanger g = CATDoppleGanger.getDoppleGanger();
+        com.quavanex.catjdialog.CATSize size = g.getImageSize(CATHTMLTheme.getTheme(NewSession(), "Classic"), "Globe.gif", "CalendarOK.gif");
+        com.quavanex.catjdialog.CATSize a = CATHTMLTheme.getImageSize("Globe.gif"), b = CATHTMLTheme.getImageSize("CalendarOK.gif");
+        Assert.True(a.w > 0 && b.w > 0);
+        Assert.Equal(a.w + b.w, size.w);
+        Assert.Equal(Math.Max(a.h, b.h), size.h);
+        SKBitmap png = Draw(new Client(), "Classic/Dopple/" + size.w + "/" + size.h + "/" + Hex("Globe.gif") + "/" + Hex("CalendarOK.gif"), "image/png");
+        Assert.Equal(size.w, png.Width);
+    }
+
+    private static CATSession NewSession()
+    {
+        Client c = new Client();
+        c.Get("/css/Classic");
+        return c.Session;
+    }
+}
