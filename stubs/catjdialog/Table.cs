@@ -176,13 +176,13 @@ namespace com.quavanex.catjdialog
         public CATColumnSort(int iColumn, bool iAscending) { _col = iColumn; _ascending = iAscending; }
     }
 
-    // The user's preferences, read from the session's environment. Values changed through a
-    // CATSetting are held for that repository until save writes them into the environment.
+    // The user's preferences, read through a CATSetting (a layer over the session's settings).
+    // What is set in one is kept there until save writes it into the session's settings.
     // The table's are kept under "JdgTable.<repository>.": NbRows, Order, View.<col>,
     // Width.<col>, Constr.<col> (fixed|min). An empty value stands for the default.
     public class CATJDialogPrefs
     {
-        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<CATSetting, System.Collections.Generic.Dictionary<string, string>> _changes = new System.Runtime.CompilerServices.ConditionalWeakTable<CATSetting, System.Collections.Generic.Dictionary<string, string>>();
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<CATSetting, System.Collections.Generic.List<string>> _changed = new System.Runtime.CompilerServices.ConditionalWeakTable<CATSetting, System.Collections.Generic.List<string>>();
         public static int getToolbarDisplayPolicy(CATSetting iPrefs) { return getInt(iPrefs, "CATDialogToolbarDisplayPolicy", 0); }
         public static int getTableToolbarDisplayPolicy(CATSetting iPrefs) { return getInt(iPrefs, "CATDialogTableToolbarDisplayPolicy", 0); }
         public static int getCellTruncatePolicy(CATSetting iPrefs) { return getInt(iPrefs, "CATDialogTableTruncatePolicy", 0); }
@@ -192,7 +192,7 @@ namespace com.quavanex.catjdialog
         {
             int count = iModel.getColumnCount();
             System.Collections.Generic.List<int> order = new System.Collections.Generic.List<int>();
-            foreach (string col in getValue(iPrefs, name(iTable, iModel, "Order"), "").Split(',', System.StringSplitOptions.RemoveEmptyEntries))
+            foreach (string col in iPrefs.getValue(name(iTable, iModel, "Order"), "").Split(',', System.StringSplitOptions.RemoveEmptyEntries))
                 if (int.TryParse(col, out int c) && c >= 0 && c < count && !order.Contains(c)) order.Add(c);
             for (int c = 0; c < count; c++) if (!order.Contains(c)) order.Add(c);
             return order.ToArray();
@@ -202,14 +202,14 @@ namespace com.quavanex.catjdialog
         {
             return System.Array.FindAll(getAllColsOrder(iPrefs, iTable, iModel), c => isDisplayedCol(iPrefs, iTable, iModel, c));
         }
-        public static bool isDisplayedCol(CATSetting iPrefs, CATTable iTable, CATKeyTableModel iModel, int iColumn) { return !getValue(iPrefs, name(iTable, iModel, "View." + iColumn), "").Equals("off"); }
+        public static bool isDisplayedCol(CATSetting iPrefs, CATTable iTable, CATKeyTableModel iModel, int iColumn) { return !iPrefs.getValue(name(iTable, iModel, "View." + iColumn), "").Equals("off"); }
         public static void setDisplayedCol(CATSetting iPrefs, CATTable iTable, CATKeyTableModel iModel, int iColumn, bool iDisplayed) { setValue(iPrefs, name(iTable, iModel, "View." + iColumn), iDisplayed ? "" : "off"); }
         // in characters: > 0 minimum, < 0 fixed, 0 free
         public static int getColWidth(CATSetting iPrefs, CATTable iTable, CATKeyTableModel iModel, int iColumn)
         {
             int width = iModel.getColumnWidth(iColumn);
             width = System.Math.Abs(getInt(iPrefs, name(iTable, iModel, "Width." + iColumn), width));
-            string constr = getValue(iPrefs, name(iTable, iModel, "Constr." + iColumn), "");
+            string constr = iPrefs.getValue(name(iTable, iModel, "Constr." + iColumn), "");
             bool isFixed = constr.Length > 0 ? constr.Equals("fixed") : iModel.getColumnWidth(iColumn) < 0;
             return isFixed ? -width : width;
         }
@@ -226,9 +226,9 @@ namespace com.quavanex.catjdialog
         }
         public static void save(CATSetting iPrefs)
         {
-            if (!_changes.TryGetValue(iPrefs, out System.Collections.Generic.Dictionary<string, string> changes)) return;
-            foreach (System.Collections.Generic.KeyValuePair<string, string> change in changes) CATSession.getCurrentSession().getEnv().setValue(change.Key, change.Value);
-            changes.Clear();
+            if (!_changed.TryGetValue(iPrefs, out System.Collections.Generic.List<string> changed)) return;
+            foreach (string pref in changed) CATSession.getCurrentSession().getEnv().setValue(pref, iPrefs.getValue(pref, ""));
+            changed.Clear();
         }
 
         private static string name(CATTable iTable, CATKeyTableModel iModel, string iPref)
@@ -236,15 +236,15 @@ namespace com.quavanex.catjdialog
             string repository = iModel.getTablePrefsRepository(iTable);
             return "JdgTable." + (repository != null ? repository : iTable.getPath()) + "." + iPref;
         }
-        private static string getValue(CATSetting iPrefs, string iName, string iDefault)
+        private static void setValue(CATSetting iPrefs, string iName, string iValue)
         {
-            if (_changes.TryGetValue(iPrefs, out System.Collections.Generic.Dictionary<string, string> changes) && changes.TryGetValue(iName, out string value)) return value;
-            return CATSession.getCurrentSession().getEnv().getValue(iName, iDefault);
+            iPrefs.setValue(iName, iValue);
+            System.Collections.Generic.List<string> changed = _changed.GetOrCreateValue(iPrefs);
+            if (!changed.Contains(iName)) changed.Add(iName);
         }
-        private static void setValue(CATSetting iPrefs, string iName, string iValue) { _changes.GetOrCreateValue(iPrefs)[iName] = iValue; }
         private static int getInt(CATSetting iPrefs, string iName, int iDefault)
         {
-            string value = getValue(iPrefs, iName, "");
+            string value = iPrefs.getValue(iName, "");
             return value.Length > 0 ? int.Parse(value) : iDefault;
         }
     }
