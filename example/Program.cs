@@ -29,6 +29,10 @@ public static class Program
         CATDocumentManager.registerCommand("Table", TableCommand.create);
         CATDocumentManager.registerCommand("Home", HomeCommand.create);
         CATDocumentManager.registerCommand("Tree", TreeCommand.create);
+        CATDocumentManager.registerCommand("Async", SessionCommands.createAsync);
+        CATDocumentManager.registerCommand("Upload", SessionCommands.createUpload);
+        CATDocumentManager.registerCommand("Session", SessionCommands.createSession);
+        CATDocumentManager.registerCommand("Helpers", SessionCommands.createHelpers); host.register("portal", new PortalServlet());
         // end commands
         return host;
     }

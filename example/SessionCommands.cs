@@ -66,15 +66,16 @@ public class SessionCommands
     public static CATDialog createUpload(CATDocumentManager iDocMgr, string iDocument)
     {
         SessionCommands c = new SessionCommands(iDocMgr, "Upload", "Upload a file");
-        CATUploadForm form = c.add("Upload form (.txt)", new CATUploadForm(c._content, "Form"));
-        form.setTitle("Upload");
-        form.setAcceptedExtensions(new string[] { "txt" });
-        CATUploadServlet.registerUploader(iDocMgr.getSession(), form.getID(), new Uploader(c, "Upload form"));
         CATFileUploader file = c.add("File input", new CATFileUploader(c._content, "File"));
         file.addCallback(file.getFileNameChangedNotification(), c, "onFileName", null);
         CATUploadServlet.registerUploader(iDocMgr.getSession(), file.getPath(), new Uploader(c, "File input"));
         c._fileName = c.add("File input's name", new CATLabel(c._content, "FileName"));
         c.button("Send", "Send", null);
+        // Last: the upload form closes the page's form, what follows it would post with it.
+        CATUploadForm form = c.add("Upload form (.txt)", new CATUploadForm(c._content, "Form"));
+        form.setTitle("Upload");
+        form.setAcceptedExtensions(new string[] { "txt" });
+        CATUploadServlet.registerUploader(iDocMgr.getSession(), form.getID(), new Uploader(c, "Upload form"));
         return c._frame;
     }
 

@@ -61,10 +61,11 @@ public class TreeCommand
         _parts.setMultipleSelection(true);
         _parts.setDisplayRoot(false);
 
-        frame.setConstraints(_toolbar, new GC(0, 0, 2, 1, 1, 0));
-        frame.setConstraints(_label, new GC(0, 1, 2, 1, 1, 1));
-        frame.setConstraints(_folders, new GC(0, 2, 1, 1, 0, 0));
-        frame.setConstraints(_parts, new GC(1, 2, 1, 1, 0, 0));
+        frame.setConstraints(_toolbar, new GC(0, 0, 2, 1, 5, 0));
+        frame.setConstraints(_label, new GC(0, 1, 2, 1, 5, 0));
+        frame.setConstraints(_folders, new GC(0, 2, 1, 1, 5, 3));
+        frame.setConstraints(_parts, new GC(1, 2, 1, 1, 5, 3));
+        frame.setRowWeight(2, 1);
         return root;
     }
 

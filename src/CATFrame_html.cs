@@ -266,7 +266,7 @@ public class CATFrame_html : CATHTMLWidgetRenderer
 							iDocumentWriter.write(topHalfSpacing.ToString());
 							iDocumentWriter.write(";");
 						}
-						if (x < grid.getLastColumn() - 1) {
+						if (x < grid.getLastColumn()) {
 							iDocumentWriter.write("padding-right:");
 							iDocumentWriter.write(bottomHalfSpacing.ToString());
 							iDocumentWriter.write(";");
@@ -277,7 +277,7 @@ public class CATFrame_html : CATHTMLWidgetRenderer
 							iDocumentWriter.write(topHalfSpacing.ToString());
 							iDocumentWriter.write(";");
 						}
-						if (y < grid.getLastRow() - 1) {
+						if (y < grid.getLastRow()) {
 							iDocumentWriter.write("padding-bottom:");
 							iDocumentWriter.write(bottomHalfSpacing.ToString());
 							iDocumentWriter.write(";");

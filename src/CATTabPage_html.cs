@@ -130,9 +130,9 @@ public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 		iWriter.write("><img class=JdgDynImg src='");
 		iWriter.write(getURI(iDialog, M.x, M.y, "LT"));
 		iWriter.write("'></td>");
-		// The top edge is a background tiled from a FIXED_BORDER_LENGTH-wide image. Its height is
-		// M.h, which looks mismatched with the strip height.
-		iWriter.write("<td nowrap"); iWriter.write(" class=JdgTopWPF"); iWriter.write(" width='100%'"); iWriter.write(" background='"); iWriter.write(getURI(iDialog, FIXED_BORDER_LENGTH, M.h, "T")); iWriter.write("'>");
+		// The top edge is a background tiled from a FIXED_BORDER_LENGTH-wide image as high as the
+		// strip, its edge at the bottom (see drawImage "T").
+		iWriter.write("<td nowrap"); iWriter.write(" class=JdgTopWPF"); iWriter.write(" width='100%'"); iWriter.write(" background='"); iWriter.write(getURI(iDialog, FIXED_BORDER_LENGTH, tabW.h, "T")); iWriter.write("'>");
 		if (tp.getTabVisibility())
 		{
 			if (scrollNeeded)

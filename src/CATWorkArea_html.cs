@@ -11,8 +11,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 	/// </summary>
 	public class CATWorkArea_html:CATHTMLWidgetRenderer
 	{
-		private static int WA_MIN_HEIGHT;
-		private static int WA_MIN_PERCENT;
+		private static int WA_MIN_HEIGHT=50;
+		private static int WA_MIN_PERCENT=10;
 
 		public override void renderDocumentRoot(CATHTMLRenderer iRenderer,CATHTMLRootDef iRootDef,CATDialog iRootDialog,CATRect iPosition)
 		{

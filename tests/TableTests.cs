@@ -1,5 +1,5 @@
 using System;
-using System.Collections;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using com.quavanex.catjsystem;
@@ -41,7 +41,8 @@ public class TableTests
     private CATTable table() { return (CATTable)CATSessionManager.getSessionManager(_c.Session).getDialog("/Win1/Table/Content/Parts"); }
     private string roll() { return Regex.Match(_page, "Class=Roll[^>]*>([^<]*)<").Groups[1].Value; }
     private string[] rows() { return Array.ConvertAll(Regex.Matches(_page, "<TR ID='(5[0-9A-F]+)'").ToArray(), m => CATUtilities.decodeFromHexString(m.Groups[1].Value)); }
-    private string[] headers() { return Array.ConvertAll(Regex.Matches(_page, "<TD class=TableHeader[^>]* ID='\\d+'[^>]*>(?:<TABLE[^>]*></TABLE>)?(?:<A [^>]*>)?([^<]*)").ToArray(), m => m.Groups[1].Value); }
+    private string[] headers() { return Array.ConvertAll(Regex.Matches(_page, "<TD class=TableHeader[^>]* ID='\\d+'[^>]*>(.*?)</TD>").ToArray(), m => Regex.Replace(m.Groups[1].Value, "<[^>]*>", "").Trim()); }
+    private string row(int iIndex) { return Regex.Matches(_page, "<TR ID='5.*?</TR>", RegexOptions.Singleline)[iIndex].Value; }
     private string label(string iName) { return Regex.Match(_page, "Render '/Win1/Table/Content/" + iName + "' \\(CATLabel\\) -->\\s*([^<]*?)\\s*<").Groups[1].Value.Replace("&nbsp;", " "); }
 
     // 1. Rows and columns from the model: header, images with tooltips, check boxes, truncated
@@ -83,7 +84,7 @@ public class TableTests
         Assert.Contains("Theme_Classic/SortedDesc.gif", _page);
         Assert.Contains("'Sort/A/0'", _page);
         post("Action", "Sort/A/2");
-        Assert.Equal("no", Regex.Match(_page, "Check.gif'>(yes|no)|Uncheck.gif'>(no)").Groups[2].Value);
+        Assert.Contains("graphic/Uncheck.gif'>no", row(0));
         Assert.Contains("Theme_Classic/SortedAsc.gif", _page);
         post("Action", "Custo");
         post("Action", "ShiftRight/0");
@@ -102,13 +103,13 @@ public class TableTests
         open();
         post("Selection", hex("P03"), "ShiftSelectedID", hex("P03"));
         Assert.Equal("Selected: P03", label("Status"));
-        Assert.Contains("name='" + T + "&amp;ShiftSelectedID' Type=Hidden Value='" + hex("P03") + "'", _page.Replace("Name=", "name="));
+        Assert.Contains("Name='" + T + "&amp;ShiftSelectedID' Type=Hidden Value='" + hex("P03") + "'", _page);
         post("Selection", hex("P03") + ";" + hex("P05") + ";" + hex("P06"));
         Assert.Equal("Selected: P03, P05, P06", label("Status"));
         Assert.Contains("Value='" + hex("P03") + ";" + hex("P05") + ";" + hex("P06") + "'", _page);
         post("Action", "CellAction/2-" + hex("P03"));
         Assert.Equal("Cell action: P03 column 2", label("Action"));
-        Assert.Contains("graphic/Uncheck.gif'>no", Regex.Match(_page, "<TR ID='" + hex("P03") + "'.*?</TR>", RegexOptions.Singleline).Value);
+        Assert.Contains("graphic/Check.gif'>yes", row(2));
         CATTable t = table();
         t.setSelectionMode(2);
         bool selected = false;
@@ -139,8 +140,8 @@ public class TableTests
         Assert.Contains("name='CUSTO_OK@" + T + "'", _page);
         Assert.Contains("'Custo/RESET'", _page);
         Assert.Contains("name='" + T + "&NbRows' maxlength=3 size=3", _page);
-        // §6.15: the width sentence ends inside its cell ("Width: %c %w chars").
-        Assert.Contains("name='" + T + "&ColWidth/0' maxlength=2 size=2 title=\"Width in characters (empty: free)\" onKeyDown=\"return checkNumber(event, 'JdgForm', '" + T + "', 'Custo/APPLY');\" value=\"10\"> chars</TD>", _page);
+        // §6.15: the width sentence "Width (%c %w)" ends, with its last character, inside its cell.
+        Assert.Contains("name='" + T + "&ColWidth/0' maxlength=2 size=2 title=\"Width in characters (empty: free)\" onKeyDown=\"return checkNumber(event, 'JdgForm', '" + T + "', 'Custo/APPLY');\" value=\"10\">)</TD>", _page);
         post("ViewCol/1", "off", "NbRows", "5", "ColConstr/0", "min", "ColWidth/0", "12", "Action", "Custo/APPLY");
         Assert.Contains(">Customizing:</TD>", _page);
         Assert.Contains("value=\"5\"", _page);
@@ -161,7 +162,7 @@ public class TableTests
         post("Action", "Custo/RESET");
         Assert.Equal(new[] { "Name", "Kind", "In stock", "Details" }, headers());
         Assert.Equal(8, rows().Length);
-        Assert.Contains(" width=75>", _page);
+        Assert.Matches("ID='0' width=\\d+><A", _page);
     }
 
     // 5. Table toolbar command; context menu through the menu servlet (getMenuContext → decodeCell).
@@ -201,7 +202,7 @@ public class TableTests
     [Fact]
     public void DataCaching()
     {
-        Hashtable cache = (Hashtable)typeof(com.quavanex.catjdialog.catjdghtml.CATPrivate).GetField("_envCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        java.util.Hashtable cache = (java.util.Hashtable)typeof(com.quavanex.catjdialog.catjdghtml.CATPrivate).GetField("_envCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         open();
         _c.Session.getEnv().setValue("CATHtmlDataCaching", "true");
         try

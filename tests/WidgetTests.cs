@@ -91,8 +91,12 @@ public class WidgetTests
     }
 
     [Fact]
-    public void DisabledButtonShowsDisabledImageAndNoScript()
+    public void ButtonImagesNormalHighlightAndDisabled()
     {
+        Match b = Regex.Match(_page, "<input type=image [^>]*name='BUTTON@" + _w + "Copy' src='(/draw[^']*)'[^>]*>");
+        Assert.True(b.Success);
+        Assert.Contains("/486967686C69676874/", b.Value); // "Highlight" on mouse-over
+        Assert.Equal(200, _c.Get(b.Groups[1].Value).status);
         Match m = Regex.Match(_page, "<img [^>]*name='BUTTON@" + _w + "Off'[^>]*>");
         Assert.True(m.Success);
         Assert.Contains("/SIButton/", m.Value);

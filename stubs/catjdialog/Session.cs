@@ -54,10 +54,11 @@ namespace com.quavanex.catjdialog
             return d;
         }
 
+        // A null ID gives the default window: the first one opened.
         public virtual CATDocumentManager getCommandWindow(string iID)
         {
             lock (_windows)
-                return _windows.Find(w => w.getName() == iID);
+                return iID == null ? (_windows.Count > 0 ? _windows[0] : null) : _windows.Find(w => w.getName() == iID);
         }
 
         // Opens a command window: a new document manager named iID (a generated name when null),

@@ -263,11 +263,14 @@ namespace com.quavanex.catjdialog
     // Record support of a widget (macro recording); the tree servlet only reads it.
     public class CATRecord { }
 
+    // The server "CATJdgCmdDesc" of the dialog frames' Help and Option links, from its settings
+    // CATServer.<name>.HelpURL, .Option (the command the option link stacks), .HelpLabel,
+    // .OptionLabel; no URL or option, no link.
     public class CATCommandDescriptionServer : CATServer
     {
-        public virtual string getHelpURL(CATSession iSession, CATMsgCatalog iCatalog) { return null; }
-        public virtual string getOption(CATSession iSession, CATMsgCatalog iCatalog) { return null; }
-        public virtual string getHelpLabel(CATSession iSession) { return null; }
-        public virtual string getOptionLabel(CATSession iSession) { return null; }
+        public virtual string getHelpURL(CATSession iSession, CATMsgCatalog iCatalog) { return getSetting("HelpURL", null); }
+        public virtual string getOption(CATSession iSession, CATMsgCatalog iCatalog) { return getSetting("Option", null); }
+        public virtual string getHelpLabel(CATSession iSession) { return getSetting("HelpLabel", "Help"); }
+        public virtual string getOptionLabel(CATSession iSession) { return getSetting("OptionLabel", "Options"); }
     }
 }

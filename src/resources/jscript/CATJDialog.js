@@ -117,3 +117,150 @@ function fillFormattedField(iForm, iName, iText, iFormat) {
     field.value = iText == null ? '' : iText;
     postCheckFormat(null, field, iFormat);
 }
+
+// ---- session jobs (issue 10): async refresh, upload, end of session, browser helpers
+
+// J8 async refresh: the hidden iframe iName of iWindow (made when missing). The page loads the
+// hcb long poll in it; the answer calls parent.sendData() or reloads the poll.
+function getHiddenIframe(iWindow, iName) {
+    var doc = iWindow.document;
+    var frame = doc.getElementsByName(iName)[0];
+    if (!frame) {
+        frame = doc.createElement('iframe');
+        frame.name = iName;
+        frame.style.display = 'none';
+        doc.body.appendChild(frame);
+    }
+    return frame.contentWindow;
+}
+
+// J9 upload form (CATUploadForm): posts the form UPLOAD, unless the chosen file's extension is
+// not one of iExtensions (null: any), which shows the div ExtensionError instead. The answer
+// redirects to the page, which shows what the upload did (or UploadError). iSync (portal
+// sessions) changes nothing here: the post always loads its answer in the window.
+function submitUpload(iExtensions, iSync) {
+    var form = document.forms['UPLOAD'];
+    var name = form.elements['file'].value;
+    if (iExtensions && name) {
+        var ext = name.substring(name.lastIndexOf('.') + 1).toLowerCase();
+        var ok = false;
+        for (var i = 0; i < iExtensions.length; i++)
+            if (iExtensions[i].toLowerCase() == ext) ok = true;
+        if (!ok) {
+            document.getElementById('ExtensionError').style.visibility = 'visible';
+            return false;
+        }
+    }
+    setWaitingCursor(true);
+    form.submit();
+    return false;
+}
+
+// J9 file input (CATFileUploader): when the page declares JDG_UPLOAD_URI, each file chosen in
+// an input JDGW_<path> is first posted to <JDG_UPLOAD_URI>/uploader/_<path> (the uploader
+// registered for the widget's path), then the form is posted as usual, the input giving the
+// file's name.
+var Jdg_postForm = sendData;
+sendData = function (iForm) {
+    var form = Jdg_getForm(iForm);
+    if (typeof JDG_UPLOAD_URI == 'undefined' || !form) return Jdg_postForm(iForm);
+    var uploads = [];
+    for (var i = 0; i < form.elements.length; i++) {
+        var input = form.elements[i];
+        if (input.type != 'file' || input.name.indexOf('JDGW_') != 0 || !input.files || !input.files.length) continue;
+        var data = new FormData();
+        data.append('file', input.files[0]);
+        uploads.push(fetch(JDG_UPLOAD_URI + '/uploader/_' + input.name.substring(5), { method: 'POST', body: data, credentials: 'same-origin' }));
+    }
+    if (!uploads.length) return Jdg_postForm(iForm);
+    setWaitingCursor(true);
+    var post = function () { Jdg_postForm(iForm); };
+    Promise.all(uploads).then(post, post);
+    return false;
+};
+
+// J10 logout button (CATLogoutButton): the click goes to the model first (the button's hidden
+// input set to Activate, the form posted in the background), then the top window goes to the
+// logout servlet iURL, which ends the session.
+function Jdg_logout(iName, iForm, iURL) {
+    var form = Jdg_getForm(iForm);
+    Jdg_setHidden(form, iName, 'Activate');
+    var logout = function () { top.location.href = iURL; };
+    fetch(form.action, { method: 'POST', body: new URLSearchParams(new FormData(form)), credentials: 'same-origin' }).then(logout, logout);
+    return false;
+}
+
+// J10 kill after unload: when the top page goes away for good (not by one of its own posts or
+// navigations within the application), the kill servlet (<kill>/<theme>/<page>) closes the
+// session unless a page of the application comes back within its delay. Its URI is the menu
+// servlet's with the last name changed.
+var Jdg_staying = false;
+(function () {
+    var submit = HTMLFormElement.prototype.submit;
+    HTMLFormElement.prototype.submit = function () { Jdg_staying = true; return submit.apply(this, arguments); };
+})();
+if (window.navigation)
+    navigation.addEventListener('navigate', function (e) { Jdg_staying = e.destination.url.indexOf(location.origin + '/') == 0; });
+Jdg_addEventHandler(window, 'pagehide', function () {
+    if (Jdg_staying || window != top || typeof ctxMenuServletURI == 'undefined') return;
+    var theme = typeof treeIconRoot != 'undefined' ? treeIconRoot.replace(/^.*Theme_([^\/]*)\/$/, '$1') : 'Default';
+    navigator.sendBeacon(ctxMenuServletURI.replace(/[^\/]*$/, 'kill') + '/' + theme + location.pathname);
+});
+
+// J12 bookmark: the page's address and title become iURL and iName (old IE: added to the
+// favorites), so the browser's own bookmark (Ctrl+D) takes them.
+function bookmark(iURL, iName) {
+    if (window.external && 'AddFavorite' in window.external) {
+        window.external.AddFavorite(iURL, iName);
+        return;
+    }
+    try { history.replaceState(history.state, iName, iURL); } catch (e) { }
+    document.title = iName;
+}
+
+// J12 clipboard: copyToClipboard puts the application's text (setClipboard) into the browser's
+// clipboard. Text the user copies or pastes in the page goes back with the next post as
+// JdgClipboard, unless the server has it already (its checksum is ClipboardChecksum).
+function copyToClipboard(iText) {
+    if (navigator.clipboard && navigator.clipboard.writeText)
+        navigator.clipboard.writeText(iText).catch(function () { Jdg_copyByCommand(iText); });
+    else
+        Jdg_copyByCommand(iText);
+}
+function Jdg_copyByCommand(iText) {
+    var area = document.createElement('textarea');
+    area.value = iText;
+    document.body.appendChild(area);
+    area.select();
+    try { document.execCommand('copy'); } catch (e) { }
+    document.body.removeChild(area);
+}
+// The server's getQuickChecksum: the length, then the last two hex digits (capitals) of the
+// codes of the first, middle and last characters.
+function Jdg_quickChecksum(iText) {
+    var n = iText.length, chk = '' + n;
+    var hex = function (i) { return ('0' + (iText.charCodeAt(i) & 0xFF).toString(16).toUpperCase()).slice(-2); };
+    if (n >= 1) {
+        chk += '.' + hex(0);
+        if (n >= 2) {
+            chk += hex(Math.floor(n / 2));
+            if (n >= 3) chk += hex(n - 1);
+        }
+    }
+    return chk;
+}
+function Jdg_clipboardBack(iText) {
+    var form = Jdg_getForm();
+    if (!form || !iText) return;
+    var sum = form.elements['ClipboardChecksum'];
+    if (sum && sum.value == Jdg_quickChecksum(iText)) return;
+    Jdg_setHidden(form, 'JdgClipboard', iText);
+}
+Jdg_addEventHandler(document, 'copy', function () { Jdg_clipboardBack(String(window.getSelection())); });
+Jdg_addEventHandler(document, 'paste', function (e) { Jdg_clipboardBack(e.clipboardData.getData('text')); });
+
+// J12 quick-bar message (session property JDialog.QuickBarCommands): handed to the page's
+// quick bar, a function onQuickBarMessage(iCommand, iArgument) of the top window, if any.
+function sendQuickBarMessage(iCommand, iArgument) {
+    if (typeof top.onQuickBarMessage == 'function') top.onQuickBarMessage(iCommand, iArgument);
+}
