@@ -33,6 +33,13 @@ public static class Program
         CATDocumentManager.registerCommand("Upload", SessionCommands.createUpload);
         CATDocumentManager.registerCommand("Session", SessionCommands.createSession);
         CATDocumentManager.registerCommand("Helpers", SessionCommands.createHelpers); host.register("portal", new PortalServlet());
+        CATDocumentManager.registerCommand("Tabs", ContainersCommand.tabs);
+        CATDocumentManager.registerCommand("Wizard", ContainersCommand.wizard);
+        CATDocumentManager.registerCommand("WebPart", ContainersCommand.webPart);
+        CATDocumentManager.registerCommand("WorkArea", ContainersCommand.workArea);
+        CATDocumentManager.registerCommand("Browser", ContainersCommand.browser); host.register("page", new ContainersCommand.PageServlet());
+        CATDocumentManager.registerCommand("Viewer", ContainersCommand.viewer);
+        CATDocumentManager.registerCommand("Windows", ContainersCommand.windows);
         // end commands
         return host;
     }

@@ -34,13 +34,14 @@ public class TableCommand
         _table.setExportable(true);
         CATMenuModel toolbar = new CATMenuModel();
         toolbar.addItem(null, "Add", "Add a part", null);
-        toolbar.addItem(null, "Refresh", "Refresh", null);
+        toolbar.addItem(null, "Mode", "Rows or cells", null);
         _table.setToolbar(toolbar);
         CATMenuModel menu = new CATMenuModel();
         menu.addItem(null, "Order", "Order", null);
         menu.addItem(null, "Discard", "Discard", null);
         _table.setMenu(menu);
         _table.addCallback(_table.getRowSelectNotification(), this, "onSelect", null);
+        _table.addCallback(_table.getCellSelectNotification(), this, "onSelectCell", null);
         _table.addCallback(_table.getCellActionNotification(), this, "onCellAction", null);
         _table.addCallback(_table.getLinkNotification(), this, "onLink", null);
         _table.addCallback(_table.getToolbarNotification(), this, "onToolbar", null);
@@ -51,6 +52,12 @@ public class TableCommand
     public void onSelect(CATDialog iSource, CATNotification iNotification, object iData)
     {
         _label.setTitle("Selected: " + string.Join(", ", _table.getSelectedKeys()));
+    }
+
+    public void onSelectCell(CATDialog iSource, CATNotification iNotification, object iData)
+    {
+        CATCellSelection cell = _table.getSelection();
+        _label.setTitle(cell == null ? "Nothing selected" : "Selected cell: " + cell._key + " column " + cell._column);
     }
 
     // A double click on the "In stock" column toggles it.
@@ -69,6 +76,8 @@ public class TableCommand
     public void onToolbar(CATDialog iSource, CATNotification iNotification, object iData)
     {
         if (_table.getToolbarCommand() == "Add") _model.add();
+        // "Mode" switches between row and cell selection
+        if (_table.getToolbarCommand() == "Mode") _table.setSelectionMode(3 - _table.getSelectionMode());
         _action.setTitle("Toolbar: " + _table.getToolbarCommand());
     }
 

@@ -57,11 +57,11 @@ namespace com.quavanex.catjdialog.catjdghtml
 			fp.setStyleManager(new CATPortal_html.BodyClassStyleManager("StdFrame"));
 			CATJdgFrameImpl fr=CATJdgFrameImpl.renderFrameForWidget(iRenderer,iDocumentWriter,wa.getTransientArea(),"scrolling=no frameborder=1 style='border-style: solid; border-width: 0;'",wa.getTransientArea().getName());
 			fr.setStyleManager(new CATPortal_html.BodyClassStyleManager("StdFrame"));
-			// With an empty transient area, its frame is watched so it can refresh once content
-			// appears.
+			// With an empty transient area, the work area's frame is watched so the frameset is
+			// rendered again, split, once content appears.
 			if(CATPrivate.countChildren(wa.getTransientArea())==0)
 			{
-				wa.getTransientArea().addCallback(CATPrivate._refreshSelection,fr,"onInternalChange",null);
+				wa.getTransientArea().addCallback(CATPrivate._refreshSelection,iRenderer,"onInternalChange",null);
 			}
 			iDocumentWriter.writeln("</FRAMESET>");
 		}

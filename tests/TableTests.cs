@@ -86,6 +86,8 @@ public class TableTests
         post("Action", "Sort/A/2");
         Assert.Contains("graphic/Uncheck.gif'>no", row(0));
         Assert.Contains("Theme_Classic/SortedAsc.gif", _page);
+        post("Action", "Filter/0/P0");
+        Assert.Equal("P0", table().getFilter(0));
         post("Action", "Custo");
         post("Action", "ShiftRight/0");
         Assert.Equal(new[] { "Kind", "Name", "In stock", "Details" }, headers());

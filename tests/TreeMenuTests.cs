@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using com.quavanex.catjdialog;
 
 // Issue 9 through the example's "Tree" command: the tree page, the tree servlet, the menu servlet
 // and the toolbar.
@@ -88,13 +89,15 @@ public class TreeMenuTests
         Assert.Equal("Selected: Home/Pictures", Label(c.Post("/html/Tree", "JdgFrame", "top", Folders + "&Selection", KeyPath("Home", "Pictures")).text()));
     }
 
-    // 2. A tree request after the session ended redirects the page to the logout servlet.
+    // 2. A tree (or menu) request after the session ended redirects the page to the logout servlet.
     [Fact]
-    public void TreeServletRedirectsToLogoutWithoutSession()
+    public void TreeAndMenuServletsRedirectToLogoutWithoutSession()
     {
         string answer = new Client().Get("/tree?JdgFrame=top&JdgForm=JdgForm&Root=" + Folders + "&Action=Expand&Node=" + Hex("Home")).text();
         Assert.Matches(@"Jdg_redirect\('/logout[^']*',top\);", answer);
         Assert.DoesNotContain("JdgTree_refreshNode", answer);
+        answer = new Client().Get("/htmlmenu?JdgFrame=top&JdgForm=JdgForm&Widget=" + Folders + "&ItemID=" + Hex("Home") + "&Command=Reset").text();
+        Assert.Matches(@"Jdg_redirect\('/logout[^']*',top\);", answer);
     }
 
     // 3. The selection posted with the page reaches the model (multiple selection, key mode).
@@ -175,6 +178,34 @@ public class TreeMenuTests
         Assert.Equal(Hex(position), args[13]);
         var image = c.Get(src);
         Assert.Equal(200, image.status);
+        Assert.Equal("image/png", image.headers["Content-Type"]);
+    }
+
+    // Inside a CATBrowser the toolbar is drawn browser-style (generator BTB): the checked item on
+    // the highlight skin, the others on the button skin, each posting its item.
+    [Fact]
+    public void BrowserToolbarShowsTheCheckedItem()
+    {
+        CATDocumentManager.registerCommand("TreeBrowserToolbar", (iDocMgr, iDoc) =>
+        {
+            CATBrowser browser = new CATBrowser(iDocMgr, "Browser");
+            CATMenuModel model = new CATMenuModel();
+            model.addItem(null, "Back", "Back", "Theme_Classic/DefaultToolbar.gif");
+            model.addItem(null, "Bold", "Bold", "Theme_Classic/DefaultToolbar.gif");
+            model.setChecked("Bold", true);
+            new CATToolbar(browser, "Toolbar").setModel(model);
+            new CATToolbar(browser, "SystemToolbar").setModel(new CATMenuModel());
+            browser.setTree(new CATTree(browser, "Nav"));
+            return browser;
+        });
+        Client c = new Client();
+        string frameset = c.Get("/html/TreeBrowserToolbar").text();
+        string page = c.Get(Regex.Match(frameset, "NAME='Toolbar' src='([^']*)'").Groups[1].Value).text();
+        string name = "JDGW_Win1_TreeBrowserToolbar_Toolbar";
+        Assert.Contains("<img onClick=\"return submitHidden('" + name + "','Back','JdgForm');\" src='/draw?Args=Classic/BTB/60/42/" + Hex("Toolbar.Button") + "/", page);
+        Match bold = Regex.Match(page, "submitHidden\\('" + name + "','Bold','JdgForm'\\);\" src='([^']*)'");
+        Assert.Contains("/BTB/60/42/" + Hex("Toolbar.Highlight") + "/", bold.Groups[1].Value);
+        var image = c.Get(bold.Groups[1].Value);
         Assert.Equal("image/png", image.headers["Content-Type"]);
     }
 

@@ -26,25 +26,28 @@ namespace com.quavanex.catjdialog
 
         public CATTable(CATDialog iParent, string iName) : base(iParent, iName) { }
 
+        // what the application sets is shown on the next rendering (also asynchronously)
+        private void refresh() { sendNotification(CATPrivate._refreshModel); }
+
         public virtual CATKeyTableModel getKeyModel() { return _model; }
-        public virtual void setKeyModel(CATKeyTableModel iModel) { _model = iModel; _firstLine = 0; sendNotification(CATPrivate._refreshModel); }
+        public virtual void setKeyModel(CATKeyTableModel iModel) { _model = iModel; _firstLine = 0; refresh(); }
         public virtual CATMenuModel getToolbar() { return _toolbar; }
-        public virtual void setToolbar(CATMenuModel iToolbar) { _toolbar = iToolbar; }
-        public virtual void setMenu(CATMenuModel iMenu) { _menu = iMenu; }
+        public virtual void setToolbar(CATMenuModel iToolbar) { _toolbar = iToolbar; refresh(); }
+        public virtual void setMenu(CATMenuModel iMenu) { _menu = iMenu; refresh(); }
         public virtual bool hasMenu() { return _menu != null; }
         public virtual CATMenuModel getMenu(object iContext) { return _menu; }
         public virtual CATMenuNotification getMenuNotification() { return _menuNotification; }
         // 0 no selection, 1 rows, 2 one cell
         public virtual int getSelectionMode() { return _selectionMode; }
-        public virtual void setSelectionMode(int iMode) { _selectionMode = iMode; }
+        public virtual void setSelectionMode(int iMode) { _selectionMode = iMode; refresh(); }
         public virtual bool getMultipleSelection() { return _multiple; }
-        public virtual void setMultipleSelection(bool iMultiple) { _multiple = iMultiple; }
+        public virtual void setMultipleSelection(bool iMultiple) { _multiple = iMultiple; refresh(); }
         public virtual bool getExportable() { return _exportable; }
-        public virtual void setExportable(bool iExportable) { _exportable = iExportable; }
+        public virtual void setExportable(bool iExportable) { _exportable = iExportable; refresh(); }
         public virtual string[] getSelectedKeys() { return _selectedKeys; }
-        public virtual void setSelectedKeys(string[] iKeys) { _selectedKeys = iKeys != null ? iKeys : new string[0]; }
+        public virtual void setSelectedKeys(string[] iKeys) { _selectedKeys = iKeys != null ? iKeys : new string[0]; refresh(); }
         public virtual CATCellSelection getSelection() { return _selection; }
-        public virtual void setSelection(CATCellSelection iCell) { _selection = iCell; }
+        public virtual void setSelection(CATCellSelection iCell) { _selection = iCell; refresh(); }
         public virtual CATCellSelection getActivatedCell() { return _activatedCell; }
         public virtual CATCellSelection getActivatedLink() { return _activatedLink; }
         public virtual string getToolbarCommand() { return _toolbarItem; }
@@ -53,12 +56,12 @@ namespace com.quavanex.catjdialog
         public virtual int getFirstLine() { return _firstLine; }
         public virtual void setFirstLine(int iLine) { _firstLine = System.Math.Max(0, iLine); }
         public virtual int getLineGroup() { return _lineGroup; }
-        public virtual void setLineGroup(int iLineGroup) { _lineGroup = iLineGroup; }
+        public virtual void setLineGroup(int iLineGroup) { _lineGroup = iLineGroup; refresh(); }
         // number of visible rows
         public virtual int getHeight() { return _height; }
-        public virtual void setHeight(int iRows) { _height = iRows; }
+        public virtual void setHeight(int iRows) { _height = iRows; refresh(); }
         public virtual int getMinWidth() { return _minWidth; }
-        public virtual void setMinWidth(int iChars) { _minWidth = iChars; }
+        public virtual void setMinWidth(int iChars) { _minWidth = iChars; refresh(); }
         public virtual CATNotification getCellActionNotification() { return _cellAction; }
         public virtual CATNotification getCellSelectNotification() { return _cellSelect; }
         public virtual CATNotification getRowSelectNotification() { return _rowSelect; }

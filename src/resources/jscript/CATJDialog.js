@@ -264,3 +264,24 @@ Jdg_addEventHandler(document, 'paste', function (e) { Jdg_clipboardBack(e.clipbo
 function sendQuickBarMessage(iCommand, iArgument) {
     if (typeof top.onQuickBarMessage == 'function') top.onQuickBarMessage(iCommand, iArgument);
 }
+
+// Appended by the tree/toolbar part: resizable DIVs (scrollable trees, scroll areas) and the
+// browser's tree zone.
+// The DIV iId scrolls its content and is at least iMinW x iMinH pixels; its percentage size
+// makes it follow its cell, so Jdg_resizeDivs has nothing left to compute.
+function Jdg_initResizableDiv(iId, iMinW, iMinH) {
+    var div = document.getElementById(iId);
+    if (!div) return;
+    div.style.overflow = 'auto';
+    div.style.minWidth = iMinW + 'px';
+    div.style.minHeight = iMinH + 'px';
+}
+
+function Jdg_resizeDivs() {
+}
+
+// Folds away the tree zone of a CATBrowser page (the left column of its frameset BrowserFS).
+function collapseTreeZone() {
+    var fs = top.document.getElementsByName('BrowserFS')[0];
+    if (fs) fs.cols = '0,*';
+}

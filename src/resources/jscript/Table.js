@@ -24,11 +24,6 @@ function checkNumber(e, form, name, action) {
     return (k >= 48 && k <= 57) || (k >= 96 && k <= 105) || k == 8 || k == 9 || k == 46 || (k >= 35 && k <= 40);
 }
 
-// Check box of a column shown or hidden while customising.
-if (!window.updateCheck) window.updateCheck = function (box, name, form) {
-    Jdg_getForm(form).elements[name].value = box.checked ? 'on' : 'off';
-};
-
 function _tField(name, field) {
     return Jdg_getForm(JdgTable[name].form).elements[name + '&' + field];
 }
