@@ -17,6 +17,7 @@ namespace com.quavanex.catjdialog.catjdghtml
         public class BodyClassStyleManager : CATIFrameStyleManager
         {
             private string _bodyClass;
+            protected int _position = CATPosition.FILL;
 
             public BodyClassStyleManager(string iBodyClass)
             {
@@ -26,7 +27,7 @@ namespace com.quavanex.catjdialog.catjdghtml
             public virtual void renderFrameRoot(CATDialog iRoot, CATHTMLRenderer iRenderer, CATDocWriterImpl iWriter, string iPathInfo, java.util.Hashtable iParams)
             {
                 iWriter.setBodyClass(_bodyClass);
-                CATJdgFrameImpl.renderFrameRoot(iRoot, iRenderer, iWriter, iParams, CATPosition.FILL);
+                CATJdgFrameImpl.renderFrameRoot(iRoot, iRenderer, iWriter, iParams, _position);
             }
         }
 
@@ -34,19 +35,11 @@ namespace com.quavanex.catjdialog.catjdghtml
         /// Like BodyClassStyleManager, but the root keeps its own size instead of filling the frame
         /// (the browser's toolbar column).
         /// </summary>
-        public class CollapseStyleManager : CATIFrameStyleManager
+        public class CollapseStyleManager : BodyClassStyleManager
         {
-            private string _bodyClass;
-
-            public CollapseStyleManager(string iBodyClass)
+            public CollapseStyleManager(string iBodyClass) : base(iBodyClass)
             {
-                _bodyClass = iBodyClass;
-            }
-
-            public virtual void renderFrameRoot(CATDialog iRoot, CATHTMLRenderer iRenderer, CATDocWriterImpl iWriter, string iPathInfo, java.util.Hashtable iParams)
-            {
-                iWriter.setBodyClass(_bodyClass);
-                CATJdgFrameImpl.renderFrameRoot(iRoot, iRenderer, iWriter, iParams, CATPosition.NOFILL);
+                _position = CATPosition.NOFILL;
             }
         }
 
