@@ -74,13 +74,13 @@ namespace com.quavanex.catjdialog.catjdghtml
         
         //if (html4) content frame must have a known name
         CATIJdgFrame contentFrame = (CATIJdgFrame)iRenderer.getFrame().getChild("Content");
-        // The callback is registered only when the Content frame is first created, so a repeated
-        // render does not add a second onURLChanged handler.
+        // The callback is registered on every render (registering again replaces it), so a new
+        // browser shown in a Content frame that outlived the previous one is heard too.
         if(contentFrame == null)
         {
             contentFrame = CATJdgFrameImpl.newFrame(iRenderer.getFrame(),"Content");
-            widget.addCallback(CATPrivate._refreshUrl,this,"onURLChanged",contentFrame);
         }
+        widget.addCallback(CATPrivate._refreshUrl,this,"onURLChanged",contentFrame);
         // The frame is filled on every render, not only when the URL changes, so it shows the
         // current URL or root straight away.
         this.updateBrowserFrame(widget,contentFrame);

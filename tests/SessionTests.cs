@@ -1,0 +1,290 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using com.quavanex.catjsystem;
+using com.quavanex.catjdialog;
+using com.quavanex.catjdialog.catjdghtml;
+using com.quavanex.catjsystem.catjsyenv;
+using Xunit;
+
+// Issue 10: async refresh (J8), upload (J9), end of session (J10), browser helpers (J12),
+// debug borders (J14), WPS mode (J2) and the portlet helper (J3), through the example's
+// commands Async, Upload, Session and Helpers and its portal servlet.
+public class SessionTests
+{
+    // The name of the form field of widget iName (the last part of its path) in iPage.
+    private static string Field(string iPage, string iName)
+    {
+        Match m = Regex.Match(iPage, "name='?(JDGW_\\w+_" + iName + ")\\b", RegexOptions.IgnoreCase);
+        Assert.True(m.Success, "no field " + iName);
+        return m.Groups[1].Value;
+    }
+
+    // The text of the label iName.
+    private static string Label(string iPage, string iName)
+    {
+        return Regex.Match(iPage, "Content/" + iName + "' \\(CATLabel\\) -->\\s*([^<\\n]*)").Groups[1].Value.Replace("&nbsp;", " ").Replace("&#039;", "'");
+    }
+
+    private static string Result(string iPage) { return Label(iPage, "Result"); }
+
+    private static CATHttpResponse PostFile(Client iClient, string iUri, string iField, string iFileName, string iContent)
+    {
+        string body = "--XyZ\r\nContent-Disposition: form-data; name=\"" + iField + "\"; filename=\"" + iFileName
+            + "\"\r\nContent-Type: text/plain\r\n\r\n" + iContent + "\r\n--XyZ--\r\n";
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+        headers["Content-Type"] = "multipart/form-data; boundary=XyZ";
+        return iClient.Send("POST", iUri, headers, Encoding.ASCII.GetBytes(body));
+    }
+
+    // The async refresh tests run on a host of their own, whose callback server (a class of its
+    // own, so the shared host's server is not the one changed) has the settings they change.
+    public class ShortPollServer : CATAsyncCallbackServer { }
+    private static readonly CATEnvironment _pollEnv = CATEnvironment.load(Path.Combine(AppContext.BaseDirectory, "settings", "CATSettings.txt"));
+    private static readonly Lazy<CATServletHost> _pollHost = new Lazy<CATServletHost>(() =>
+    {
+        Assert.NotNull(Client.Host); // the example's commands are registered
+        _pollEnv.setValue("CATServer.CATAsyncCallback.Class", typeof(ShortPollServer).FullName);
+        _pollEnv.setValue("CATServer.CATAsyncCallback.Interval", "3000");
+        CATServletHost h = new CATServletHost(_pollEnv);
+        h.register("html", new CATHTMLServlet());
+        h.register("hcb", new CATHTMLCallbackServlet());
+        return h;
+    });
+
+    // A request to that host; ioCookie[0] is the browser's session cookie.
+    private static string Poll(string[] ioCookie, string iUri, string iForm = null)
+    {
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+        if (ioCookie[0] != null) headers["Cookie"] = ioCookie[0];
+        if (iForm != null) headers["Content-Type"] = "application/x-www-form-urlencoded";
+        CATHttpResponse r = _pollHost.Value.dispatch(iForm != null ? "POST" : "GET", iUri, headers, iForm != null ? Encoding.ASCII.GetBytes(iForm) : null);
+        string set;
+        if (r.headers.TryGetValue("Set-Cookie", out set)) ioCookie[0] = set.Split(';')[0];
+        return r.text();
+    }
+
+    [Fact]
+    public void J8_AnotherThreadsChangeReachesTheLatestPollThenThePage()
+    {
+        string[] cookie = new string[1];
+        string page = Poll(cookie, "/html/Async");
+        string id = Regex.Match(page, "hcb\\?ID=(\\w+)'").Groups[1].Value;
+        Assert.Equal("Win1", id); // the document manager's name, the listener's queue key
+        Assert.Contains("getHiddenIframe(window, 'CB').location.replace(callbackRequestURL);", page);
+
+        // Polls of pages the browser has left, then the poll of the page now shown, each one
+        // started once the one before it waits.
+        CATSession s = _pollHost.Value.getSession(cookie[0].Substring(cookie[0].IndexOf('=') + 1));
+        Func<Task<string>> start = () =>
+        {
+            object before = s.getProperty("CallbackPoll." + id);
+            Task<string> t = Task.Factory.StartNew(() => Poll(cookie, "/hcb?ID=" + id), TaskCreationOptions.LongRunning);
+            Assert.True(SpinWait.SpinUntil(() => s.getProperty("CallbackPoll." + id) != before, 2000));
+            return t;
+        };
+        List<Task<string>> left = new List<Task<string>> { start(), start(), start() };
+        Task<string> shown = start();
+        Assert.Equal("Waiting for the other thread...", Result(Poll(cookie, "/html/Async", Field(page, "Change") + "=Activate")));
+
+        Assert.True(shown.Wait(2500));
+        Assert.Contains("parent.sendData();", shown.Result);
+        foreach (Task<string> t in left)
+        {
+            Assert.True(t.Wait(5000));
+            Assert.Contains("window.location.reload(true);", t.Result);
+        }
+        Assert.StartsWith("Changed by another thread", Result(Poll(cookie, "/html/Async", "JdgFrame=top")));
+    }
+
+    [Fact]
+    public void J8_PollWithoutMessageTimesOutAndReloads_Method2ReloadsThePage()
+    {
+        string[] cookie = new string[1];
+        Poll(cookie, "/html/Async");
+        // No queue of that name gets a message: the poll ends with a reload at the interval.
+        DateTime start = DateTime.UtcNow;
+        string r = Poll(cookie, "/hcb?ID=NoSuchWindow");
+        Assert.Contains("window.location.reload(true);", r);
+        Assert.DoesNotContain("sendData", r);
+        Assert.True(DateTime.UtcNow - start >= TimeSpan.FromMilliseconds(2900));
+
+        _pollEnv.setValue("CATServer.CATAsyncCallback.Method", "2");
+        try
+        {
+            string page = Poll(new string[1], "/html/Async");
+            Assert.Contains("setTimeout(\"window.location.reload(true)\",3000);", page);
+            Assert.Contains("autoRefresh();", page);
+            Assert.DoesNotContain("hcb?ID=", page);
+        }
+        finally { _pollEnv.setValue("CATServer.CATAsyncCallback.Method", "1"); }
+    }
+
+    [Fact]
+    public void J9_UploadFormAndFileInputHandTheFileToTheApplication()
+    {
+        Client c = new Client();
+        string page = c.Get("/html/Upload").text();
+        string action = Regex.Match(page, "<form name=UPLOAD ACTION='([^']*)' method=POST enctype=MULTIPART/FORM-DATA>").Groups[1].Value;
+        Assert.Equal("/uploadhtml/ID/JdgForm/JdgFrame/top/uploader/_Win1_Upload_Content_Form", action);
+        Assert.Contains("onClick=\"return submitUpload(['txt'],false);\"", page);
+
+        CATHttpResponse r = PostFile(c, action, "file", "notes.txt", "first line");
+        Assert.Equal(302, r.status);
+        Assert.Equal("/html/Upload", r.headers["Location"]);
+        Assert.Equal("Upload form: notes.txt (10 bytes): first line", Result(c.Get(r.headers["Location"]).text()));
+
+        // The file input: the page declares the upload2 URI, its script posts the file there,
+        // then the page's form gives the file's name.
+        Assert.Contains("JDG_UPLOAD_URI='/upload2';", page);
+        string file = Field(page, "File");
+        Assert.Equal(200, PostFile(c, "/upload2/uploader/_" + file.Substring(5), "file", "data.csv", "a;b").status);
+        page = c.Post("/html/Upload", file, "data.csv").text();
+        Assert.Equal("File input: data.csv (3 bytes): a;b", Result(page));
+        Assert.Equal("data.csv", Label(page, "FileName"));
+    }
+
+    [Fact]
+    public void J9_MissingFileShowsItsErrorOnce_BadExtensionIsTheBrowsersCheck()
+    {
+        Client c = new Client();
+        string page = c.Get("/html/Upload").text();
+        Assert.Contains("<div id=\"ExtensionError\" style=\"visibility:hidden\"> <H2>Bad Extension</H2></div>", page);
+        Assert.DoesNotContain("UploadError", page);
+        CATHttpResponse r = PostFile(c, "/uploadhtml/ID/JdgForm/JdgFrame/top/uploader/_Win1_Upload_Content_Form", "file", "", "");
+        page = c.Get(r.headers["Location"]).text();
+        Assert.Contains("<div id=\"UploadError\"><H2>File Not Exist or Empty </H2></div>", page);
+        Assert.Equal("Nothing happened yet", Result(page));
+        Assert.DoesNotContain("UploadError", c.Get("/html/Upload").text());
+    }
+
+    [Fact]
+    public void J10_LogoutButtonReachesTheModelThenTheLogoutServlet()
+    {
+        Client c = new Client();
+        string page = c.Get("/html/Session").text();
+        string logout = Field(page, "Logout");
+        Assert.Contains("onClick=\"STLogout(); return Jdg_logout('" + logout + "','JdgForm','/logout');\"", page);
+        Assert.DoesNotContain("window.navigate", page);
+        // What Jdg_logout posts first: the hidden input at Activate (NotActivated does nothing).
+        Assert.Equal("Nothing happened yet", Result(c.Post("/html/Session", logout, "NotActivated").text()));
+        Assert.Equal("Logout clicked", Result(c.Post("/html/Session", logout, "Activate").text()));
+        CATSession s = c.Session;
+        Assert.Contains("Session closed", c.Get("/logout").text());
+        Assert.False(s.isActive());
+    }
+
+    [Fact]
+    public void J10_CloseOrRestartGoThroughLogout_EndedSessionShowsTheLogOutPage()
+    {
+        Client c = new Client();
+        string page = c.Get("/html/Session").text();
+        Assert.Contains("Jdg_redirect('/logout?Restart=%2Fhtml%2FSession',top);", c.Post("/html/Session", Field(page, "Restart"), "Activate").text());
+        CATSession s = c.Session;
+        CATHttpResponse r = c.Get("/logout?Restart=%2Fhtml%2FSession");
+        Assert.Equal(302, r.status);
+        Assert.Equal("/html/Session", r.headers["Location"]);
+        Assert.False(s.isActive());
+        // The restart URL opens a new session on the command.
+        Assert.Equal("Nothing happened yet", Result(c.Get("/html/Session").text()));
+
+        Assert.Contains("Jdg_redirect('/logout',top);", c.Post("/html/Session", Field(page, "Close"), "Activate").text());
+
+        c = new Client();
+        c.Get("/html/Session");
+        string ended = c.Post("/html/Session", Field(page, "End"), "Activate").text();
+        Assert.Contains("<h3>Session closed</h3>", ended);
+        Assert.DoesNotContain("Render '", ended);
+    }
+
+    [Fact]
+    public void J10_TimeoutRedirectFromHtmlMenuAndTree_UnloadScriptCallsKill()
+    {
+        foreach (string uri in new string[] { "/html?JdgFrame=top", "/htmlmenu?JdgFrame=top", "/tree?JdgFrame=top" })
+            Assert.Contains("Jdg_redirect('/logout',top);", new Client().Get(uri).text());
+
+        string page = new Client().Get("/html/Helpers").text();
+        Assert.Contains("var ctxMenuServletURI='/htmlmenu';", page);
+        Assert.Contains("Theme_Classic/", page);
+        string js = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "resources", "jscript", "CATJDialog.js"));
+        Assert.Contains("navigator.sendBeacon(ctxMenuServletURI.replace(/[^\\/]*$/, 'kill') + '/' + theme + location.pathname);", js);
+    }
+
+    [Fact]
+    public void J12_BookmarkClipboardQuickBarFocusAndWaitCursor()
+    {
+        Client c = new Client();
+        string page = c.Get("/html/Helpers").text();
+        Assert.Contains("window.focus();", page);
+        Assert.Contains("<input Name='ClipboardChecksum' Type=Hidden Value='0'>", page);
+        Assert.Contains("setWaitingCursor(false);", page);
+
+        string copied = c.Post("/html/Helpers", Field(page, "Text"), "abc", Field(page, "Copy"), "Activate").text();
+        Assert.Contains("copyToClipboard('abc');", copied);
+        Assert.Contains("Value='3.616263'", copied); // length, then the hex codes of a, b, c
+        string back = c.Post("/html/Helpers", "JdgClipboard", "pasted", Field(page, "Clipboard"), "Activate").text();
+        Assert.Equal("Clipboard: 'pasted'", Result(back));
+        Assert.Contains("Value='6.707464'", back);
+        Assert.Contains("bookmark('/html/Helpers','Browser helpers');", c.Post("/html/Helpers", Field(page, "Bookmark"), "Activate").text());
+        Assert.Contains("sendQuickBarMessage('Message','Hello from the server');", c.Post("/html/Helpers", Field(page, "QuickBar"), "Activate").text());
+        Assert.DoesNotContain("sendQuickBarMessage", c.Post("/html/Helpers").text()); // sent once
+
+        string js = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "resources", "jscript", "CATJDialog.js"));
+        foreach (string f in new string[] { "bookmark(", "copyToClipboard(", "sendQuickBarMessage(", "setWaitingCursor(", "Jdg_quickChecksum(" })
+            Assert.Contains("function " + f, js);
+        Assert.Contains("Jdg_setHidden(form, 'JdgClipboard', iText);", js);
+    }
+
+    [Fact]
+    public void J14_HtmlDebugOnGivesColouredBorders_AnyOtherValueDoesNot()
+    {
+        string page = new Client().Get("/html/Helpers?htmldebug=on").text();
+        Assert.Matches("border=1 bgcolor='#[0-9a-f]{6}' bordercolor='#[0-9a-f]{6}'", page);
+        Assert.DoesNotContain("bordercolor", new Client().Get("/html/Helpers?htmldebug=yes").text());
+    }
+
+    [Fact]
+    public void J2_WpsWaitsThenShowsTheCommandWindow_MissingIdTakesTheDefault()
+    {
+        Client c = new Client();
+        string wait = c.Get("/html/Helpers?WPS=1&ID=P1&PageID=Page7").text();
+        Assert.Contains("setTimeout(\"window.location.reload(true)\",1000);", wait);
+        Assert.Single(Regex.Matches(wait, "</html>"));
+        Assert.DoesNotContain("Render '", wait);
+
+        string page = c.Get("/html/Helpers?WPS=1&ID=P1&PageID=Page7").text();
+        Assert.Contains("<!-- Render '/P1/Helpers' (CATDialogFrame) -->", page);
+        Assert.Equal("Page7", CATSessionManager.getSessionManager(c.Session).getCommandWindow("P1").getPageID());
+        Assert.Contains("Counted 1 time(s)", Result(c.Get("/html/Helpers?WPS=1&ID=P1&" + Field(page, "Count") + "=Activate").text()));
+
+        c = new Client();
+        c.Get("/html/Helpers?WPS=1");
+        Assert.Contains("<!-- Render '/Win1' (CATDocumentManager) -->", c.Get("/html/Helpers?WPS=1").text());
+        page = c.Get("/html/Helpers?WPS=1").text();
+        Assert.Contains("<!-- Render '/Win1' (CATDocumentManager) -->", page);
+        Assert.DoesNotContain("Win2", page);
+    }
+
+    [Fact]
+    public void J3_PortalPageShowsOnePortletWhoseFormPostsBackToIt()
+    {
+        Client c = new Client();
+        string page = c.Get("/portal").text();
+        Assert.Contains("<img align=absmiddle style='margin-right: 5;' src='/file/resources/graphic/portlet_logo.gif'>Browser helpers</th>", page);
+        Assert.Contains("<form name='Win1' method=\"POST\" onSubmit='return false;' action='/portal'", page);
+        Assert.Contains("Jdg_addEventHandler(window, 'load', onLoadWin1);", page);
+        Assert.Single(Regex.Matches(page, "<html>"));
+        string count = Field(page, "Count");
+        Assert.Contains("submitHidden('" + count + "','Activate','Win1')", page);
+        Assert.Equal("Counted 1 time(s), text 'hi'", Result(c.Post("/portal", count, "Activate", Field(page, "Text"), "hi").text()));
+
+        // A portlet ID that is not one: nothing is rendered.
+        java.io.StringWriter w = new java.io.StringWriter();
+        CATHTMLPortletHelper.render(c.Session, "NoSuchPortlet", w, "/portal", 10, 10);
+        Assert.Equal("", w.ToString());
+    }
+}
