@@ -268,7 +268,7 @@ function sendQuickBarMessage(iCommand, iArgument) {
 // Appended by the tree/toolbar part: resizable DIVs (scrollable trees, scroll areas) and the
 // browser's tree zone.
 // The DIV iId scrolls its content and is at least iMinW x iMinH pixels; its percentage size
-// makes it follow its cell, so Jdg_resizeDivs has nothing left to compute.
+// makes it follow its cell.
 function Jdg_initResizableDiv(iId, iMinW, iMinH) {
     var div = document.getElementById(iId);
     if (!div) return;
@@ -277,7 +277,14 @@ function Jdg_initResizableDiv(iId, iMinW, iMinH) {
     div.style.minHeight = iMinH + 'px';
 }
 
+// The scroll areas of Scroller.js take the width of their cell, not of their content.
 function Jdg_resizeDivs() {
+    if (typeof Jdg_scrollers == 'undefined') return;
+    for (var i = 0; i < Jdg_scrollers.length; i++) {
+        var div = Jdg_scrollers[i];
+        div.style.width = '1px';
+        div.style.width = div.parentNode.clientWidth + 'px';
+    }
 }
 
 // Folds away the tree zone of a CATBrowser page (the left column of its frameset BrowserFS).

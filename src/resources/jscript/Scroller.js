@@ -2,12 +2,14 @@
 // The area is the div with id iToken; its arrows are the images named 'P_' + iToken and 'N_' + iToken.
 // Page variables used: nextArrowTab, previousArrowTab, nextArrowDisableTab, previousArrowDisableTab.
 
-// Relative layout: the area takes the width of its cell and scrolls when its content is wider.
+// Relative layout: the area takes the width of its cell (Jdg_resizeDivs) and scrolls when its
+// content is wider.
+var Jdg_scrollers = [];
 function Jdg_initScroller(iToken) {
     var div = document.getElementById(iToken);
     if (!div) return;
-    div.style.width = '100%';
     div.style.overflowX = 'auto';
+    Jdg_scrollers.push(div);
 }
 
 function previousTab(e, iToken) {
