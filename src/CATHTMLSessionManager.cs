@@ -223,7 +223,7 @@ namespace com.quavanex.catjdialog.catjdghtml
             
             String aClipboard = (String) iParams.get("JdgClipboard");
             if (aClipboard != null)
-                _clipboard = aClipboard;
+                _clipboard = iDecodeParams ? Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(aClipboard)) : aClipboard;
             
             if (iParams.get("htmldebug") != null)
                 CATSession.getCurrentSession().setProperty("htmldebug", iParams.get("htmldebug"));

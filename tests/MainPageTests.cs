@@ -109,7 +109,8 @@ public class MainPageTests
         Assert.Contains("<input Name='ClipboardChecksum' Type=Hidden Value='0'>", page);
         page = c.Post(action(page), "JdgFrame", "top", "JdgClipboard", "Hello").text();
         Assert.Contains("<input Name='ClipboardChecksum' Type=Hidden Value='5.486C6F'>", page);
-        page = c.Post(action(page), "JdgFrame", "top", "JdgClipboard", "ab").text();
-        Assert.Contains("<input Name='ClipboardChecksum' Type=Hidden Value='2.6162'>", page);
+        // The posted clipboard is decoded as UTF-8, like the widgets' values.
+        page = c.Post(action(page), "JdgFrame", "top", "JdgClipboard", "\u00e9t\u00e9").text();
+        Assert.Contains("<input Name='ClipboardChecksum' Type=Hidden Value='3.E974E9'>", page);
     }
 }
