@@ -36,6 +36,35 @@ public class ContainerTests
         return m.Groups[1].Value;
     }
 
+    // A document manager without a command says so; a dialog frame's toolbar posts
+    // Toolbar/<item> to the application, Option/<cmd> stacks the options command.
+    [Fact]
+    public void NoActiveDocument_DialogFrameToolbarAndOptionReachTheModel()
+    {
+        Assert.Contains("No active document", _c.Get("/html/NoSuchCommand").text());
+        CATDocumentManager.registerCommand("CATJadOptions", (dm, doc) => { CATDialogFrame f = new CATDialogFrame(dm, "Options"); f.setTitle("Options of " + doc); return f; });
+        CATDocumentManager.registerCommand("FrameToolbar", (dm, doc) =>
+        {
+            CATDialogFrame f = new CATDialogFrame(dm, "FrameToolbar");
+            f.setTitle("Frame");
+            CATMenuModel m = new CATMenuModel();
+            m.addItem(null, "Save", "Save", "Theme_Classic/DefaultToolbar.gif");
+            f.setToolbar(m);
+            f.addCallback(f.getToolbarNotification(), this, "onToolbar", null);
+            return f;
+        });
+        string w;
+        string page = open("FrameToolbar", out w);
+        Assert.Contains("submitHidden('" + w + "FrameToolbar','Toolbar/Save','JdgForm');", page);
+        Assert.Contains("<title>Toolbar: Save</title>", post("/html/FrameToolbar", "JdgFrame", "top", w + "FrameToolbar", "Toolbar/Save"));
+        Assert.Contains("<title>Options of Units</title>", post("/html/FrameToolbar", "JdgFrame", "top", w + "FrameToolbar", "Option/Units"));
+    }
+
+    public void onToolbar(CATDialog iSource, CATNotification iNotification, object iData)
+    {
+        ((CATDialogFrame)iSource).setTitle("Toolbar: " + ((CATItemNotification)iNotification).getItem());
+    }
+
     [Fact]
     public void TabPageShowsSelectedPageAndTabSelectionShowsAnother()
     {
@@ -97,6 +126,7 @@ public class ContainerTests
         com.quavanex.catjsystem.CATHttpResponse image = _c.Get(title.Groups[1].Value);
         Assert.Equal(200, image.status);
         Assert.Equal(0x89, image.body[0]); // PNG
+        Assert.Equal(new SkiaSharp.SKColor(0x7a, 0x96, 0xc2), SkiaSharp.SKBitmap.Decode(image.body).GetPixel(0, 0)); // skin WebPartFrame.Title
         Assert.Matches("<td class=WebPartContent[^>]*>\\s*<!-- Render '[^']*News/Inside'", page);
         // Without border only the content is written.
         Assert.Matches("Content/Plain' \\(CATWebPartFrame\\) -->\\s*<!-- Render '[^']*Plain/Inside'", page);

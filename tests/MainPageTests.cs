@@ -53,16 +53,6 @@ public class MainPageTests
     }
 
     [Fact]
-    public void NotActivatedButtonKeepsTheLabelButTheTypedText()
-    {
-        Client c = new Client();
-        string page = c.Get("/html").text();
-        string next = c.Post(action(page), "JdgFrame", "top", field(page), "typed", button(page), "NotActivated").text();
-        Assert.Equal("Type&nbsp;a&nbsp;text&nbsp;and&nbsp;press&nbsp;Copy", label(next));
-        Assert.Contains("value=\"typed\"", next);
-    }
-
-    [Fact]
     public void ReInitStartsANewSessionManager()
     {
         Client c = new Client();
@@ -73,16 +63,6 @@ public class MainPageTests
         string again = c.Get("/html?ReInit=1").text();
         Assert.NotSame(first, CATSessionManager.getSessionManager(c.Session));
         Assert.Equal("Type&nbsp;a&nbsp;text&nbsp;and&nbsp;press&nbsp;Copy", label(again));
-    }
-
-    [Fact]
-    public void FrameRequestWithoutSessionManagerRedirectsToLogout()
-    {
-        string page = new Client().Post("/html", "JdgFrame", "top", "JDGW_Win1_Home_ButtonArea_Copy", "Activate").text();
-        Assert.Contains("function onLoadJdgForm() {\nJdg_redirect('/logout", page);
-        Assert.Contains("',top);", page);
-        Assert.Contains("CATJDialog.js", page);
-        Assert.DoesNotContain("(CATLabel)", page);
     }
 
     [Fact]
@@ -99,18 +79,5 @@ public class MainPageTests
         Assert.DoesNotContain("<form name='JdgForm'", page);
         // The session survives: the next request renders normally.
         Assert.Contains("(CATLabel)", c.Get("/html/Home").text());
-    }
-
-    [Fact]
-    public void ClipboardChecksumIsLengthAndCapitalHexOfFirstMiddleLastCharacters()
-    {
-        Client c = new Client();
-        string page = c.Get("/html").text();
-        Assert.Contains("<input Name='ClipboardChecksum' Type=Hidden Value='0'>", page);
-        page = c.Post(action(page), "JdgFrame", "top", "JdgClipboard", "Hello").text();
-        Assert.Contains("<input Name='ClipboardChecksum' Type=Hidden Value='5.486C6F'>", page);
-        // The posted clipboard is decoded as UTF-8, like the widgets' values.
-        page = c.Post(action(page), "JdgFrame", "top", "JdgClipboard", "\u00e9t\u00e9").text();
-        Assert.Contains("<input Name='ClipboardChecksum' Type=Hidden Value='3.E974E9'>", page);
     }
 }

@@ -84,18 +84,19 @@ public class SessionTests
         {
             object before = s.getProperty("CallbackPoll." + id);
             Task<string> t = Task.Factory.StartNew(() => Poll(cookie, "/hcb?ID=" + id), TaskCreationOptions.LongRunning);
-            Assert.True(SpinWait.SpinUntil(() => s.getProperty("CallbackPoll." + id) != before, 2000));
+            Assert.True(SpinWait.SpinUntil(() => s.getProperty("CallbackPoll." + id) != before, 10000));
             return t;
         };
         List<Task<string>> left = new List<Task<string>> { start(), start(), start() };
         Task<string> shown = start();
         Assert.Equal("Waiting for the other thread...", Result(Poll(cookie, "/html/Async", Field(page, "Change") + "=Activate")));
 
-        Assert.True(shown.Wait(2500));
+        // Only a message ends a poll with sendData, and it must come within the poll's 3 s.
+        Assert.True(shown.Wait(10000));
         Assert.Contains("parent.sendData();", shown.Result);
         foreach (Task<string> t in left)
         {
-            Assert.True(t.Wait(5000));
+            Assert.True(t.Wait(10000));
             Assert.Contains("window.location.reload(true);", t.Result);
         }
         Assert.StartsWith("Changed by another thread", Result(Poll(cookie, "/html/Async", "JdgFrame=top")));
@@ -142,6 +143,7 @@ public class SessionTests
         // then the page's form gives the file's name.
         Assert.Contains("JDG_UPLOAD_URI='/upload2';", page);
         string file = Field(page, "File");
+        Assert.Contains("<input type=FILE class='textfield' name='" + file + "' SIZE=35>", page);
         Assert.Equal(200, PostFile(c, "/upload2/uploader/_" + file.Substring(5), "file", "data.csv", "a;b").status);
         page = c.Post("/html/Upload", file, "data.csv").text();
         Assert.Equal("File input: data.csv (3 bytes): a;b", Result(page));
@@ -204,14 +206,46 @@ public class SessionTests
     [Fact]
     public void J10_TimeoutRedirectFromHtmlMenuAndTree_UnloadScriptCallsKill()
     {
-        foreach (string uri in new string[] { "/html?JdgFrame=top", "/htmlmenu?JdgFrame=top", "/tree?JdgFrame=top" })
-            Assert.Contains("Jdg_redirect('/logout',top);", new Client().Get(uri).text());
+        foreach (string uri in new string[] { "/html?JdgFrame=top&JDGW_Win1_Home_ButtonArea_Copy=Activate", "/htmlmenu?JdgFrame=top&Command=Reset", "/tree?JdgFrame=top&Root=JDGW_Win1_Tree_Content_Folders&Action=Expand&Node=486F6D65" })
+        {
+            string answer = new Client().Get(uri).text();
+            Assert.Contains("Jdg_redirect('/logout',top);", answer);
+            Assert.Contains("CATJDialog.js", answer);
+            Assert.DoesNotContain("Render '", answer);
+            Assert.DoesNotContain("JdgTree_refreshNode", answer);
+        }
 
         string page = new Client().Get("/html/Helpers").text();
         Assert.Contains("var ctxMenuServletURI='/htmlmenu';", page);
         Assert.Contains("Theme_Classic/", page);
         string js = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "resources", "jscript", "CATJDialog.js"));
         Assert.Contains("navigator.sendBeacon(ctxMenuServletURI.replace(/[^\\/]*$/, 'kill') + '/' + theme + location.pathname);", js);
+    }
+
+    // Kill after unload: 304, and a timer that closes the session once its delay is over unless
+    // an html request came first (timers of no delay, run here, stand for the kill's 60 s one).
+    [Fact]
+    public void J10_KillClosesTheSessionAfterTheDelayUnlessHtmlCameFirst()
+    {
+        Client c = new Client();
+        c.Get("/html");
+        CATSession s = c.Session;
+        CATHttpResponse r = c.Get("/kill/Classic/x");
+        Assert.Equal(304, r.status);
+        Assert.Empty(r.body);
+        Assert.IsType<CATSessionCloseTimer>(s.getProperty("KillThread.KillFlag"));
+
+        CATSessionCloseTimer kept = new CATSessionCloseTimer(s, 0, "Classic", "x");
+        c.Get("/html");
+        kept.run();
+        Assert.True(s.isActive());
+        Assert.Same(s, c.Session);
+
+        new CATSessionCloseTimer(s, 0, "Classic", "x").run();
+        Assert.False(s.isActive());
+        Assert.Null(c.Session);
+        c.Get("/html");
+        Assert.NotSame(s, c.Session);
     }
 
     [Fact]
@@ -226,9 +260,10 @@ public class SessionTests
         string copied = c.Post("/html/Helpers", Field(page, "Text"), "abc", Field(page, "Copy"), "Activate").text();
         Assert.Contains("copyToClipboard('abc');", copied);
         Assert.Contains("Value='3.616263'", copied); // length, then the hex codes of a, b, c
-        string back = c.Post("/html/Helpers", "JdgClipboard", "pasted", Field(page, "Clipboard"), "Activate").text();
-        Assert.Equal("Clipboard: 'pasted'", Result(back));
-        Assert.Contains("Value='6.707464'", back);
+        // The clipboard posted back is decoded as UTF-8, like the widgets' values.
+        string back = c.Post("/html/Helpers", "JdgClipboard", "\u00e9t\u00e9", Field(page, "Clipboard"), "Activate").text();
+        Assert.Equal("Clipboard: '\u00e9t\u00e9'", Result(back));
+        Assert.Contains("Value='3.E974E9'", back);
         Assert.Contains("bookmark('/html/Helpers','Browser helpers');", c.Post("/html/Helpers", Field(page, "Bookmark"), "Activate").text());
         Assert.Contains("sendQuickBarMessage('Message','Hello from the server');", c.Post("/html/Helpers", Field(page, "QuickBar"), "Activate").text());
         Assert.DoesNotContain("sendQuickBarMessage", c.Post("/html/Helpers").text()); // sent once

@@ -8,6 +8,12 @@ using Xunit;
 
 // The table (issue 8) through the example command "Table": 25 parts, 8 rows a page, columns
 // Name (10 characters, sortable), Kind (image), In stock (check), Details (action link).
+// DataCaching turns on a setting the back end keeps for the whole process (read by every table
+// and tree page): these tests run alone, after the others.
+[CollectionDefinition("ProcessSetting", DisableParallelization = true)]
+public class ProcessSetting { }
+
+[Collection("ProcessSetting")]
 public class TableTests
 {
     private const string T = "JDGW_Win1_Table_Content_Parts";

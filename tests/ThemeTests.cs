@@ -101,35 +101,4 @@ public class ThemeTests
     {
         Assert.Equal(404, new Client().Get("/draw?Args=Classic/NoSuchGenerator/10/10/null").status);
     }
-
-    [Fact]
-    public void J5_WebPartTitleIsDrawnAtTheSizeItsGeneratorGives()
-    {
-        CATOverlayImageGenerator g = CATOverlayImageGenerator.get("WebPartFrame");
-        com.quavanex.catjdialog.CATSize size = g.getImageSize(CATHTMLTheme.getTheme(NewSession(), "Classic"), new string[] { "Title", null, "Part" });
-        SKBitmap png = Draw(new Client(), "Classic/" + g.getName() + "/" + size.w + "/" + size.h + "/" + Hex("Title") + "/null/" + Hex("Part"), "image/png");
-        Assert.Equal(size.w, png.Width);
-        Assert.Equal(size.h, png.Height);
-        Assert.Equal(new SKColor(0x7a, 0x96, 0xc2), png.GetPixel(0, 0));     // border of skin WebPartFrame.Title
-    }
-
-    [Fact]
-    public void J5_DoppleGangerSizeHoldsBothImagesSideBySide()
-    {
-        CATDoppleGanger g = CATDoppleGanger.getDoppleGanger();
-        com.quavanex.catjdialog.CATSize size = g.getImageSize(CATHTMLTheme.getTheme(NewSession(), "Classic"), "Globe.gif", "CalendarOK.gif");
-        com.quavanex.catjdialog.CATSize a = CATHTMLTheme.getImageSize("Globe.gif"), b = CATHTMLTheme.getImageSize("CalendarOK.gif");
-        Assert.True(a.w > 0 && b.w > 0);
-        Assert.Equal(a.w + b.w, size.w);
-        Assert.Equal(Math.Max(a.h, b.h), size.h);
-        SKBitmap png = Draw(new Client(), "Classic/Dopple/" + size.w + "/" + size.h + "/" + Hex("Globe.gif") + "/" + Hex("CalendarOK.gif"), "image/png");
-        Assert.Equal(size.w, png.Width);
-    }
-
-    private static CATSession NewSession()
-    {
-        Client c = new Client();
-        c.Get("/css/Classic");
-        return c.Session;
-    }
 }

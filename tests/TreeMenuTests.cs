@@ -89,17 +89,6 @@ public class TreeMenuTests
         Assert.Equal("Selected: Home/Pictures", Label(c.Post("/html/Tree", "JdgFrame", "top", Folders + "&Selection", KeyPath("Home", "Pictures")).text()));
     }
 
-    // 2. A tree (or menu) request after the session ended redirects the page to the logout servlet.
-    [Fact]
-    public void TreeAndMenuServletsRedirectToLogoutWithoutSession()
-    {
-        string answer = new Client().Get("/tree?JdgFrame=top&JdgForm=JdgForm&Root=" + Folders + "&Action=Expand&Node=" + Hex("Home")).text();
-        Assert.Matches(@"Jdg_redirect\('/logout[^']*',top\);", answer);
-        Assert.DoesNotContain("JdgTree_refreshNode", answer);
-        answer = new Client().Get("/htmlmenu?JdgFrame=top&JdgForm=JdgForm&Widget=" + Folders + "&ItemID=" + Hex("Home") + "&Command=Reset").text();
-        Assert.Matches(@"Jdg_redirect\('/logout[^']*',top\);", answer);
-    }
-
     // 3. The selection posted with the page reaches the model (multiple selection, key mode).
     [Fact]
     public void PageSelectionReachesTheModel()

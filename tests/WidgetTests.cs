@@ -153,13 +153,6 @@ public class WidgetTests
         Assert.Matches("Focus' \\(CATFocus\\) -->\\s*<script type=\"text/javascript\">\\s*window.focus\\(\\);\\s*</script>", _page);
     }
 
-    [Fact]
-    public void FileUploaderPostsFileName()
-    {
-        Assert.Contains("<input type=FILE class='textfield' name='" + _w + "File' SIZE=35>", _page);
-        Assert.Equal("File report.txt", result(post("File", "report.txt")));
-    }
-
     // Harmless mistakes the code checks: the untouched button value "NotActivated" activates
     // nothing, and a date that does not exist keeps the typed text with no date (KO icon).
     [Fact]

@@ -13,7 +13,6 @@ namespace com.quavanex.catjdialog
         public int w;
         public int h;
         public CATSize(int w, int h) { this.w = w; this.h = h; }
-        public override string ToString() { return "CATSize(" + w + "," + h + ")"; }
     }
 
     public class CATRect
@@ -23,7 +22,6 @@ namespace com.quavanex.catjdialog
         public int w;
         public int h;
         public CATRect(int x, int y, int w, int h) { this.x = x; this.y = y; this.w = w; this.h = h; }
-        public override string ToString() { return "CATRect(" + x + "," + y + "," + w + "," + h + ")"; }
     }
 
     // ---------------------------------------------------------------- notifications / callbacks
@@ -32,14 +30,12 @@ namespace com.quavanex.catjdialog
     {
         private string _name;
         public CATNotification(string iName) { _name = iName; }
-        public virtual string getName() { return _name; }
         public override bool Equals(object iOther)
         {
             if (ReferenceEquals(this, iOther)) return true;
             return iOther != null && iOther.GetType() == GetType() && _name == ((CATNotification)iOther)._name;
         }
         public override int GetHashCode() { return GetType().GetHashCode() ^ (_name == null ? 0 : _name.GetHashCode()); }
-        public override string ToString() { return GetType().Name + "(" + _name + ")"; }
     }
 
     // A notification that carries the item or value it is about (toolbar item, menu command, ...).
@@ -202,7 +198,7 @@ namespace com.quavanex.catjdialog
                 iParent.addChild(this);
         }
 
-        // Adds a child at the end; subclasses hook here (e.g. CATFrame sends its new-child notification).
+        // Adds a child at the end; subclasses hook here (e.g. CATContainer sends its new-child notification).
         protected virtual void addChild(CATDialog iChild)
         {
             lock (_children) _children.Add(iChild);
@@ -389,7 +385,6 @@ namespace com.quavanex.catjdialog
         public static readonly CATNotification _refreshModel = new CATNotification("refreshModel");
         public static readonly CATNotification _refreshSelection = new CATNotification("refreshSelection");
         public static readonly CATNotification _refreshVisibility = new CATNotification("refreshVisibility");
-        public static readonly CATNotification _refreshScrollbar = new CATNotification("refreshScrollbar");
         public static readonly CATNotification _refreshTree = new CATNotification("refreshTree");
         public static readonly CATNotification _refreshText = new CATNotification("refreshText");
         public static readonly CATNotification _asynchronousRefresh = new CATNotification("asynchronousRefresh");

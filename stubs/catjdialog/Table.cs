@@ -12,7 +12,7 @@ namespace com.quavanex.catjdialog
         private CATKeyTableModel _model;
         private CATMenuModel _toolbar, _menu;
         private CATMenuNotification _menuNotification = new CATMenuNotification();
-        private int _selectionMode, _firstLine, _lineGroup = 1, _height = 10, _minWidth;
+        private int _selectionMode, _firstLine, _height = 10;
         private bool _multiple, _exportable;
         private string[] _selectedKeys = new string[0];
         private CATCellSelection _selection, _activatedCell, _activatedLink;
@@ -22,7 +22,7 @@ namespace com.quavanex.catjdialog
         private CATSetting _prefsRepo;
         private readonly CATNotification _rowSelect = new CATNotification("TableRowSelect"), _cellSelect = new CATNotification("TableCellSelect"),
             _cellAction = new CATNotification("TableCellAction"), _link = new CATNotification("TableLink"),
-            _toolbarCommand = new CATNotification("TableToolbarCommand"), _sort = new CATNotification("TableSort"), _filter = new CATNotification("TableFilter");
+            _toolbarCommand = new CATNotification("TableToolbarCommand");
 
         public CATTable(CATDialog iParent, string iName) : base(iParent, iName) { }
 
@@ -45,9 +45,7 @@ namespace com.quavanex.catjdialog
         public virtual bool getExportable() { return _exportable; }
         public virtual void setExportable(bool iExportable) { _exportable = iExportable; refresh(); }
         public virtual string[] getSelectedKeys() { return _selectedKeys; }
-        public virtual void setSelectedKeys(string[] iKeys) { _selectedKeys = iKeys != null ? iKeys : new string[0]; refresh(); }
         public virtual CATCellSelection getSelection() { return _selection; }
-        public virtual void setSelection(CATCellSelection iCell) { _selection = iCell; refresh(); }
         public virtual CATCellSelection getActivatedCell() { return _activatedCell; }
         public virtual CATCellSelection getActivatedLink() { return _activatedLink; }
         public virtual string getToolbarCommand() { return _toolbarItem; }
@@ -55,20 +53,18 @@ namespace com.quavanex.catjdialog
         public virtual string getFilter(int iColumn) { return (string) _filters.get(new java.lang.Integer(iColumn)); }
         public virtual int getFirstLine() { return _firstLine; }
         public virtual void setFirstLine(int iLine) { _firstLine = System.Math.Max(0, iLine); }
-        public virtual int getLineGroup() { return _lineGroup; }
-        public virtual void setLineGroup(int iLineGroup) { _lineGroup = iLineGroup; refresh(); }
+        // rows are counted one by one (no group of rows shown as one)
+        public virtual int getLineGroup() { return 1; }
         // number of visible rows
         public virtual int getHeight() { return _height; }
         public virtual void setHeight(int iRows) { _height = iRows; refresh(); }
-        public virtual int getMinWidth() { return _minWidth; }
-        public virtual void setMinWidth(int iChars) { _minWidth = iChars; refresh(); }
+        // the table is as wide as its columns need (no minimum of its own)
+        public virtual int getMinWidth() { return 0; }
         public virtual CATNotification getCellActionNotification() { return _cellAction; }
         public virtual CATNotification getCellSelectNotification() { return _cellSelect; }
         public virtual CATNotification getRowSelectNotification() { return _rowSelect; }
         public virtual CATNotification getLinkNotification() { return _link; }
         public virtual CATNotification getToolbarNotification() { return _toolbarCommand; }
-        public virtual CATNotification getSortNotification() { return _sort; }
-        public virtual CATNotification getFilterNotification() { return _filter; }
         // the preference repository being edited while the table is customised, null otherwise
         public virtual CATSetting _internalGetPrefsRepo() { return _prefsRepo; }
         public virtual void _internalSetPrefsRepo(CATSetting iRepo) { _prefsRepo = iRepo; }
@@ -108,14 +104,12 @@ namespace com.quavanex.catjdialog
             _lastSort = new CATColumnSort(iColumn, iAscending);
             _firstLine = 0;
             if (_model != null) _model.sort(this, iColumn, iAscending);
-            iNotifications.add(this, _sort);
         }
         public virtual void _internalSetFilter(CATNotificationList iNotifications, int iColumn, string iFilter)
         {
             if (iFilter == null) _filters.remove(new java.lang.Integer(iColumn));
             else _filters.put(new java.lang.Integer(iColumn), iFilter);
             _firstLine = 0;
-            iNotifications.add(this, _filter);
         }
     }
 

@@ -85,10 +85,7 @@ namespace com.quavanex.catjdialog
         private CATKeyPathTreeModel _model;
         private bool _keyPathMode;
         private bool _multipleSelection;
-        private bool _scrollable;
         private bool _displayRoot = true;
-        private int _minWidth = 20;
-        private int _minRows = 10;
         private CATMenuModel _menu;
         private CATMenuNotification _menuNotification = new CATMenuNotification();
         private CATRecord _record;
@@ -103,17 +100,16 @@ namespace com.quavanex.catjdialog
         public virtual void setKeyPathMode(bool iKeyPathMode) { _keyPathMode = iKeyPathMode; refresh(); }
         public virtual bool getMultipleSelection() { return _multipleSelection; }
         public virtual void setMultipleSelection(bool iMultiple) { _multipleSelection = iMultiple; refresh(); }
-        public virtual bool getScrollable() { return _scrollable; }
-        public virtual void setScrollable(bool iScrollable) { _scrollable = iScrollable; }
         public virtual bool getDisplayRoot() { return _displayRoot; }
         public virtual void setDisplayRoot(bool iDisplayRoot) { _displayRoot = iDisplayRoot; refresh(); }
-        public virtual int getMinWidth() { return _minWidth; }
-        public virtual int getMinRows() { return _minRows; }
-        public virtual void setMinSize(int iWidth, int iRows) { _minWidth = iWidth; _minRows = iRows; }
+        // A tree takes at least 20 characters by 10 rows in a layout; it is not put in a scrolled area.
+        public virtual bool getScrollable() { return false; }
+        public virtual int getMinWidth() { return 20; }
+        public virtual int getMinRows() { return 10; }
         public virtual CATRecord getRecordSupport() { return _record; }
 
         // The content changed: the page shows the tree again from the model.
-        public virtual void refresh() { sendNotification(CATPrivate._refreshTree); }
+        private void refresh() { sendNotification(CATPrivate._refreshTree); }
 
         // The children of one node changed: only that node is sent again.
         public virtual void refreshNode(string[] iKeyPath) { sendNotification(new CATNodeRefreshNotification("", iKeyPath)); }
@@ -173,10 +169,7 @@ namespace com.quavanex.catjdialog
         private static string[][] one(string[] iPath) { return iPath == null ? new string[0][] : new string[][] { iPath }; }
 
         // The application sets the selection: the page is told.
-        public virtual void setSelectedKey(string iKey) { select(null, paths(iKey == null ? null : new string[] { iKey })); }
-        public virtual void setSelectedKeys(string[] iKeys) { select(null, paths(iKeys)); }
         public virtual void setSelectedKeyPath(string[] iKeyPath) { select(null, one(iKeyPath)); }
-        public virtual void setSelectedKeyPaths(string[][] iKeyPaths) { select(null, iKeyPaths == null ? new string[0][] : iKeyPaths); }
 
         // The user selected: the selection callbacks run, when the selection did change.
         public virtual void _internalSetSelectedKey(CATNotificationList iNotifications, string iKey) { select(iNotifications, paths(iKey == null ? null : new string[] { iKey })); }

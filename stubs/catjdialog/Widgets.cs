@@ -20,14 +20,12 @@ namespace com.quavanex.catjdialog
         public CATLogoutButton(CATDialog iParent, string iName) : base(iParent, iName) { }
     }
 
-    // A button that posts a file to the upload servlet; the uploader ID defaults to the path.
+    // A button that posts a file to the upload servlet; its path is the uploader ID.
     public class CATUploadForm : CATButton
     {
-        private string _id;
         private string[] _extensions;
         public CATUploadForm(CATDialog iParent, string iName) : base(iParent, iName) { }
-        public virtual string getID() { return _id != null ? _id : getPath(); }
-        public virtual void setID(string iID) { _id = iID; }
+        public virtual string getID() { return getPath(); }
         public virtual string[] getAcceptedExtensions() { return _extensions; }
         public virtual void setAcceptedExtensions(string[] iExtensions) { _extensions = iExtensions; }
     }
@@ -146,7 +144,6 @@ namespace com.quavanex.catjdialog
 
     public class CATTextField : CATDialog
     {
-        private static readonly CATNotification _textChanged = new CATNotification("TextChanged");
         private string _text = "";
         private string _expectedFormat;
         private int _width = 20;
@@ -155,12 +152,6 @@ namespace com.quavanex.catjdialog
         private bool _password;
         public CATTextField(CATDialog iParent, string iName) : base(iParent, iName) { }
         public virtual string getText() { return _text; }
-        public virtual void setText(string iText)
-        {
-            if (_text == iText) return;
-            _text = iText;
-            sendNotification(CATPrivate._refreshText);
-        }
         // A regular expression the browser checks the text against (red/green LED).
         public virtual string getExpectedFormat() { return _expectedFormat; }
         public virtual void setExpectedFormat(string iRegExp) { _expectedFormat = iRegExp; }
@@ -173,13 +164,11 @@ namespace com.quavanex.catjdialog
         public virtual void setMaxLength(int iLength) { _maxLength = iLength; }
         public virtual bool getPassword() { return _password; }
         public virtual void setPassword(bool iPassword) { _password = iPassword; }
-        public virtual CATNotification getTextChangedNotification() { return _textChanged; }
 
+        // The application reads the text when it needs it: no notification.
         public virtual void _internalSetText(CATNotificationList iNotifications, string iText)
         {
-            if (iText == null || iText == _text) return;
-            _text = iText;
-            iNotifications.add(this, getTextChangedNotification());
+            if (iText != null) _text = iText;
         }
     }
 
@@ -199,44 +188,25 @@ namespace com.quavanex.catjdialog
         public override int GetHashCode() { return (_year * 12 + _month) * 31 + _day; }
     }
 
-    // Edits a date as text in the edit format (letters d, M, y between separators, e.g. dd/MM/yyyy).
+    // Edits a date as text in the edit format dd/MM/yyyy.
     public class CATDateEditor : CATDialog
     {
         private static readonly CATNotification _dateChanged = new CATNotification("DateChanged");
+        private const string FORMAT = "dd/MM/yyyy";
         private CATDate _date;
         private string _input;
-        private string _format = "dd/MM/yyyy";
         public CATDateEditor(CATDialog iParent, string iName) : base(iParent, iName) { }
         public virtual CATDate getDate() { return _date; }
-        public virtual void setDate(CATDate iDate)
-        {
-            _date = iDate;
-            _input = null;
-            sendNotification(CATPrivate._refreshContent);
-        }
-        public virtual string getEditFormat() { return _format; }
-        public virtual void setEditFormat(string iFormat) { _format = iFormat; }
+        public virtual string getEditFormat() { return FORMAT; }
         public virtual CATNotification getDateChangedNotification() { return _dateChanged; }
 
-        // What the field shows: the text last typed, else the date in the edit format, else null.
-        public virtual string _internalGetInputValue()
-        {
-            if (_input != null || _date == null) return _input;
-            string s = "";
-            foreach (string t in split(_format, true))
-            {
-                if (t[0] == 'd') s += _date.getDate().ToString().PadLeft(t.Length, '0');
-                else if (t[0] == 'M') s += (_date.getMonth() + 1).ToString().PadLeft(t.Length, '0');
-                else if (t[0] == 'y') s += (_date.getYear() + 1900).ToString().PadLeft(t.Length, '0');
-                else s += t;
-            }
-            return s;
-        }
+        // What the field shows: the text last typed.
+        public virtual string _internalGetInputValue() { return _input; }
 
         // Keeps the typed text; the date is the one it reads as, or null when it does not read.
         public virtual void _internalSetInputValue(CATNotificationList iNotifications, string iValue)
         {
-            if (iValue == _internalGetInputValue()) return;
+            if (iValue == _input) return;
             CATDate old = _date;
             _input = iValue;
             _date = parse(iValue);
@@ -244,51 +214,27 @@ namespace com.quavanex.catjdialog
                 iNotifications.add(this, getDateChangedNotification());
         }
 
-        private CATDate parse(string iValue)
+        // Day, month and year in the order of the format, between any separators.
+        private static CATDate parse(string iValue)
         {
             if (iValue == null) return null;
-            List<string> fields = split(_format, false);
-            List<string> values = new List<string>();
-            foreach (string v in iValue.Split(new char[] { '/', '.', '-', ' ', ':' }, StringSplitOptions.RemoveEmptyEntries))
-                values.Add(v);
-            if (fields.Count != values.Count) return null;
-            int d = 0, m = 0, y = 0;
-            for (int i = 0; i < fields.Count; i++)
-            {
-                int n;
-                if (!int.TryParse(values[i], out n)) return null;
-                if (fields[i][0] == 'd') d = n; else if (fields[i][0] == 'M') m = n; else if (fields[i][0] == 'y') y = n;
-            }
+            string[] values = iValue.Split(new char[] { '/', '.', '-', ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
+            if (values.Length != 3) return null;
+            int d, m, y;
+            if (!int.TryParse(values[0], out d) || !int.TryParse(values[1], out m) || !int.TryParse(values[2], out y)) return null;
             if (y < 100) y += 2000;
-            if (m < 1 || m > 12 || d < 1 || d > DateTime.DaysInMonth(y, m)) return null;
+            if (y > 9999 || m < 1 || m > 12 || d < 1 || d > DateTime.DaysInMonth(y, m)) return null;
             return new CATDate(y, m - 1, d);
-        }
-
-        // The runs of d, M and y of the format (with the separators between them when asked).
-        private static List<string> split(string iFormat, bool iWithSeparators)
-        {
-            List<string> r = new List<string>();
-            int i = 0;
-            while (i < iFormat.Length)
-            {
-                int j = i + 1;
-                while (j < iFormat.Length && iFormat[j] == iFormat[i]) j++;
-                if ("dMy".IndexOf(iFormat[i]) >= 0 || iWithSeparators)
-                    r.Add(iFormat.Substring(i, j - i));
-                i = j;
-            }
-            return r;
         }
     }
 
     public class CATFileUploader : CATDialog
     {
         private static readonly CATNotification _fileChanged = new CATNotification("FileNameChanged");
-        private int _width = 35;
-        private string _fileName;
+        private string _fileName = "";
         public CATFileUploader(CATDialog iParent, string iName) : base(iParent, iName) { }
-        public virtual int getWidth() { return _width; }
-        public virtual void setWidth(int iColumns) { _width = iColumns; }
+        // Width in characters.
+        public virtual int getWidth() { return 35; }
         public virtual string getFileName() { return _fileName; }
         public virtual CATNotification getFileNameChangedNotification() { return _fileChanged; }
         public virtual void _internalSetFileName(CATNotificationList iNotifications, string iFileName)
@@ -327,11 +273,31 @@ namespace com.quavanex.catjdialog
     }
 
     // ---------------------------------------------------------------- containers
-    // Lays its children out on a grid: each child needs setConstraints.
-    public class CATFrame : CATDialog
+    // A container whose renderer shows its children again when one comes or goes.
+    public class CATContainer : CATDialog
     {
         private static readonly CATNotification _newChild = new CATNotification("NewChild");
         private static readonly CATNotification _removeChild = new CATNotification("RemoveChild");
+        public CATContainer(CATDialog iParent, string iName) : base(iParent, iName) { }
+        public virtual CATNotification getNewChildNotification() { return _newChild; }
+        public virtual CATNotification getRemoveChildNotification() { return _removeChild; }
+
+        protected override void addChild(CATDialog iChild)
+        {
+            base.addChild(iChild);
+            sendNotification(getNewChildNotification());
+        }
+
+        protected override void removeChild(CATDialog iChild)
+        {
+            base.removeChild(iChild);
+            sendNotification(getRemoveChildNotification());
+        }
+    }
+
+    // Lays its children out on a grid: each child needs setConstraints.
+    public class CATFrame : CATContainer
+    {
         private Dictionary<string, GC> _constraints = new Dictionary<string, GC>();
         private Hashtable _columnW = new Hashtable();
         private Hashtable _rowW = new Hashtable();
@@ -350,49 +316,36 @@ namespace com.quavanex.catjdialog
             sendNotification(CATPrivate._refreshContent);
         }
 
-        // Extra width/height goes to the weighted columns/rows, in proportion.
-        public virtual void setColumnWeight(int iColumn, int iWeight) { _columnW.put(new java.lang.Integer(iColumn), new java.lang.Integer(iWeight)); }
+        // Extra height goes to the weighted rows, in proportion (no column has a weight).
         public virtual void setRowWeight(int iRow, int iWeight) { _rowW.put(new java.lang.Integer(iRow), new java.lang.Integer(iWeight)); }
         public virtual Hashtable getColumnW() { return _columnW; }
         public virtual Hashtable getRowW() { return _rowW; }
         public virtual bool getPacked() { return _packed; }
         public virtual void setPacked(bool iPacked) { _packed = iPacked; }
-        public virtual CATNotification getNewChildNotification() { return _newChild; }
-        public virtual CATNotification getRemoveChildNotification() { return _removeChild; }
-
-        protected override void addChild(CATDialog iChild)
-        {
-            base.addChild(iChild);
-            sendNotification(getNewChildNotification());
-        }
 
         protected override void removeChild(CATDialog iChild)
         {
-            base.removeChild(iChild);
             lock (_constraints) _constraints.Remove(iChild.getName());
-            sendNotification(getRemoveChildNotification());
+            base.removeChild(iChild);
         }
     }
 
-    // A window's frame: title, optional toolbar (a menu model), content (setContent, else the
-    // first child not named "ButtonArea") and default button.
+    // A window's frame: title, optional toolbar (a menu model), content (the first child not
+    // named "ButtonArea") and default button.
     public class CATDialogFrame : CATDialog, CATITitleDialog, CATIDefaultButton
     {
         private static readonly CATNotification _toolbar = new CATItemNotification("Toolbar", null);
-        private CATDialog _content;
         private CATMenuModel _toolbarModel;
         private CATButton _defaultButton;
         public CATDialogFrame(CATDialog iParent, string iName) : base(iParent, iName) { }
 
         public virtual CATDialog getContent()
         {
-            if (_content != null) return _content;
             foreach (CATDialog c in childArray())
                 if (c.getName() != "ButtonArea")
                     return c;
             return null;
         }
-        public virtual void setContent(CATDialog iContent) { _content = iContent; }
         public virtual CATMenuModel getToolbar() { return _toolbarModel; }
         public virtual void setToolbar(CATMenuModel iModel) { _toolbarModel = iModel; }
         public virtual CATButton getDefaultButton() { return _defaultButton; }
@@ -430,9 +383,6 @@ namespace com.quavanex.catjdialog
         private CATDialog _command;
         private CATDialog _tree;
         private CATDialog _property;
-        private int _toolbarLayout;
-        private bool _systemToolbarVisible;
-        private bool _toolbarExpanded = true;
         public CATBrowser(CATDialog iParent, string iName) : base(iParent, iName) { }
         public virtual string getURL() { return _url; }
         public virtual void setURL(string iURL)
@@ -451,13 +401,11 @@ namespace com.quavanex.catjdialog
         public virtual void setTree(CATDialog iTree) { _tree = iTree; }
         public virtual CATDialog getProperty() { return _property; }
         public virtual void setProperty(CATDialog iProperty) { _property = iProperty; }
-        // 0: the toolbar is a column left of everything; else a row above the tree.
-        public virtual int getToolbarLayout() { return _toolbarLayout; }
-        public virtual void setToolbarLayout(int iLayout) { _toolbarLayout = iLayout; }
-        public virtual bool getSystemToolbarVisible() { return _systemToolbarVisible; }
-        public virtual void setSystemToolbarVisible(bool iVisible) { _systemToolbarVisible = iVisible; }
-        public virtual bool getToolbarExpanded() { return _toolbarExpanded; }
-        public virtual void setToolbarExpanded(bool iExpanded) { _toolbarExpanded = iExpanded; }
+        // The toolbar is a column left of everything (layout 0, not a row above the tree), expanded,
+        // with the system toolbar below it kept small.
+        public virtual int getToolbarLayout() { return 0; }
+        public virtual bool getSystemToolbarVisible() { return false; }
+        public virtual bool getToolbarExpanded() { return true; }
     }
 
     // One tab per visible child (its title, else its name); shows the selected child.
@@ -465,7 +413,6 @@ namespace com.quavanex.catjdialog
     {
         private static readonly CATNotification _selectionChanged = new CATNotification("SelectionChanged");
         private string _selection;
-        private bool _tabVisibility = true;
         public CATTabPage(CATDialog iParent, string iName) : base(iParent, iName) { }
 
         public virtual string getSelection()
@@ -474,13 +421,6 @@ namespace com.quavanex.catjdialog
             System.Collections.IEnumerator e = getTabs();
             e.MoveNext();
             return (string)e.Current;
-        }
-
-        public virtual void setSelection(string iTabName)
-        {
-            if (iTabName == _selection) return;
-            _selection = iTabName;
-            sendNotification(CATPrivate._refreshSelection);
         }
 
         public virtual System.Collections.IEnumerator getTabs()
@@ -498,8 +438,8 @@ namespace com.quavanex.catjdialog
             return c != null && c.getTitle() != null ? c.getTitle() : iTabName;
         }
 
-        public virtual bool getTabVisibility() { return _tabVisibility; }
-        public virtual void setTabVisibility(bool iVisible) { _tabVisibility = iVisible; }
+        // The tabs are always shown.
+        public virtual bool getTabVisibility() { return true; }
         public virtual CATNotification getSelectionChangedNotification() { return _selectionChanged; }
 
         public virtual void _internalSetSelection(CATNotificationList iNotifications, string iTabName)
@@ -516,7 +456,6 @@ namespace com.quavanex.catjdialog
     // between them. Finish sends getFinishNotification().
     public class CATWizard : CATDialog
     {
-        private static readonly CATNotification _pageChanged = new CATNotification("PageChanged");
         private static readonly CATNotification _finish = new CATNotification("Finish");
         private string _image;
         private string _position;
@@ -556,7 +495,6 @@ namespace com.quavanex.catjdialog
             sendNotification(CATPrivate._refreshSelection);
         }
 
-        public virtual CATNotification getPageChangedNotification() { return _pageChanged; }
         public virtual CATNotification getFinishNotification() { return _finish; }
 
         public virtual void onBack(CATDialog iDialog, CATNotification iNotification, object iData) { move(-1); }
@@ -569,7 +507,6 @@ namespace com.quavanex.catjdialog
             int i = p.IndexOf(getPosition()) + iStep;
             if (i < 0 || i >= p.Count) return;
             setPosition(p[i]);
-            sendNotification(getPageChangedNotification());
         }
 
         private List<string> pages()
@@ -585,10 +522,8 @@ namespace com.quavanex.catjdialog
     }
 
     // A bordered panel with a title image; its content is its first child.
-    public class CATWebPartFrame : CATDialog
+    public class CATWebPartFrame : CATContainer
     {
-        private static readonly CATNotification _newChild = new CATNotification("NewChild");
-        private static readonly CATNotification _removeChild = new CATNotification("RemoveChild");
         private string _style;
         private bool _border = true;
         public CATWebPartFrame(CATDialog iParent, string iName) : base(iParent, iName) { }
@@ -601,33 +536,12 @@ namespace com.quavanex.catjdialog
             CATDialog[] c = childArray();
             return c.Length > 0 ? c[0] : null;
         }
-        public virtual CATNotification getNewChildNotification() { return _newChild; }
-        public virtual CATNotification getRemoveChildNotification() { return _removeChild; }
-
-        protected override void addChild(CATDialog iChild)
-        {
-            base.addChild(iChild);
-            sendNotification(getNewChildNotification());
-        }
-
-        protected override void removeChild(CATDialog iChild)
-        {
-            base.removeChild(iChild);
-            sendNotification(getRemoveChildNotification());
-        }
     }
 
     // A viewer shown in an iframe from an outside viewer server.
     public class CATViewer : CATDialog
     {
-        private string _url;
         public CATViewer(CATDialog iParent, string iName) : base(iParent, iName) { }
-        public virtual string getURL() { return _url; }
-        public virtual void setURL(string iURL)
-        {
-            _url = iURL;
-            sendNotification(CATPrivate._refreshUrl);
-        }
     }
 
     public class CAT2DViewer : CATViewer

@@ -12,21 +12,28 @@ namespace com.quavanex.catjsystem.catjsyenv
         // A layer over iParent: values set here hide the parent's, the others are read through.
         public CATEnvironment(CATEnvironment iParent) { _parent = iParent; }
 
-        // Reads name=value lines (UTF-8; blank lines and lines starting with # are skipped).
+        // Reads the file's name=value lines (see readLines).
         // CATMsgCatalogPath, the folder of the message catalogs, defaults to the file's folder.
         public static CATEnvironment load(string iPath)
         {
             CATEnvironment env = new CATEnvironment();
+            foreach (KeyValuePair<string, string> v in readLines(iPath)) env.setValue(v.Key, v.Value);
+            if (env.getValue("CATMsgCatalogPath", null) == null)
+                env.setValue("CATMsgCatalogPath", System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(iPath)));
+            return env;
+        }
+
+        // The name=value lines of a UTF-8 file, trimmed; blank lines, lines starting with # and
+        // lines without a name are skipped.
+        internal static IEnumerable<KeyValuePair<string, string>> readLines(string iPath)
+        {
             foreach (string line in System.IO.File.ReadAllLines(iPath))
             {
                 string t = line.Trim();
                 int eq = t.IndexOf('=');
                 if (t.Length == 0 || t.StartsWith("#") || eq <= 0) continue;
-                env.setValue(t.Substring(0, eq).Trim(), t.Substring(eq + 1).Trim());
+                yield return new KeyValuePair<string, string>(t.Substring(0, eq).Trim(), t.Substring(eq + 1).Trim());
             }
-            if (env.getValue("CATMsgCatalogPath", null) == null)
-                env.setValue("CATMsgCatalogPath", System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(iPath)));
-            return env;
         }
 
         public virtual string getValue(string iName, string iDefault)

@@ -33,7 +33,6 @@ namespace com.quavanex.catjsystem
             iRequest.setContentType(_types.TryGetValue(System.IO.Path.GetExtension(f.getPath()), out type) ? type : "application/octet-stream");
             iRequest.setDateHeader("Last-Modified", getLastModified(iPath, iSession, iRequest));
             byte[] data = System.IO.File.ReadAllBytes(f.getPath());
-            iRequest.setContentLength(data.Length);
             iRequest.getOutput().write(data, 0, data.Length);
         }
 

@@ -12,7 +12,8 @@ namespace com.quavanex.catjsystem
     public class CATMsgCatalog : CATMessageCatalog
     {
         private readonly CATEnvironment _env;
-        private readonly Dictionary<string, java.util.Properties> _catalogs = new Dictionary<string, java.util.Properties>();
+        // The files read so far, by path, for every session.
+        private static readonly Dictionary<string, java.util.Properties> _files = new Dictionary<string, java.util.Properties>();
 
         public CATMsgCatalog(CATEnvironment iEnv) { _env = iEnv; }
 
@@ -23,34 +24,27 @@ namespace com.quavanex.catjsystem
             return p != null ? p.getProperty(iKey) : null;
         }
 
-        // The catalog's keys and values (UTF-8 file; blank lines and # lines skipped); null when
-        // there is no such file.
+        // The catalog's keys and values (the file's name=value lines); null when there is no such file.
         public virtual java.util.Properties getCatalog(string iCatalog)
         {
-            lock (_catalogs)
+            string file = System.IO.Path.Combine(_env.getValue("CATMsgCatalogPath", "."), iCatalog + ".properties");
+            lock (_files)
             {
                 java.util.Properties p;
-                if (_catalogs.TryGetValue(iCatalog, out p)) return p;
-                string file = System.IO.Path.Combine(_env.getValue("CATMsgCatalogPath", "."), iCatalog + ".properties");
+                if (_files.TryGetValue(file, out p)) return p;
                 if (System.IO.File.Exists(file))
                 {
                     p = new java.util.Properties();
-                    foreach (string line in System.IO.File.ReadAllLines(file))
-                    {
-                        string t = line.Trim();
-                        int eq = t.IndexOf('=');
-                        if (t.Length == 0 || t.StartsWith("#") || eq <= 0) continue;
-                        p.setProperty(t.Substring(0, eq).Trim(), t.Substring(eq + 1).Trim());
-                    }
+                    foreach (KeyValuePair<string, string> v in CATEnvironment.readLines(file)) p.setProperty(v.Key, v.Value);
                 }
-                _catalogs[iCatalog] = p;
+                _files[file] = p;
                 return p;
             }
         }
 
-        internal void flush()
+        internal static void flush()
         {
-            lock (_catalogs) { _catalogs.Clear(); }
+            lock (_files) { _files.Clear(); }
         }
     }
 }

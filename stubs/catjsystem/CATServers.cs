@@ -20,11 +20,7 @@ namespace com.quavanex.catjsystem
             {
                 CATServer s;
                 if (_servers.TryGetValue(iServerName + "|" + className, out s)) return s;
-                Type t = null;
-                foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                    if ((t = a.GetType(className)) != null) break;
-                if (t == null) throw new InvalidOperationException("CATServer." + iServerName + ".Class: no class " + className);
-                s = (CATServer)Activator.CreateInstance(t);
+                s = (CATServer)java.lang.Class.forName(className).newInstance();
                 s._name = iServerName;
                 s._env = iEnv;
                 _servers[iServerName + "|" + className] = s;
@@ -55,11 +51,11 @@ namespace com.quavanex.catjsystem
 
     public class CATMessageQueue
     {
-        private readonly string _name;
         private readonly Queue<object> _messages = new Queue<object>();
 
-        private CATMessageQueue(string iName) { _name = iName; }
-        public static CATMessageQueue newQueue(string iName) { return new CATMessageQueue(iName); }
+        private CATMessageQueue() { }
+        // iName: nothing reads it back (the callers keep the queue in a session property).
+        public static CATMessageQueue newQueue(string iName) { return new CATMessageQueue(); }
 
         // The oldest message, waiting up to iTimeout ms for one; null on timeout. The session
         // of the waiting request is free for its other requests meanwhile.
@@ -95,7 +91,5 @@ namespace com.quavanex.catjsystem
                 Monitor.PulseAll(_messages);
             }
         }
-
-        public override string ToString() { return "CATMessageQueue(" + _name + ")"; }
     }
 }

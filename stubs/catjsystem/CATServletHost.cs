@@ -151,7 +151,7 @@ namespace com.quavanex.catjsystem
                 {
                     if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) ctx.Response.ContentType = h.Value;
                     else if (h.Key.Equals("Location", StringComparison.OrdinalIgnoreCase)) ctx.Response.RedirectLocation = h.Value;
-                    else if (!h.Key.Equals("Content-Length", StringComparison.OrdinalIgnoreCase)) ctx.Response.Headers[h.Key] = h.Value;
+                    else ctx.Response.Headers[h.Key] = h.Value;
                 }
                 if (r.status != 304)
                 {
@@ -320,7 +320,8 @@ namespace com.quavanex.catjsystem
                 _response.headers["Pragma"] = "no-cache";
             }
         }
-        public void setContentLength(int iLength) { _response.headers["Content-Length"] = iLength.ToString(); }
+        // The host sends the length of the body the servlet wrote.
+        public void setContentLength(int iLength) { }
         public void setContentType(string iType) { _response.headers["Content-Type"] = iType; }
         public void setDateHeader(string iName, long iDate)
         {
@@ -335,7 +336,6 @@ namespace com.quavanex.catjsystem
         internal CATHttpResponse finish()
         {
             lock (_body) { _response.body = _body.ToArray(); }
-            _response.headers.Remove("Content-Length");
             return _response;
         }
 

@@ -8,7 +8,6 @@ namespace com.quavanex.catjsystem
     public class CATSession
     {
         [System.ThreadStatic] private static CATSession _current;
-        private static List<CATMsgCatalog> _catalogs = new List<CATMsgCatalog>();
 
         private readonly string _id;
         private readonly CATEnvironment _env;
@@ -17,41 +16,25 @@ namespace com.quavanex.catjsystem
         // Held by the thread running one of this session's requests, so they run one at a time.
         internal readonly object _lock = new object();
         private volatile bool _active = true;
-        private CATMsgCatalog _catalog;
+        private readonly CATMsgCatalog _catalog;
 
         // iEnv: the host's settings; this session's own values (setValue) stay in its layer.
         public CATSession(string iID, CATEnvironment iEnv)
         {
             _id = iID;
             _env = new CATEnvironment(iEnv);
+            _catalog = new CATMsgCatalog(_env);
         }
 
         public static CATSession getCurrentSession() { return _current; }
 
         // Drops the message catalogs read so far: the next get reads the files again.
-        public static void flushNLS()
-        {
-            lock (_catalogs)
-            {
-                foreach (CATMsgCatalog c in _catalogs) c.flush();
-            }
-        }
+        public static void flushNLS() { CATMsgCatalog.flush(); }
 
         public virtual CATEnvironment getEnv() { return _env; }
         public virtual string getID() { return _id; }
 
-        public virtual CATMsgCatalog getMessageCatalog()
-        {
-            lock (_catalogs)
-            {
-                if (_catalog == null)
-                {
-                    _catalog = new CATMsgCatalog(_env);
-                    _catalogs.Add(_catalog);
-                }
-                return _catalog;
-            }
-        }
+        public virtual CATMsgCatalog getMessageCatalog() { return _catalog; }
 
         public virtual object getProperty(string iName)
         {

@@ -3,7 +3,6 @@ namespace java.io
 {
     public class IOException : java.lang.Exception
     {
-        public IOException() { }
         public IOException(string message) : base(message) { }
     }
     public class FileNotFoundException : IOException { public FileNotFoundException(string message) : base(message) { } }
@@ -19,15 +18,10 @@ namespace java.io
     {
         private readonly global::System.Text.StringBuilder _sb = new global::System.Text.StringBuilder();
         public override void write(char[] cbuf, int off, int len) { _sb.Append(cbuf, off, len); }
-        public override void write(string str) { _sb.Append(str); }
         public override string ToString() { return _sb.ToString(); }
     }
-    public class CharArrayWriter : Writer
-    {
-        private readonly global::System.Text.StringBuilder _sb = new global::System.Text.StringBuilder();
-        public override void write(char[] cbuf, int off, int len) { _sb.Append(cbuf, off, len); }
-        public override string ToString() { return _sb.ToString(); }
-    }
+    // Only named as a parameter type (CATHTMLServlet.convertURL, which nothing calls).
+    public class CharArrayWriter { }
     public class OutputStreamWriter : Writer
     {
         private readonly OutputStream _out;
@@ -56,7 +50,6 @@ namespace java.io
         public PrintWriter(Writer @out) { _out = @out; }
         public PrintWriter(OutputStream @out) { _out = new OutputStreamWriter(@out, "UTF-8"); }
         public override void write(char[] cbuf, int off, int len) { _out.write(cbuf, off, len); }
-        public override void write(string str) { _out.write(str); }
         public virtual void print(string s) { write(s ?? "null"); }
         public virtual void println(string s) { write((s ?? "null") + global::System.Environment.NewLine); }
         public override void flush() { _out.flush(); }
@@ -73,11 +66,10 @@ namespace java.io
     public class FileReader : Reader
     {
         private readonly global::System.IO.StreamReader _in;
-        public FileReader(File file) : this(file.getPath()) { }
-        public FileReader(string fileName)
+        public FileReader(File file)
         {
-            if (!global::System.IO.File.Exists(fileName)) throw new FileNotFoundException(fileName + " (No such file or directory)");
-            _in = new global::System.IO.StreamReader(fileName, new global::System.Text.UTF8Encoding(false));
+            if (!file.exists()) throw new FileNotFoundException(file.getPath() + " (No such file or directory)");
+            _in = new global::System.IO.StreamReader(file.getPath(), new global::System.Text.UTF8Encoding(false));
         }
         // Java returns -1 at the end of the stream.
         public override int read(char[] cbuf, int off, int len) { int n = _in.Read(cbuf, off, len); return n == 0 && len > 0 ? -1 : n; }
@@ -87,7 +79,6 @@ namespace java.io
     public abstract class OutputStream
     {
         public abstract void write(int b);
-        public virtual void write(byte[] b) { write(b, 0, b.Length); }
         public virtual void write(byte[] b, int off, int len) { for (int i = 0; i < len; i++) write(b[off + i]); }
         public virtual void flush() { }
         public virtual void close() { }
@@ -100,7 +91,6 @@ namespace java.io
         public override void write(int b) { _s.WriteByte((byte)b); }
         public override void write(byte[] b, int off, int len) { _s.Write(b, off, len); }
         public override void flush() { _s.Flush(); }
-        public override void close() { _s.Dispose(); }
     }
     public class ByteArrayOutputStream : OutputStream
     {
@@ -108,7 +98,6 @@ namespace java.io
         public override void write(int b) { _buf.WriteByte((byte)b); }
         public override void write(byte[] b, int off, int len) { _buf.Write(b, off, len); }
         public virtual int size() { return (int)_buf.Length; }
-        public virtual byte[] toByteArray() { return _buf.ToArray(); }
         public virtual void writeTo(OutputStream @out) { @out.write(_buf.GetBuffer(), 0, (int)_buf.Length); }
     }
     // Text goes to the stream at once, encoded as UTF-8.
@@ -123,9 +112,8 @@ namespace java.io
             byte[] b = global::System.Text.Encoding.UTF8.GetBytes(s ?? "null");
             _out.write(b, 0, b.Length);
         }
-        public virtual void println(string x) { print((x ?? "null") + global::System.Environment.NewLine); }
+        public virtual void println(string s) { print((s ?? "null") + global::System.Environment.NewLine); }
         public override void flush() { _out.flush(); }
-        public override void close() { _out.close(); }
     }
 
     public class File
@@ -133,7 +121,6 @@ namespace java.io
         public static string separator = global::System.IO.Path.DirectorySeparatorChar.ToString();
         private readonly string _path;
         public File(string pathname) { _path = pathname; }
-        public File(string parent, string child) { _path = parent == null ? child : global::System.IO.Path.Combine(parent, child); }
         public virtual string getPath() { return _path; }
         public virtual bool exists() { return global::System.IO.File.Exists(_path) || global::System.IO.Directory.Exists(_path); }
         public virtual bool canRead()
@@ -142,6 +129,5 @@ namespace java.io
             try { global::System.IO.File.OpenRead(_path).Dispose(); return true; }
             catch (global::System.Exception) { return false; }
         }
-        public override string ToString() { return _path; }
     }
 }

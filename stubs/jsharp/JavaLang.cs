@@ -8,9 +8,7 @@ namespace java.lang
         private string[] _frames;
         internal global::System.Exception _wrapped;
 
-        public Throwable() : this(null, null) { }
-        public Throwable(string message) : this(message, null) { }
-        public Throwable(string message, Throwable cause) : base(message, cause)
+        public Throwable(string message) : base(message)
         {
             // Java fills the stack trace when the throwable is built.
             _message = message;
@@ -70,9 +68,7 @@ namespace java.lang
     }
     public class Exception : Throwable
     {
-        public Exception() { }
         public Exception(string message) : base(message) { }
-        public Exception(string message, Throwable cause) : base(message, cause) { }
     }
     public class ClassNotFoundException : Exception { public ClassNotFoundException(string s) : base(s) { } }
     public class IllegalAccessException : Exception { public IllegalAccessException(string s) : base(s) { } }
@@ -102,9 +98,6 @@ namespace java.lang
     {
         private readonly bool _value;
         public Boolean(bool value) { _value = value; }
-        public override bool Equals(object obj) { return obj is Boolean && ((Boolean)obj)._value == _value; }
-        public override int GetHashCode() { return _value ? 1231 : 1237; }
-        public override string ToString() { return _value ? "true" : "false"; }
     }
     public sealed class Character
     {
@@ -112,7 +105,6 @@ namespace java.lang
         public Character(char value) { _value = value; }
         public override bool Equals(object obj) { return obj is Character && ((Character)obj)._value == _value; }
         public override int GetHashCode() { return _value; }
-        public override string ToString() { return _value.ToString(); }
     }
     public sealed class StringBuffer
     {
@@ -190,6 +182,5 @@ namespace java.lang
             catch (global::System.Reflection.TargetInvocationException e) { global::System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
         public string getName() { return _type.FullName.Replace('+', '$'); }
-        public override string ToString() { return (_type.IsInterface ? "interface " : "class ") + getName(); }
     }
 }

@@ -3,10 +3,11 @@ namespace com.ms.vjsharp.cor
 {
     // NB: named without the "Attribute" suffix: CATToolbar_html.cs:21-23 aliases
     // com.ms.vjsharp.cor.JavaFlags / JavaInterfaces / JavaThrownExceptions as type names.
-    public sealed class JavaFlags : System.Attribute { public readonly int flags; public JavaFlags(int flags) { this.flags = flags; } }
-    public sealed class JavaInterface : System.Attribute { public JavaInterface() { } }
-    public sealed class JavaInterfaces : System.Attribute { public readonly string interfaces; public JavaInterfaces(string interfaces) { this.interfaces = interfaces; } }
-    public sealed class JavaThrownExceptions : System.Attribute { public readonly string exceptions; public JavaThrownExceptions(string exceptions) { this.exceptions = exceptions; } }
+    // Marks only: nothing reads them.
+    public sealed class JavaFlags : System.Attribute { public JavaFlags(int flags) { } }
+    public sealed class JavaInterface : System.Attribute { }
+    public sealed class JavaInterfaces : System.Attribute { public JavaInterfaces(string interfaces) { } }
+    public sealed class JavaThrownExceptions : System.Attribute { public JavaThrownExceptions(string exceptions) { } }
 }
 namespace com.ms.vjsharp.lang
 {

@@ -57,8 +57,6 @@ namespace com.quavanex.catjdialog.theme
                 if (font.MeasureText("M") <= 0) throw new System.InvalidOperationException("no font can be loaded");
         }
 
-        public string getName() { return _name; }
-
         /** The raw text of iKey in iSection, or null when absent (iRequired: an error naming the key). */
         private string lookup(string iSection, string iKey, bool iRequired)
         {
