@@ -251,6 +251,19 @@ public class ContainersCommand
         _result.setTitle("Note: " + _field.getText());
     }
 
+    // "CATJadOptions", stacked by a dialog frame's Options link (its document is the server's
+    // Option): a packed dialog box whose Close ends it, so the command below shows again.
+    public static CATDialog options(CATDocumentManager iDocMgr, string iDocument)
+    {
+        ContainersCommand c = new ContainersCommand();
+        CATDialogBox box = new CATDialogBox(iDocMgr, "Options");
+        box.setTitle("Options of " + iDocument);
+        box.setPacked(true);
+        label(new CATFrame(box, "Content"), "Text", "No option to set here yet.", 0);
+        c.button(new CATFrame(box, "ButtonArea"), "Close", "Close", 0, 0, "onClose");
+        return box;
+    }
+
     // "/page/<name>": a small page, the content of URL windows and of the browser's content frame.
     public class PageServlet : CATServlet
     {

@@ -40,6 +40,7 @@ public static class Program
         CATDocumentManager.registerCommand("Browser", ContainersCommand.browser); host.register("page", new ContainersCommand.PageServlet());
         CATDocumentManager.registerCommand("Viewer", ContainersCommand.viewer);
         CATDocumentManager.registerCommand("Windows", ContainersCommand.windows);
+        CATDocumentManager.registerCommand("CATJadOptions", ContainersCommand.options);
         // end commands
         return host;
     }

@@ -42,7 +42,6 @@ public class ContainerTests
     public void NoActiveDocument_DialogFrameToolbarAndOptionReachTheModel()
     {
         Assert.Contains("No active document", _c.Get("/html/NoSuchCommand").text());
-        CATDocumentManager.registerCommand("CATJadOptions", (dm, doc) => { CATDialogFrame f = new CATDialogFrame(dm, "Options"); f.setTitle("Options of " + doc); return f; });
         CATDocumentManager.registerCommand("FrameToolbar", (dm, doc) =>
         {
             CATDialogFrame f = new CATDialogFrame(dm, "FrameToolbar");
@@ -63,6 +62,25 @@ public class ContainerTests
     public void onToolbar(CATDialog iSource, CATNotification iNotification, object iData)
     {
         ((CATDialogFrame)iSource).setTitle("Toolbar: " + ((CATItemNotification)iNotification).getItem());
+    }
+
+    // The settings' CATJdgCmdDesc server gives a dialog frame its Help and Options links; Options
+    // stacks the example's CATJadOptions, a packed dialog box, and its Close shows the frame again.
+    [Fact]
+    public void DialogFrameShowsTheServersLinksAndOptionsStackAPackedBox()
+    {
+        string w;
+        string page = open("Wizard", out w);
+        Assert.Contains("<A class=Link TARGET=HELP HREF='/page/Help'>Help</A>", page);
+        Assert.Contains("<A class=Link HREF=# onClick=\"return submitHidden('" + w + "Wizard','Option/Example','JdgForm');\">Options</A>", page);
+        Assert.DoesNotContain("PackedFrame", page);
+
+        page = post("/html/Wizard", "JdgFrame", "top", w + "Wizard", "Option/Example");
+        Assert.Contains("<title>Options of Example</title>", page);
+        Assert.Contains("<table class=PackedFrame border=0 cellpadding=0 cellspacing=0 width='100%' height='100%'><tr height='100%'><td width='100%' align=center valign=middle>", page);
+        Assert.Contains("<table class=InsideFrame cellspacing=2 border=0 cellpadding=0><tr><td>", page);
+        page = post("/html/Wizard", "JdgFrame", "top", w + "CATJadOptions_ButtonArea_Close", "Activate");
+        Assert.Contains("<title>Wizard</title>", page);
     }
 
     [Fact]

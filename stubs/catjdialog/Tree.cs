@@ -257,7 +257,7 @@ namespace com.quavanex.catjdialog
     public class CATRecord { }
 
     // The server "CATJdgCmdDesc" of the dialog frames' Help and Option links, from its settings
-    // CATServer.<name>.HelpURL, .Option (the command the option link stacks), .HelpLabel,
+    // CATServer.<name>.HelpURL, .Option (the argument of the CATJadOptions command the option link stacks), .HelpLabel,
     // .OptionLabel; no URL or option, no link.
     public class CATCommandDescriptionServer : CATServer
     {

@@ -338,6 +338,8 @@ namespace com.quavanex.catjdialog
         private CATMenuModel _toolbarModel;
         private CATButton _defaultButton;
         public CATDialogFrame(CATDialog iParent, string iName) : base(iParent, iName) { }
+        // A frame's title is never null (its renderer writes it in head and banner): empty when unset.
+        public override string getTitle() { string title = base.getTitle(); return title != null ? title : ""; }
 
         public virtual CATDialog getContent()
         {

@@ -158,7 +158,8 @@ function submitUpload(iExtensions, iSync) {
 
 // J9 file input (CATFileUploader): when the page declares JDG_UPLOAD_URI, each file chosen in
 // an input JDGW_<path> is first posted to <JDG_UPLOAD_URI>/uploader/_<path> (the uploader
-// registered for the widget's path), then the form is posted as usual, the input giving the
+// registered for the widget's path); once their answers are read (a pending one would be
+// cancelled by the page's navigation), the form is posted as usual, the input giving the
 // file's name.
 var Jdg_postForm = sendData;
 sendData = function (iForm) {
@@ -170,7 +171,7 @@ sendData = function (iForm) {
         if (input.type != 'file' || input.name.indexOf('JDGW_') != 0 || !input.files || !input.files.length) continue;
         var data = new FormData();
         data.append('file', input.files[0]);
-        uploads.push(fetch(JDG_UPLOAD_URI + '/uploader/_' + input.name.substring(5), { method: 'POST', body: data, credentials: 'same-origin' }));
+        uploads.push(fetch(JDG_UPLOAD_URI + '/uploader/_' + input.name.substring(5), { method: 'POST', body: data, credentials: 'same-origin' }).then(function (r) { return r.text(); }));
     }
     if (!uploads.length) return Jdg_postForm(iForm);
     setWaitingCursor(true);
