@@ -293,3 +293,11 @@ function collapseTreeZone() {
     var fs = top.document.getElementsByName('BrowserFS')[0];
     if (fs) fs.cols = '0,*';
 }
+
+// J2 WPS mode: a page opened as html/<Cmd>/<Doc>?WPS=1&ID=<id> posts back to that address (its
+// form's action is the path alone), so the post is taken for that command window again.
+Jdg_addEventHandler(window, 'load', function () {
+    var form = document.forms['JdgForm'];
+    if (form && /[?&]WPS=/.test(location.search) && form.getAttribute('action') == location.pathname)
+        form.action = location.pathname + location.search;
+});
