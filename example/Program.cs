@@ -23,25 +23,29 @@ public static class Program
         host.register("file", new CATFileServlet());
         host.register("logout", new CATLogoutServlet());
         host.register("upload2", new CATUploadServlet());
+        // the application's own servlets: images of the generated-image widget, the example portal
+        // page (portlet helper), the pages the browser and URL windows show
+        host.register("widgetimage", new WidgetImageServlet());
+        host.register("portal", new PortalServlet());
+        host.register("page", new ContainersCommand.PageServlet());
 
-        // commands
-        CATDocumentManager.registerCommand("Widgets", WidgetsCommand.create); host.register("widgetimage", new WidgetImageServlet());
+        // the application's commands
+        CATDocumentManager.registerCommand("Widgets", WidgetsCommand.create);
         CATDocumentManager.registerCommand("Table", TableCommand.create);
         CATDocumentManager.registerCommand("Home", HomeCommand.create);
         CATDocumentManager.registerCommand("Tree", TreeCommand.create);
         CATDocumentManager.registerCommand("Async", SessionCommands.createAsync);
         CATDocumentManager.registerCommand("Upload", SessionCommands.createUpload);
         CATDocumentManager.registerCommand("Session", SessionCommands.createSession);
-        CATDocumentManager.registerCommand("Helpers", SessionCommands.createHelpers); host.register("portal", new PortalServlet());
+        CATDocumentManager.registerCommand("Helpers", SessionCommands.createHelpers);
         CATDocumentManager.registerCommand("Tabs", ContainersCommand.tabs);
         CATDocumentManager.registerCommand("Wizard", ContainersCommand.wizard);
         CATDocumentManager.registerCommand("WebPart", ContainersCommand.webPart);
         CATDocumentManager.registerCommand("WorkArea", ContainersCommand.workArea);
-        CATDocumentManager.registerCommand("Browser", ContainersCommand.browser); host.register("page", new ContainersCommand.PageServlet());
+        CATDocumentManager.registerCommand("Browser", ContainersCommand.browser);
         CATDocumentManager.registerCommand("Viewer", ContainersCommand.viewer);
         CATDocumentManager.registerCommand("Windows", ContainersCommand.windows);
         CATDocumentManager.registerCommand("CATJadOptions", ContainersCommand.options);
-        // end commands
         return host;
     }
 
