@@ -115,14 +115,7 @@ function JdgMenu_frame(formName) {
 }
 
 function JdgMenu_load(url) {
-    var iframe = document.getElementById('JdgMenuFrame');
-    if (!iframe) {
-        iframe = document.createElement('iframe');
-        iframe.id = iframe.name = 'JdgMenuFrame';
-        iframe.style.display = 'none';
-        document.body.appendChild(iframe);
-    }
-    iframe.src = url;
+    getHiddenIframe(window, 'JdgMenuFrame').location.replace(url);
 }
 
 document.addEventListener('mousedown', function () { JdgMenu_close(0); }, false);

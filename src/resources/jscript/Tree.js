@@ -193,12 +193,5 @@ function JdgTree_send(t, action, node, extra) {
     var frame = (f && f.elements['JdgFrame']) ? f.elements['JdgFrame'].value : '';
     var url = treeServletURI + '?JdgFrame=' + encodeURIComponent(frame) + '&JdgForm=' + encodeURIComponent(t.form)
         + '&Root=' + encodeURIComponent(t.name) + '&Action=' + action + (node ? '&Node=' + node : '') + extra;
-    var iframe = document.getElementById('JdgTreeFrame');
-    if (!iframe) {
-        iframe = document.createElement('iframe');
-        iframe.id = iframe.name = 'JdgTreeFrame';
-        iframe.style.display = 'none';
-        document.body.appendChild(iframe);
-    }
-    iframe.src = url;
+    getHiddenIframe(window, 'JdgTreeFrame').location.replace(url);
 }
