@@ -59,7 +59,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 			// one, resource URLs point directly at the servlet manager's "file" URI.
 			if (iSession.getProperty("CATJDialogProxy.URL") != null)
 			{
-				resourceURI = iSession.getProperty("CATJDialogProxy.URL") + "/file/" + "psID=" + iSession.getProperty("HTTP.Session") + "/";
+				resourceURI = com.quavanex.catjdialog.catjdghtml.CATHTMLUtilities.convertURL("<" + resourceURI + ">");
+			    resourceURI = resourceURI.Substring(1, resourceURI.Length-1 - 1);
 			}
 			println(sb, ".JdgDynImg {");
 			// The chroma filter is written only when CATDrawServlet has a transparent colour and

@@ -582,7 +582,11 @@ private class FontSizer  {
     }
 
     public static string convertURL(string buffer) {
-        return null;
+        // Proxy mode: "</servlet/rest>" becomes "<proxy URL/servlet/psID=session/rest>", the form of
+        // CATHTMLSessionManager's proxied resource URI.
+        CATSession session=CATSession.getCurrentSession();
+        int rest=buffer.IndexOf('/',2)+1;
+        return "<"+session.getProperty("CATJDialogProxy.URL")+buffer.Substring(1,rest-1)+"psID="+session.getProperty("HTTP.Session")+"/"+buffer.Substring(rest);
     }
 
 ////////////////

@@ -41,7 +41,7 @@ namespace com.quavanex.catjdialog.catjdghtml
                 if (_envCache.get(iName) != null)
                     return (string) _envCache.get(iName);
                 CATSession session = CATSession.getCurrentSession();
-                if (session == null || session.getEnv() == null)
+                if (session == null)
                     return null;
                 string value = session.getEnv().getValue(iName, null);
                 if (value != null)
@@ -54,7 +54,7 @@ namespace com.quavanex.catjdialog.catjdghtml
         {
             int count = 0;
             java.util.Enumeration e = iDialog.getChildren();
-            while (e != null && e.hasMoreElements())
+            while (e.hasMoreElements())
             {
                 e.nextElement();
                 count++;
@@ -79,8 +79,6 @@ namespace com.quavanex.catjdialog.catjdghtml
         /// </summary>
         public static bool isChildOf(CATDialog iDialog, CATDialog iAncestor)
         {
-            if (iAncestor == null)
-                return false;
             for (CATDialog d = iDialog; d != null; d = d.getParent())
                 if (d == iAncestor)
                     return true;
@@ -106,14 +104,11 @@ namespace com.quavanex.catjdialog.catjdghtml
 
         /// <summary>
         /// Opens a resource file (path relative to CATInstallPath, e.g.
-        /// resources/HTML/CATJDialogLogOut.html), read as UTF-8; null when it is not found.
+        /// resources/HTML/CATJDialogLogOut.html), read as UTF-8.
         /// </summary>
         public static java.io.Reader getResource(CATSession iSession, string iPath)
         {
-            java.io.File file = CATUtilities.searchFile(iSession.getEnv().getValue("CATInstallPath", null), iPath);
-            if (file == null)
-                return null;
-            return new java.io.FileReader(file);
+            return new java.io.FileReader(CATUtilities.searchFile(iSession.getEnv().getValue("CATInstallPath", null), iPath));
         }
 
         public static string getShortClassName(java.lang.Class iClass)

@@ -158,6 +158,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		{
 			System.String uniqueToken = ("SCROLL@" + iRenderer.getName(iDialog));
 			iDocumentWriter.includeScript("Scroller.js");
+			
 			CATTheme theme = CATHTMLTheme.getTheme(iDialog);
 			
 			CATSize ds;

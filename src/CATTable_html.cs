@@ -834,7 +834,6 @@ namespace com.quavanex.catjdialog.catjdghtml {
         public override void translateMessage(CATNotificationList iNotifications, CATDialog iDialog, string iMessage, string iMessageEx) {
             CATTable table = (CATTable) iDialog;
             _trace.traceText("translateMessage(" + iMessageEx + ", " + iMessage + ")");
-            if (iMessageEx == null || iMessage == null) return;
             if (iMessageEx.Equals("Selection")) {
                 if (table.getSelectionMode() == 1) table._internalSetSelectedKeys(iNotifications, CATHTMLUtilities.decodeIDArray(iMessage));
                 else if (table.getSelectionMode() == 2) table._internalSetSelection(iNotifications, iMessage.Length > 0 ? (CATCellSelection) decodeCell(iMessage) : null);
@@ -858,10 +857,9 @@ namespace com.quavanex.catjdialog.catjdghtml {
                     string filter = arg.Substring(sep + 1);
                     table._internalSetFilter(iNotifications, Integer.parseInt(arg.Substring(0, sep)), filter.Length > 0 ? filter : null);
                 }
-                else if ((action.Equals("ShiftLeft") || action.Equals("ShiftRight")) && prefs != null) {
+                else if (action.Equals("ShiftLeft") || action.Equals("ShiftRight")) {
                     int[] order = CATJDialogPrefs.getAllColsOrder(prefs, table, model);
                     int idx = Integer.parseInt(arg), other = action.Equals("ShiftLeft") ? idx - 1 : idx + 1;
-                    if (other < 0 || other >= order.Length) return;
                     int col = order[idx];
                     order[idx] = order[other];
                     order[other] = col;
@@ -869,14 +867,13 @@ namespace com.quavanex.catjdialog.catjdghtml {
                 }
                 else if (action.Equals("Custo")) {
                     if (arg == null) table._internalSetPrefsRepo(new CATSetting(table.getSession().getEnv(), false));
-                    else if (prefs != null) new CATTable_html.EndCustoListener(this, arg, table, iNotifications);
+                    else new CATTable_html.EndCustoListener(this, arg, table, iNotifications);
                 }
                 else if (action.Equals("ToolbarCommand")) table._internalActivateToolbar(iNotifications, arg);
                 else if (action.Equals("Link")) table._internalActivateLink(iNotifications, (CATCellSelection) decodeCell(arg));
                 else if (action.Equals("CellAction")) table._internalActivateCell(iNotifications, (CATCellSelection) decodeCell(arg));
                 return;
             }
-            if (prefs == null) return;
             int slashEx = iMessageEx.IndexOf('/');
             int column = slashEx < 0 ? -1 : Integer.parseInt(iMessageEx.Substring(slashEx + 1));
             if (iMessageEx.StartsWith("ViewCol/", StringComparison.Ordinal)) CATJDialogPrefs.setDisplayedCol(prefs, table, model, column, iMessage.Equals("on"));

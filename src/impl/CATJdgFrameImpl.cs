@@ -886,8 +886,8 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		{
 			CATHTMLWidgetRenderer renderer = (CATHTMLWidgetRenderer) iRoot.getExtension("html");
 			CATSize size = renderer.computeSize(iRoot);
-			System.String w = (iParams != null)?(System.String) iParams.get("wWidth"):null;
-			System.String h = (iParams != null)?(System.String) iParams.get("wHeight"):null;
+			System.String w = (System.String) iParams.get("wWidth");
+			System.String h = (System.String) iParams.get("wHeight");
 			if (w != null)
 				size.w = System.Math.Max(size.w, java.lang.Integer.parseInt(w));
 			if (h != null)
