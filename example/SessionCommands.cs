@@ -3,37 +3,17 @@ using System.Text;
 using System.Threading;
 using com.quavanex.catjsystem;
 using com.quavanex.catjdialog;
-using GC = com.quavanex.catjdialog.GC;
 
 // Commands of the session jobs (issue 10): "Async" (J8), "Upload" (J9), "Session" (J10) and
 // "Helpers" (J12, also the portlet of PortalServlet). Each callback writes what happened into
 // the label "Result", which the next page shows.
-public class SessionCommands
+public class SessionCommands : ResultCommand
 {
-    private CATDialogFrame _frame;
-    private CATFrame _content;
-    private CATLabel _result, _fileName;
+    private CATLabel _fileName;
     private CATTextField _text;
-    private int _row, _count;
+    private int _count;
 
-    private SessionCommands(CATDocumentManager iDocMgr, string iName, string iTitle)
-    {
-        // The root keeps the command's name, so the paths registered below stay right.
-        _frame = new CATDialogFrame(iDocMgr, iName);
-        _frame.setTitle(iTitle);
-        _content = new CATFrame(_frame, "Content");
-        _result = add("Result", new CATLabel(_content, "Result"));
-        _result.setTitle("Nothing happened yet");
-    }
-
-    private T add<T>(string iCaption, T iWidget) where T : CATDialog
-    {
-        CATLabel caption = new CATLabel(_content, "Caption" + _row);
-        caption.setTitle(iCaption);
-        _content.setConstraints(caption, new GC(0, _row, 1, 1, 1, 0));
-        _content.setConstraints(iWidget, new GC(1, _row++, 1, 1, 1, 0));
-        return iWidget;
-    }
+    private SessionCommands(CATDocumentManager iDocMgr, string iName, string iTitle) : base(iDocMgr, iName, iTitle) { }
 
     private void button(string iName, string iTitle, string iCallback)
     {

@@ -1,31 +1,21 @@
 using System;
 using com.quavanex.catjsystem;
 using com.quavanex.catjdialog;
-using GC = com.quavanex.catjdialog.GC;
 
-// Command "Widgets" (issue 6): each simple widget once; every callback writes what happened
-// into the label "Result" at the top, which the next page shows.
-public class WidgetsCommand
+// Command "Widgets" (issue 6): each simple widget once (the file input is in the command
+// "Upload"); every callback writes what happened into the label "Result" at the top (a heading).
+public class WidgetsCommand : ResultCommand
 {
     private static readonly string[] COLOURS = { "red", "green", "blue" };
-    private CATDialogFrame _frame;
-    private CATFrame _content;
-    private CATLabel _result;
     private CATTextField _number, _notes, _password;
     private CATRadioButton _remember;
     private CATGeneratedImage _image;
-    private int _row, _clicks, _colour;
+    private int _clicks, _colour;
 
     public static CATDialog create(CATDocumentManager iDocMgr, string iDocument) { return new WidgetsCommand(iDocMgr)._frame; }
 
-    private WidgetsCommand(CATDocumentManager iDocMgr)
+    private WidgetsCommand(CATDocumentManager iDocMgr) : base(iDocMgr, "Widgets", "Simple widgets")
     {
-        _frame = new CATDialogFrame(iDocMgr, "Widgets");
-        _frame.setTitle("Simple widgets");
-        _content = new CATFrame(_frame, "Content");
-
-        _result = add("Result", new CATLabel(_content, "Result"));
-        _result.setTitle("Nothing happened yet");
         _result.setLevel(3);
 
         CATLabel label = add("Label", new CATLabel(_content, "Label"));
@@ -37,7 +27,6 @@ public class WidgetsCommand
 
         CATLink link = add("Link", new CATLink(_content, "Link"));
         link.setTitle("Click this link");
-        link.setTooltip("Goes through GO and _internalNavigate");
         link.addCallback(link.getNavigateNotification(), this, "onNavigate", null);
         add("Link without callback", new CATLink(_content, "PlainLink")).setTitle("Shown as a label");
         CATWebLink web = add("Web link", new CATWebLink(_content, "WebLink"));
@@ -88,23 +77,7 @@ public class WidgetsCommand
         next.setTitle("Next colour");
         next.addCallback(next.getActivateNotification(), this, "onNextColour", null);
 
-        CATFileUploader file = add("File", new CATFileUploader(_content, "File"));
-        file.addCallback(file.getFileNameChangedNotification(), this, "onFile", null);
-
         add("", new CATFocus(_content, "Focus"));
-    }
-
-    // Puts iWidget in column 1 of the next row with iCaption in column 0.
-    private T add<T>(string iCaption, T iWidget) where T : CATDialog
-    {
-        if (iCaption.Length > 0)
-        {
-            CATLabel caption = new CATLabel(_content, "Caption" + _row);
-            caption.setTitle(iCaption);
-            _content.setConstraints(caption, new GC(0, _row, 1, 1, 1, 0));
-        }
-        _content.setConstraints(iWidget, new GC(1, _row++, 1, 1, 1, 0));
-        return iWidget;
     }
 
     public void onNavigate(CATDialog iSource, CATNotification iNotification, object iData)
@@ -135,11 +108,6 @@ public class WidgetsCommand
         _colour = (_colour + 1) % COLOURS.Length;
         _image.setImage("widgetimage", COLOURS[_colour]);
         _result.setTitle("Image " + COLOURS[_colour]);
-    }
-
-    public void onFile(CATDialog iSource, CATNotification iNotification, object iData)
-    {
-        _result.setTitle("File " + ((CATFileUploader)iSource).getFileName());
     }
 }
 

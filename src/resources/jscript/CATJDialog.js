@@ -27,20 +27,34 @@ function Jdg_setHidden(iForm, iName, iValue) {
 }
 
 // Posts the form as it is, with the window's size (wWidth, wHeight) for the layout.
+// J9 file input (CATFileUploader, whose page declares JDG_UPLOAD_URI): each file chosen in an
+// input JDGW_<path> is first posted to <JDG_UPLOAD_URI>/uploader/_<path> (the uploader
+// registered for the widget's path); the form is posted once their answers are read (a pending
+// one would be cancelled by the page's navigation), the input giving the file's name.
 function sendData(iForm) {
     var form = Jdg_getForm(iForm);
     if (!form) return false;
     Jdg_setHidden(form, 'wWidth', window.innerWidth);
     Jdg_setHidden(form, 'wHeight', window.innerHeight);
     setWaitingCursor(true);
-    form.submit();
+    var uploads = [];
+    for (var i = 0; i < form.elements.length; i++) {
+        var input = form.elements[i];
+        if (input.type != 'file' || input.name.indexOf('JDGW_') != 0 || !input.files.length) continue;
+        var data = new FormData();
+        data.append('file', input.files[0]);
+        uploads.push(fetch(JDG_UPLOAD_URI + '/uploader/_' + input.name.substring(5), { method: 'POST', body: data }).then(function (r) { return r.text(); }));
+    }
+    var post = function () { form.submit(); };
+    if (uploads.length) Promise.all(uploads).then(post, post);
+    else post();
     return false;
 }
 
 // Return in a text field activates the button iButton.
 function activateButtonOnReturn(iEvent, iButton, iForm) {
-    if (iEvent.key != 'Enter' && iEvent.keyCode != 13) return true;
-    if (iEvent.preventDefault) iEvent.preventDefault();
+    if (iEvent.key != 'Enter') return true;
+    iEvent.preventDefault();
     submitHidden(iButton, 'Activate', iForm);
     return false;
 }
@@ -118,6 +132,14 @@ function fillFormattedField(iForm, iName, iText, iFormat) {
     postCheckFormat(null, field, iFormat);
 }
 
+// The address of a hidden request to the servlet iURI (menu, tree) for the page's form iForm:
+// the form's frame path (its hidden input JdgFrame) and its name.
+function Jdg_servletURL(iURI, iForm) {
+    var f = document.forms[iForm];
+    var frame = (f && f.elements['JdgFrame']) ? f.elements['JdgFrame'].value : '';
+    return iURI + '?JdgFrame=' + encodeURIComponent(frame) + '&JdgForm=' + encodeURIComponent(iForm);
+}
+
 // ---- session jobs (issue 10): async refresh, upload, end of session, browser helpers
 
 // J8 async refresh: the hidden iframe iName of iWindow (made when missing). The page loads the
@@ -141,44 +163,15 @@ function getHiddenIframe(iWindow, iName) {
 function submitUpload(iExtensions, iSync) {
     var form = document.forms['UPLOAD'];
     var name = form.elements['file'].value;
-    if (iExtensions && name) {
-        var ext = name.substring(name.lastIndexOf('.') + 1).toLowerCase();
-        var ok = false;
-        for (var i = 0; i < iExtensions.length; i++)
-            if (iExtensions[i].toLowerCase() == ext) ok = true;
-        if (!ok) {
-            document.getElementById('ExtensionError').style.visibility = 'visible';
-            return false;
-        }
+    var ext = name.substring(name.lastIndexOf('.') + 1).toLowerCase();
+    if (iExtensions && name && !iExtensions.some(function (e) { return e.toLowerCase() == ext; })) {
+        document.getElementById('ExtensionError').style.visibility = 'visible';
+        return false;
     }
     setWaitingCursor(true);
     form.submit();
     return false;
 }
-
-// J9 file input (CATFileUploader): when the page declares JDG_UPLOAD_URI, each file chosen in
-// an input JDGW_<path> is first posted to <JDG_UPLOAD_URI>/uploader/_<path> (the uploader
-// registered for the widget's path); once their answers are read (a pending one would be
-// cancelled by the page's navigation), the form is posted as usual, the input giving the
-// file's name.
-var Jdg_postForm = sendData;
-sendData = function (iForm) {
-    var form = Jdg_getForm(iForm);
-    if (typeof JDG_UPLOAD_URI == 'undefined' || !form) return Jdg_postForm(iForm);
-    var uploads = [];
-    for (var i = 0; i < form.elements.length; i++) {
-        var input = form.elements[i];
-        if (input.type != 'file' || input.name.indexOf('JDGW_') != 0 || !input.files || !input.files.length) continue;
-        var data = new FormData();
-        data.append('file', input.files[0]);
-        uploads.push(fetch(JDG_UPLOAD_URI + '/uploader/_' + input.name.substring(5), { method: 'POST', body: data, credentials: 'same-origin' }).then(function (r) { return r.text(); }));
-    }
-    if (!uploads.length) return Jdg_postForm(iForm);
-    setWaitingCursor(true);
-    var post = function () { Jdg_postForm(iForm); };
-    Promise.all(uploads).then(post, post);
-    return false;
-};
 
 // J10 logout button (CATLogoutButton): the click goes to the model first (the button's hidden
 // input set to Activate, the form posted in the background), then the top window goes to the
@@ -187,34 +180,27 @@ function Jdg_logout(iName, iForm, iURL) {
     var form = Jdg_getForm(iForm);
     Jdg_setHidden(form, iName, 'Activate');
     var logout = function () { top.location.href = iURL; };
-    fetch(form.action, { method: 'POST', body: new URLSearchParams(new FormData(form)), credentials: 'same-origin' }).then(logout, logout);
+    fetch(form.action, { method: 'POST', body: new URLSearchParams(new FormData(form)) }).then(logout, logout);
     return false;
 }
 
-// J10 kill after unload: when the top page goes away for good (not by one of its own posts or
-// navigations within the application), the kill servlet (<kill>/<theme>/<page>) closes the
-// session unless a page of the application comes back within its delay. Its URI is the menu
-// servlet's with the last name changed.
+// J10 kill after unload: when the top page goes away (before the next page is asked for), the
+// kill servlet (<kill>/<theme>/<page>) closes the session unless a page of the application comes
+// next, within its delay. The page's own posts, links and scripted loads fire the Navigation
+// API's navigate event towards this server first, so they call no kill. Its URI is the menu
+// servlet's with the last name changed; the theme is treeIconRoot's.
 var Jdg_staying = false;
-(function () {
-    var submit = HTMLFormElement.prototype.submit;
-    HTMLFormElement.prototype.submit = function () { Jdg_staying = true; return submit.apply(this, arguments); };
-})();
 if (window.navigation)
     navigation.addEventListener('navigate', function (e) { Jdg_staying = e.destination.url.indexOf(location.origin + '/') == 0; });
-Jdg_addEventHandler(window, 'pagehide', function () {
+Jdg_addEventHandler(window, 'beforeunload', function () {
     if (Jdg_staying || window != top || typeof ctxMenuServletURI == 'undefined') return;
-    var theme = typeof treeIconRoot != 'undefined' ? treeIconRoot.replace(/^.*Theme_([^\/]*)\/$/, '$1') : 'Default';
+    var theme = treeIconRoot.replace(/^.*Theme_([^\/]*)\/$/, '$1');
     navigator.sendBeacon(ctxMenuServletURI.replace(/[^\/]*$/, 'kill') + '/' + theme + location.pathname);
 });
 
-// J12 bookmark: the page's address and title become iURL and iName (old IE: added to the
-// favorites), so the browser's own bookmark (Ctrl+D) takes them.
+// J12 bookmark: the page's address and title become iURL and iName, so the browser's own
+// bookmark (Ctrl+D) takes them.
 function bookmark(iURL, iName) {
-    if (window.external && 'AddFavorite' in window.external) {
-        window.external.AddFavorite(iURL, iName);
-        return;
-    }
     try { history.replaceState(history.state, iName, iURL); } catch (e) { }
     document.title = iName;
 }
@@ -241,13 +227,9 @@ function Jdg_copyByCommand(iText) {
 function Jdg_quickChecksum(iText) {
     var n = iText.length, chk = '' + n;
     var hex = function (i) { return ('0' + (iText.charCodeAt(i) & 0xFF).toString(16).toUpperCase()).slice(-2); };
-    if (n >= 1) {
-        chk += '.' + hex(0);
-        if (n >= 2) {
-            chk += hex(Math.floor(n / 2));
-            if (n >= 3) chk += hex(n - 1);
-        }
-    }
+    if (n >= 1) chk += '.' + hex(0);
+    if (n >= 2) chk += hex(Math.floor(n / 2));
+    if (n >= 3) chk += hex(n - 1);
     return chk;
 }
 function Jdg_clipboardBack(iText) {
@@ -298,6 +280,5 @@ function collapseTreeZone() {
 // form's action is the path alone), so the post is taken for that command window again.
 Jdg_addEventHandler(window, 'load', function () {
     var form = document.forms['JdgForm'];
-    if (form && /[?&]WPS=/.test(location.search) && form.getAttribute('action') == location.pathname)
-        form.action = location.pathname + location.search;
+    if (form && /[?&]WPS=/.test(location.search)) form.action = location.href;
 });

@@ -5,17 +5,14 @@
 // d, dd, M, MM, yy, yyyy; any other character stands for itself).
 
 // {d, m (0-11), y} of iText in iFormat, or null when it does not match or is no real date.
+// A format is read by runs of one character (dd, /, yyyy...).
 function Cal_parse(iText, iFormat) {
-    var re = '', parts = [], i = 0;
-    while (i < iFormat.length) {
-        var c = iFormat.charAt(i), n = 1;
-        while (iFormat.charAt(i + n) == c) n++;
-        if (c == 'd' || c == 'M' || c == 'y') {
-            parts.push(c);
-            re += c == 'y' ? (n >= 4 ? '(\\d{4})' : '(\\d{2})') : '(\\d{1,2})';
-        } else re += iFormat.substr(i, n).replace(/[.*+?^${}()|[\]\\\/]/g, '\\$&');
-        i += n;
-    }
+    var parts = [];
+    var re = iFormat.replace(/(.)\1*/g, function (run, c) {
+        if (c != 'd' && c != 'M' && c != 'y') return run.replace(/[.*+?^${}()|[\]\\\/]/g, '\\$&');
+        parts.push(c);
+        return c != 'y' ? '(\\d{1,2})' : run.length >= 4 ? '(\\d{4})' : '(\\d{2})';
+    });
     var m = new RegExp('^' + re + '$').exec(iText);
     if (!m) return null;
     var r = { d: 1, m: 0, y: new Date().getFullYear() };
@@ -31,16 +28,10 @@ function Cal_parse(iText, iFormat) {
 
 // The day iDay of month iMonth (0-11) of year iYear written in iFormat.
 function Cal_format(iDay, iMonth, iYear, iFormat) {
-    var out = '', i = 0;
-    while (i < iFormat.length) {
-        var c = iFormat.charAt(i), n = 1;
-        while (iFormat.charAt(i + n) == c) n++;
-        var v = c == 'd' ? iDay : c == 'M' ? iMonth + 1 : c == 'y' ? (n >= 4 ? iYear : iYear % 100) : null;
-        if (v == null) out += iFormat.substr(i, n);
-        else out += (n >= 2 && v < 10 ? '0' : '') + v;
-        i += n;
-    }
-    return out;
+    return iFormat.replace(/(.)\1*/g, function (run, c) {
+        var v = c == 'd' ? iDay : c == 'M' ? iMonth + 1 : c == 'y' ? (run.length >= 4 ? iYear : iYear % 100) : null;
+        return v == null ? run : (run.length >= 2 && v < 10 ? '0' : '') + v;
+    });
 }
 
 // Shows the OK or KO icon beside the field; an empty field is fine (no date).
@@ -83,7 +74,7 @@ function editDate(iEvent, iForm, iName) {
     var r = field.value == '' ? null : Cal_parse(field.value, CalDateFormat);
     var now = new Date();
     Cal_field = field;
-    Cal_anchor = iEvent.target || iEvent.srcElement;
+    Cal_anchor = iEvent.target;
     Cal_month = r ? r.m : now.getMonth();
     Cal_year = r ? r.y : now.getFullYear();
     if (!Cal_div) {

@@ -9,9 +9,7 @@ var JdgMenu_context = null;
 
 // Asks the menu servlet for the context menu of an item; its answer calls raisePopUp.
 function JdgMenu_request(widget, formName, itemID, selection, e) {
-    var url = ctxMenuServletURI + '?JdgFrame=' + encodeURIComponent(JdgMenu_frame(formName))
-        + '&JdgForm=' + encodeURIComponent(formName) + '&Widget=' + encodeURIComponent(widget)
-        + '&ItemID=' + encodeURIComponent(itemID) + '&x=' + (e ? e.pageX : 0) + '&y=' + (e ? e.pageY : 0);
+    var url = JdgMenu_url(widget, formName, itemID) + '&x=' + (e ? e.pageX : 0) + '&y=' + (e ? e.pageY : 0);
     if (selection != null) url += '&Selection=' + encodeURIComponent(selection);
     JdgMenu_load(url);
     return false;
@@ -25,13 +23,11 @@ function raisePopUp(widget, formName, itemID, menuArray, win, x, y) {
 
 // Toolbar submenu: the items carry their own scripts.
 function JdgToolbar_raisePopup(e, menuArray) {
-    e = e || window.event;
-    var src = e.target || e.srcElement;
-    var r = src.getBoundingClientRect();
+    var r = e.target.getBoundingClientRect();
     JdgMenu_context = null;
     JdgMenu_show(menuArray, r.left + window.pageXOffset, r.bottom + window.pageYOffset, 0);
-    if (e.stopPropagation) e.stopPropagation();
-    if (e.preventDefault) e.preventDefault();
+    e.stopPropagation();
+    e.preventDefault();
     return false;
 }
 
@@ -104,14 +100,12 @@ function JdgMenu_addItem(table, item, level) {
 // Runs a context menu command through the menu servlet; its answer holds the refresh scripts.
 function JdgMenu_command(command) {
     var c = JdgMenu_context;
-    JdgMenu_load(ctxMenuServletURI + '?JdgFrame=' + encodeURIComponent(JdgMenu_frame(c.form))
-        + '&JdgForm=' + encodeURIComponent(c.form) + '&Widget=' + encodeURIComponent(c.widget)
-        + '&ItemID=' + encodeURIComponent(c.item) + '&Command=' + encodeURIComponent(command));
+    JdgMenu_load(JdgMenu_url(c.widget, c.form, c.item) + '&Command=' + encodeURIComponent(command));
 }
 
-function JdgMenu_frame(formName) {
-    var f = document.forms[formName];
-    return (f && f.elements['JdgFrame']) ? f.elements['JdgFrame'].value : '';
+// The menu servlet's address for the item itemID of the widget.
+function JdgMenu_url(widget, formName, itemID) {
+    return Jdg_servletURL(ctxMenuServletURI, formName) + '&Widget=' + encodeURIComponent(widget) + '&ItemID=' + encodeURIComponent(itemID);
 }
 
 function JdgMenu_load(url) {

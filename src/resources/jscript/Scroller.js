@@ -26,7 +26,7 @@ function Jdg_scrollArea(e, iToken, iDirection) {
         div.scrollLeft += iDirection * Math.max(20, Math.floor(div.clientWidth * 3 / 4));
         updateTabArrows(iToken);
     }
-    if (e && e.preventDefault) e.preventDefault();
+    e.preventDefault();
     return false;
 }
 

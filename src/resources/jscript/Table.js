@@ -30,7 +30,7 @@ function _tField(name, field) {
 
 // The cell under an event (or an element): table name, row key, column, cell.
 function _tCell(e) {
-    var td = e.target || e.srcElement || e;
+    var td = e.target || e;
     while (td && td.tagName != 'TD') td = td.parentNode;
     var tr = td.parentNode, table = tr.parentNode;
     while (table.tagName != 'TABLE') table = table.parentNode;
@@ -71,8 +71,7 @@ function _tPost(name) {
 
 // Click on a cell: selects it (or its row), or runs the cell action when nothing is selectable.
 function _tC(e, type) {
-    var src = e.target || e.srcElement;
-    if (src.closest && src.closest('a')) return;
+    if (e.target.closest('a')) return;
     var c = _tCell(e), t = JdgTable[c.name];
     if (t.selMode == 1) {
         var sel = _tField(c.name, 'Selection'), shift = _tField(c.name, 'ShiftSelectedID');

@@ -106,9 +106,9 @@ function JdgTree_drawNode(t, parent, node, parentPath, depth) {
     label.className = 'Tree';
     label.setAttribute('jdgsel', id);
     label.appendChild(document.createTextNode(node[2]));
-    label.onclick = function (e) { JdgTree_select(t.name, id, e || window.event); return false; };
+    label.onclick = function (e) { JdgTree_select(t.name, id, e); return false; };
     if (t.hasMenu)
-        label.oncontextmenu = function (e) { return JdgTree_menu(t.name, id, e || window.event); };
+        label.oncontextmenu = function (e) { return JdgTree_menu(t.name, id, e); };
     row.appendChild(label);
     parent.appendChild(row);
     if (node[0] == 2)
@@ -184,14 +184,11 @@ function JdgTree_collectIds(t, node, path, ids) {
 function JdgTree_menu(name, id, e) {
     var t = JdgTree_trees[name];
     if (JdgTree_getSelection(t).indexOf(id) < 0) JdgTree_setSelection(t.form, name, id);
-    if (e && e.preventDefault) e.preventDefault();
+    e.preventDefault();
     return JdgMenu_request(name, t.form, id, JdgTree_getSelection(t).join(';'), e);
 }
 
 function JdgTree_send(t, action, node, extra) {
-    var f = document.forms[t.form];
-    var frame = (f && f.elements['JdgFrame']) ? f.elements['JdgFrame'].value : '';
-    var url = treeServletURI + '?JdgFrame=' + encodeURIComponent(frame) + '&JdgForm=' + encodeURIComponent(t.form)
-        + '&Root=' + encodeURIComponent(t.name) + '&Action=' + action + (node ? '&Node=' + node : '') + extra;
+    var url = Jdg_servletURL(treeServletURI, t.form) + '&Root=' + encodeURIComponent(t.name) + '&Action=' + action + (node ? '&Node=' + node : '') + extra;
     getHiddenIframe(window, 'JdgTreeFrame').location.replace(url);
 }
