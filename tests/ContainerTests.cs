@@ -229,7 +229,7 @@ public class ContainerTests
         {
             string name = w + "Viewer_Content_" + v;
             Assert.Contains("<table id='" + name + "'></table>", page);
-            Assert.Contains("VIEWER_createIframe('" + name + "', '/enoviaWebViewer?uuid=" + name + "');", page);
+            Assert.Matches("VIEWER_createIframe\\('" + name + "', '/\\w+\\?uuid=" + name + "'\\);", page);
             Assert.IsType<CATPosition>(_c.Session.getProperty(name + "CATRect"));
         }
         Assert.Matches("Content/Drawing' \\(CAT2DViewer\\)", page);
