@@ -75,12 +75,30 @@ public class ContainerTests
         Assert.Contains("<A class=Link HREF=# onClick=\"return submitHidden('" + w + "Wizard','Option/Example','JdgForm');\">Options</A>", page);
         Assert.DoesNotContain("PackedFrame", page);
 
-        page = post("/html/Wizard", "JdgFrame", "top", w + "Wizard", "Option/Example");
+        string buttons = w + "Wizard_Content_Steps_PrivateButtonArea_";
+        post("/html/Wizard", "JdgFrame", "top", buttons + "Next", "Activate");
+        page = post("/html/Wizard", "JdgFrame", "top", w + "Wizard_Content_Steps_Name_Field", "Spring pin", w + "Wizard", "Option/Example");
         Assert.Contains("<title>Options of Example</title>", page);
         Assert.Contains("<table class=PackedFrame border=0 cellpadding=0 cellspacing=0 width='100%' height='100%'><tr height='100%'><td width='100%' align=center valign=middle>", page);
         Assert.Contains("<table class=InsideFrame cellspacing=2 border=0 cellpadding=0><tr><td>", page);
-        page = post("/html/Wizard", "JdgFrame", "top", w + "CATJadOptions_ButtonArea_Close", "Activate");
+        // The page is loaded again from the box's address, and the box's Close is posted there.
+        string address = shownAddress(page);
+        Assert.Equal("/html/CATJadOptions/Example", address);
+        page = post(address, "JdgFrame", "top");
+        Assert.DoesNotContain("Jdg_refreshFrame(null,'top'", page);
+        page = post(address, "JdgFrame", "top", w + "CATJadOptions_ButtonArea_Close", "Activate");
+        Assert.Equal("/html/Wizard", shownAddress(page));
+        page = post("/html/Wizard", "JdgFrame", "top");
         Assert.Contains("<title>Wizard</title>", page);
+        Assert.Contains("value=\"Spring pin\"", page);
+    }
+
+    // The address a page whose command changed loads itself from.
+    private static string shownAddress(string iPage)
+    {
+        Match m = Regex.Match(iPage, "Jdg_refreshFrame\\(null,'top','([^']*)',false\\);");
+        Assert.True(m.Success, "the page keeps its address");
+        return m.Groups[1].Value;
     }
 
     [Fact]

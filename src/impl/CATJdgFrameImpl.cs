@@ -868,6 +868,11 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 			_curWriter = iWriter;
 			isWPS = getSessionManager().getWPSIFrameEnable();
 			iWriter.addHiddenInput(CATHTMLFrame.PATH_PARAMNAME, getPath());
+			// The command changed: the page is loaded again from the new address, so the address
+			// shown, and the form's action, follow the command.
+			System.String newURL = hasURLChanged(iPathInfo);
+			if (newURL != null)
+				iWriter.addBodyEventHandler("onLoad", "Jdg_refreshFrame(null,'" + getPath() + "','" + CATHTMLUtilities.encodeAsJsString(newURL) + "',false);");
 			if (iRoot == null)
 				return ;
 			if (_styleManager != null)
