@@ -184,18 +184,28 @@ function Jdg_logout(iName, iForm, iURL) {
     return false;
 }
 
-// J10 kill after unload: when the top page goes away (before the next page is asked for), the
-// kill servlet (<kill>/<theme>/<page>) closes the session unless a page of the application comes
-// next, within its delay. The page's own posts, links and scripted loads fire the Navigation
-// API's navigate event towards this server first, so they call no kill. Its URI is the menu
-// servlet's with the last name changed; the theme is treeIconRoot's.
+// J10 kill after unload: when the application's main page goes away, the kill servlet
+// (<kill>/<theme>/<page>) closes the session unless a request of the html servlet follows the
+// kill within its delay. The page's own posts, links and scripted loads fire the Navigation
+// API's navigate event towards this server first, so they call no kill; frames and popups
+// (opened by the main window) call none either. Its URI is the menu servlet's with the last name
+// changed; the theme is treeIconRoot's.
 var Jdg_staying = false;
 if (window.navigation)
     navigation.addEventListener('navigate', function (e) { Jdg_staying = e.destination.url.indexOf(location.origin + '/') == 0; });
 Jdg_addEventHandler(window, 'beforeunload', function () {
-    if (Jdg_staying || window != top || typeof ctxMenuServletURI == 'undefined') return;
+    if (Jdg_staying || window != top || window.opener || typeof ctxMenuServletURI == 'undefined') return;
     var theme = treeIconRoot.replace(/^.*Theme_([^\/]*)\/$/, '$1');
     navigator.sendBeacon(ctxMenuServletURI.replace(/[^\/]*$/, 'kill') + '/' + theme + location.pathname);
+    sessionStorage.setItem('Jdg_killSent', '1');
+});
+// The page that follows a kill in the same tab (a reload, another page of the application) may
+// have been asked for before the kill reached the server: it asks for its address once more, so
+// an html request follows the kill.
+Jdg_addEventHandler(window, 'load', function () {
+    if (window != top || !sessionStorage.getItem('Jdg_killSent')) return;
+    sessionStorage.removeItem('Jdg_killSent');
+    fetch(location.href);
 });
 
 // J12 bookmark: the page's address and title become iURL and iName, so the browser's own
