@@ -118,7 +118,7 @@ public class SessionTests
         try
         {
             string page = Poll(new string[1], "/html/Async");
-            Assert.Contains("setTimeout(\"window.location.reload(true)\",3000);", page);
+            Assert.Contains("setTimeout(\"Jdg_smartReload()\",3000);", page);
             Assert.Contains("autoRefresh();", page);
             Assert.DoesNotContain("hcb?ID=", page);
         }

@@ -828,7 +828,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 							System.Text.StringBuilder cbScript = new System.Text.StringBuilder();
 							cbScript.Append("<script type=\"text/javascript\">\n");
 							cbScript.Append("function autoRefresh() {\n");
-							cbScript.Append("setTimeout(\"window.location.reload(true)\"," + cbs.getInterval() + ");\n");
+							cbScript.Append("setTimeout(\"Jdg_smartReload()\"," + cbs.getInterval() + ");\n");
 							cbScript.Append("}\n");
 							cbScript.Append("</script>\n");
 							documentWriter.writeScript("AutoRefresh", cbScript.ToString());
