@@ -24,7 +24,16 @@ function JdgTree_refreshNode(iPath, iNode, name, hasMenu, hasSelCb) {
     if (!node) return;
     node.length = 0;
     for (var i = 0; i < iNode.length; i++) node.push(iNode[i]);
+    JdgTree_dropCache(t);
     JdgTree_draw(t);
+}
+
+// The tree changed in place: the data cached in the page (hidden input 'Data&<name>') is stale,
+// so the next post sends none and the server draws the tree from its model.
+function JdgTree_dropCache(t) {
+    var f = document.forms[t.form];
+    var input = f ? f.elements['Data&' + t.name] : null;
+    if (input) input.parentNode.removeChild(input);
 }
 
 // Sets the selection shown; called on clicks and by the asynchronous selection script.
@@ -159,6 +168,7 @@ function JdgTree_toggle(name, path) {
     }
     node[0] = 1;
     node.length = 4;
+    JdgTree_dropCache(t);
     var extra = '';
     if (lost) {
         var id = t.keyPath ? path : node[1];
