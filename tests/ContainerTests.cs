@@ -188,6 +188,10 @@ public class ContainerTests
         // Half a spacing right of the first column, none right of the last one.
         Assert.Matches("style='padding-right:2;padding-top:2;'[^>]*>\\s*<!-- Render '[^']*Content/Bolt'", list);
         Assert.Matches("style='padding-left:2;padding-top:2;'[^>]*>\\s*<!-- Render '[^']*Content/Nut'", list);
+        // Each area's page has the areas' script; the maximize/restore icon only while both show.
+        Assert.Contains("/WorkArea.js?", list);
+        Assert.Contains("WA_INDEX=1;\nWA_OTHER_NAME='Transient';", list);
+        Assert.DoesNotContain("MAXMIN@", list);
 
         // A command starts in the transient area: the work area's window reloads, so the posting
         // frame is not rendered.
@@ -198,6 +202,10 @@ public class ContainerTests
         Assert.Contains("rows='50%,50%' framespacing=4", page);
         string detail = _c.Get(frameSrc(page, "Transient")).text();
         Assert.Contains("Details&nbsp;of&nbsp;the&nbsp;part&nbsp;Bolt", detail);
+        Assert.Contains("WA_INDEX=2;\nWA_OTHER_NAME='Persistent';", detail);
+        string icon = "name='MAXMIN@" + w + "WorkArea' align=absmiddle src='/file/resources/graphic/Theme_Classic/PortletRestore.gif' style='cursor:hand;' onClick=\"wa_maximizeOrRestore('JdgForm', '" + w + "WorkArea', event);\" title='Maximize or restore'";
+        Assert.Contains(icon, detail);
+        Assert.Contains(icon, _c.Get(frameSrc(page, "Persistent")).text());
 
         // Closing it empties the transient area again.
         post("/html/nocache/1", "JdgFrame", "top.Transient", w + "WorkArea_Transient_AreaDetail_Content_Close", "Activate");

@@ -25,15 +25,17 @@ function wa_isMaximized() {
 }
 
 // Shows this area alone (iVisible true: maximized; false: the other one alone), or both with
-// iVisible null.
+// iVisible null: the split shown before, else one from the preferred height.
 function wa_setVisibility(iForm, iName, iVisible) {
     var fs = wa_frameset();
     if (!fs) return;
     if (iVisible == null) {
         var p = wa_splitPercent();
-        fs.rows = p + '%,' + (100 - p) + '%';
-    } else
+        fs.rows = fs.jdgSplit || (p + '%,' + (100 - p) + '%');
+    } else {
+        if (fs.rows.indexOf('100%') < 0) fs.jdgSplit = fs.rows;
         fs.rows = ((WA_INDEX == 1) == !!iVisible) ? '100%,0' : '0,100%';
+    }
     wa_updateIcon(iForm, iName);
 }
 
