@@ -116,14 +116,12 @@ public class ContainersCommand
     // started by the list, the document is the part).
     public static CATDialog workArea(CATDocumentManager iDocMgr, string iDocument)
     {
-        CATDocumentManager.registerCommand("AreaList", areaList);
-        CATDocumentManager.registerCommand("AreaDetail", areaDetail);
         CATWorkArea wa = new CATWorkArea(iDocMgr, "WorkArea");
         wa.getPersistentArea()._internalDoActivate(true, "AreaList", "");
         return wa;
     }
 
-    private static CATDialog areaList(CATDocumentManager iDocMgr, string iDocument)
+    public static CATDialog areaList(CATDocumentManager iDocMgr, string iDocument)
     {
         ContainersCommand c = new ContainersCommand();
         CATFrame content = c.frame(iDocMgr, "List", "Parts", "Open a part in the lower area");
@@ -138,7 +136,7 @@ public class ContainersCommand
         wa.getTransientArea()._internalDoActivate(true, "AreaDetail", iSource.getName());
     }
 
-    private static CATDialog areaDetail(CATDocumentManager iDocMgr, string iDocument)
+    public static CATDialog areaDetail(CATDocumentManager iDocMgr, string iDocument)
     {
         ContainersCommand c = new ContainersCommand();
         CATFrame content = c.frame(iDocMgr, "Detail", "Part " + iDocument, "Details of the part " + iDocument);
@@ -217,7 +215,6 @@ public class ContainersCommand
     // label it writes back to), "Open URL" a page of the "page" servlet in a window of 500x300.
     public static CATDialog windows(CATDocumentManager iDocMgr, string iDocument)
     {
-        CATDocumentManager.registerCommand("Note", note);
         ContainersCommand c = new ContainersCommand();
         CATFrame content = c.frame(iDocMgr, "Windows", "Windows", "No note yet");
         c.button(content, "Open", "Open window", 0, 1, "onOpenWindow");
@@ -235,7 +232,7 @@ public class ContainersCommand
         CATSessionManager.getSessionManager(iSource.getSession()).newURLWindow("Page", "/page/Hello", new CATSize(500, 300));
     }
 
-    private static CATDialog note(CATDocumentManager iDocMgr, string iDocument)
+    public static CATDialog note(CATDocumentManager iDocMgr, string iDocument)
     {
         ContainersCommand c = new ContainersCommand();
         CATFrame content = c.frame(iDocMgr, "Note", "Note", "Type a note for the main window");

@@ -42,9 +42,12 @@ public static class Program
         CATDocumentManager.registerCommand("Wizard", ContainersCommand.wizard);
         CATDocumentManager.registerCommand("WebPart", ContainersCommand.webPart);
         CATDocumentManager.registerCommand("WorkArea", ContainersCommand.workArea);
+        CATDocumentManager.registerCommand("AreaList", ContainersCommand.areaList);
+        CATDocumentManager.registerCommand("AreaDetail", ContainersCommand.areaDetail);
         CATDocumentManager.registerCommand("Browser", ContainersCommand.browser);
         CATDocumentManager.registerCommand("Viewer", ContainersCommand.viewer);
         CATDocumentManager.registerCommand("Windows", ContainersCommand.windows);
+        CATDocumentManager.registerCommand("Note", ContainersCommand.note);
         CATDocumentManager.registerCommand("CATJadOptions", ContainersCommand.options);
         return host;
     }

@@ -73,11 +73,11 @@ public class CATDoppleGanger : CATIImageGenerator
 		tmp = iTheme.getImage(nImage);
 		if(tmp != null)
 		{
-		   result.w += tmp.getWidth();
-		   result.h = Math.Max(result.h, tmp.getHeight());
+		   result.w = tmp.getWidth();
+		   result.h = tmp.getHeight();
 		}
 
-		return result;
+		return null;
 	}
     public virtual CATSize getImageSize(CATTheme iTheme, String iFirstImage, String iSecondImage)
     {

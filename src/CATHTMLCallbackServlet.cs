@@ -79,19 +79,9 @@ namespace com.quavanex.catjdialog.catjdghtml {
             // interval.
             CATAsyncCallbackServer server = (CATAsyncCallbackServer)CATServerManager.getServer(((CATSession)iSession).getEnv(), "CATAsyncCallback");
 
-            // Only the latest poll of a notifier takes a message: an older one still waiting
-            // belongs to a page the browser has left (its post reloaded it), so it hands the
-            // message back to the queue for the latest poll.
-            System.Object poll = new System.Object();
-            ((CATSession)iSession).setProperty("CallbackPoll." + notifier, poll);
-
             // This blocks the request thread for up to the server interval. Each open page holds
             // one thread while it waits.
             CATDialog notification = (CATDialog)queue.waitMessage(server.getInterval());
-            if (notification != null && ((CATSession)iSession).getProperty("CallbackPoll." + notifier) != poll) {
-                queue.sendMessage(notification);
-                notification = null;
-            }
 
             // No notification found in timeout -> refresh page
             PrintWriter writer = new PrintWriter(iRequest.getOutput());

@@ -9,13 +9,15 @@ public class Client
     private static readonly Lazy<CATServletHost> _host = new Lazy<CATServletHost>(Program.CreateHost);
     public static CATServletHost Host { get { return _host.Value; } }
 
+    // The host this client talks to: the shared one, unless the test gives its own.
+    private readonly CATServletHost _on;
     public string Cookie;
     public string UserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/130.0.0.0 Safari/537.36";
 
-    public Client() { }
+    public Client(CATServletHost iHost = null) { _on = iHost ?? Host; }
 
     // The session of this client on the host (null before its first request or once closed).
-    public CATSession Session { get { return Cookie == null ? null : Host.getSession(Cookie.Substring(Cookie.IndexOf('=') + 1)); } }
+    public CATSession Session { get { return Cookie == null ? null : _on.getSession(Cookie.Substring(Cookie.IndexOf('=') + 1)); } }
 
     public CATHttpResponse Get(string iUri) { return Send("GET", iUri, null, null); }
 
@@ -37,7 +39,7 @@ public class Client
             foreach (KeyValuePair<string, string> h in iHeaders) headers[h.Key] = h.Value;
         if (Cookie != null && !headers.ContainsKey("Cookie")) headers["Cookie"] = Cookie;
         if (!headers.ContainsKey("User-Agent")) headers["User-Agent"] = UserAgent;
-        CATHttpResponse r = Host.dispatch(iMethod, iUri, headers, iBody);
+        CATHttpResponse r = _on.dispatch(iMethod, iUri, headers, iBody);
         string set;
         if (r.headers.TryGetValue("Set-Cookie", out set)) Cookie = set.Split(';')[0];
         return r;

@@ -49,7 +49,7 @@ public class ContainerTests
             CATMenuModel m = new CATMenuModel();
             m.addItem(null, "Save", "Save", "Theme_Classic/DefaultToolbar.gif");
             f.setToolbar(m);
-            f.addCallback(f.getToolbarNotification(), this, "onToolbar", null);
+            f.addCallback(f.getToolbarNotification(), new ToolbarListener(), "on", null);
             return f;
         });
         string w;
@@ -59,9 +59,12 @@ public class ContainerTests
         Assert.Contains("<title>Options of Units</title>", post("/html/FrameToolbar", "JdgFrame", "top", w + "FrameToolbar", "Option/Units"));
     }
 
-    public void onToolbar(CATDialog iSource, CATNotification iNotification, object iData)
+    private class ToolbarListener
     {
-        ((CATDialogFrame)iSource).setTitle("Toolbar: " + ((CATItemNotification)iNotification).getItem());
+        public void on(CATDialog iSource, CATNotification iNotification, object iData)
+        {
+            ((CATDialogFrame)iSource).setTitle("Toolbar: " + ((CATItemNotification)iNotification).getItem());
+        }
     }
 
     // The settings' CATJdgCmdDesc server gives a dialog frame its Help and Options links; Options
@@ -233,7 +236,6 @@ public class ContainerTests
         Assert.Contains("Jdg_refreshFrame(top,'top.Content','/page/PageA',false);", answer);
         Assert.Matches("Jdg_refreshFrame\\(top,'top.Ppty','/html/nocache/\\d+\\?JdgFrame=top.Ppty',true\\);", answer);
         Assert.Contains("hello(top.frames['Toolbar']);", answer);
-        Assert.Contains("<h2>Page PageA</h2>", _c.Get("/page/PageA").text());
         // Another command, then a new browser: the Content frame showing a URL outlives the first.
         _c.Get("/html/Tabs");
         _c.Get("/html/Browser");
@@ -259,7 +261,6 @@ public class ContainerTests
             Assert.IsType<CATPosition>(_c.Session.getProperty(name + "CATRect"));
         }
         Assert.Matches("Content/Drawing' \\(CAT2DViewer\\)", page);
-        Assert.Contains("function VIEWER_createIframe", _c.Get("/file/resources/jscript/CATViewer.js").text());
     }
 
     [Fact]

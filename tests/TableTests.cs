@@ -1,15 +1,18 @@
 using System;
 using System.Linq;
-using System.Reflection;
+using System.IO;
 using System.Text.RegularExpressions;
 using com.quavanex.catjsystem;
+using com.quavanex.catjsystem.catjsyenv;
+using com.quavanex.catjdialog.catjdghtml;
 using com.quavanex.catjdialog;
 using Xunit;
 
 // The table (issue 8) through the example command "Table": 25 parts, 8 rows a page, columns
 // Name (10 characters, sortable), Kind (image), In stock (check), Details (action link).
-// DataCaching turns on a setting the back end keeps for the whole process (read by every table
-// and tree page): these tests run alone, after the others.
+// DataCaching runs on a host whose settings turn on CATHtmlDataCaching, which the back end then
+// keeps for the whole process (read by every table and tree page): these tests run alone, after
+// the others.
 [CollectionDefinition("ProcessSetting", DisableParallelization = true)]
 public class ProcessSetting { }
 
@@ -19,6 +22,16 @@ public class TableTests
     private const string T = "JDGW_Win1_Table_Content_Parts";
     private Client _c = new Client();
     private string _page;
+
+    private static readonly Lazy<CATServletHost> _cachingHost = new Lazy<CATServletHost>(() =>
+    {
+        Assert.NotNull(Client.Host); // the example's commands are registered
+        CATEnvironment env = CATEnvironment.load(Path.Combine(AppContext.BaseDirectory, "settings", "CATSettings.txt"));
+        env.setValue("CATHtmlDataCaching", "true");
+        CATServletHost h = new CATServletHost(env);
+        h.register("html", new CATHTMLServlet());
+        return h;
+    });
 
     private static string hex(string iKey) { return CATUtilities.encodeToHexString(iKey); }
 
@@ -210,28 +223,18 @@ public class TableTests
     [Fact]
     public void DataCaching()
     {
-        java.util.Hashtable cache = (java.util.Hashtable)typeof(com.quavanex.catjdialog.catjdghtml.CATPrivate).GetField("_envCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        _c = new Client(_cachingHost.Value);
         open();
-        _c.Session.getEnv().setValue("CATHtmlDataCaching", "true");
-        try
-        {
-            open();
-            string state = WebUtility(Regex.Match(_page, "<input Name='Data&amp;" + T + "' Type=Hidden Value='([^']*)'>").Groups[1].Value);
-            Assert.StartsWith("0;4;4;0;Name;T;0;-10;", state);
-            Assert.Contains(";8;" + "P01;P02;", state);
-            string forged = state.Replace("Part P02 spare part", "Cached");
-            post("Data&" + T, forged, "Selection", hex("P02"));
-            Assert.Contains(">Cached</TD>", _page);
-            Assert.Equal("Selected: P02", label("Status"));
-            post("Data&" + T, forged, "Action", "Go/8");
-            Assert.DoesNotContain(">Cached</TD>", _page);
-            Assert.Equal("P09", rows()[0]);
-        }
-        finally
-        {
-            _c.Session.getEnv().setValue("CATHtmlDataCaching", "false");
-            lock (cache) cache.remove("CATHtmlDataCaching");
-        }
+        string state = WebUtility(Regex.Match(_page, "<input Name='Data&amp;" + T + "' Type=Hidden Value='([^']*)'>").Groups[1].Value);
+        Assert.StartsWith("0;4;4;0;Name;T;0;-10;", state);
+        Assert.Contains(";8;" + "P01;P02;", state);
+        string forged = state.Replace("Part P02 spare part", "Cached");
+        post("Data&" + T, forged, "Selection", hex("P02"));
+        Assert.Contains(">Cached</TD>", _page);
+        Assert.Equal("Selected: P02", label("Status"));
+        post("Data&" + T, forged, "Action", "Go/8");
+        Assert.DoesNotContain(">Cached</TD>", _page);
+        Assert.Equal("P09", rows()[0]);
     }
 
     private static string WebUtility(string iHtml) { return System.Net.WebUtility.HtmlDecode(iHtml); }

@@ -282,13 +282,6 @@ namespace com.quavanex.catjdialog
 
         public virtual bool getVisibility() { return _visible; }
 
-        public virtual void setVisibility(bool iVisible)
-        {
-            if (_visible == iVisible) return;
-            _visible = iVisible;
-            sendNotification(CATPrivate._refreshVisibility);
-        }
-
         // Shown in the page: visible, and so are all its ancestors, each showing this child.
         public virtual bool isDisplayed()
         {

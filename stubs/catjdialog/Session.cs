@@ -171,7 +171,6 @@ namespace com.quavanex.catjdialog
 
         public virtual bool isTerminated() { return _terminated; }
 
-        public virtual string getPageID() { return _pageID; }
         public virtual void _internalSetPageID(string iPageID) { _pageID = iPageID; }
 
         // Makes iCommand on iDocument the only command of this window, unless it already is the

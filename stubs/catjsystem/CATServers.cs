@@ -52,13 +52,16 @@ namespace com.quavanex.catjsystem
     public class CATMessageQueue
     {
         private readonly Queue<object> _messages = new Queue<object>();
+        // The number of the newest request waiting on this queue.
+        private int _newest;
 
         private CATMessageQueue() { }
         // iName: nothing reads it back (the callers keep the queue in a session property).
         public static CATMessageQueue newQueue(string iName) { return new CATMessageQueue(); }
 
-        // The oldest message, waiting up to iTimeout ms for one; null on timeout. The session
-        // of the waiting request is free for its other requests meanwhile.
+        // The oldest message, waiting up to iTimeout ms for one; null on timeout, or as soon as a
+        // newer request waits on this queue (the older one is of a page the browser has left).
+        // The session of the waiting request is free for its other requests meanwhile.
         public virtual object waitMessage(long iTimeout)
         {
             CATSession session = CATSession.getCurrentSession();
@@ -68,13 +71,15 @@ namespace com.quavanex.catjsystem
             {
                 lock (_messages)
                 {
+                    int me = ++_newest;
+                    Monitor.PulseAll(_messages);
                     DateTime end = DateTime.UtcNow.AddMilliseconds(iTimeout);
-                    while (_messages.Count == 0)
+                    while (_messages.Count == 0 && me == _newest)
                     {
                         TimeSpan left = end - DateTime.UtcNow;
                         if (left <= TimeSpan.Zero || !Monitor.Wait(_messages, left)) break;
                     }
-                    return _messages.Count > 0 ? _messages.Dequeue() : null;
+                    return _messages.Count > 0 && me == _newest ? _messages.Dequeue() : null;
                 }
             }
             finally
