@@ -56,50 +56,38 @@ public class SessionTests
         return h;
     });
 
-    // A request to that host; ioCookie[0] is the browser's session cookie.
-    private static string Poll(string[] ioCookie, string iUri, string iForm = null)
-    {
-        Dictionary<string, string> headers = new Dictionary<string, string>();
-        if (ioCookie[0] != null) headers["Cookie"] = ioCookie[0];
-        if (iForm != null) headers["Content-Type"] = "application/x-www-form-urlencoded";
-        CATHttpResponse r = _pollHost.Value.dispatch(iForm != null ? "POST" : "GET", iUri, headers, iForm != null ? Encoding.ASCII.GetBytes(iForm) : null);
-        string set;
-        if (r.headers.TryGetValue("Set-Cookie", out set)) ioCookie[0] = set.Split(';')[0];
-        return r.text();
-    }
-
     [Fact]
     public void J8_AnotherThreadsChangeReachesTheLatestPollThenThePage()
     {
-        string[] cookie = new string[1];
-        string page = Poll(cookie, "/html/Async");
+        Client c = new Client(_pollHost.Value);
+        string page = c.Get("/html/Async").text();
         string id = Regex.Match(page, "hcb\\?ID=(\\w+)'").Groups[1].Value;
         Assert.Equal("Win1", id); // the document manager's name, the listener's queue key
         Assert.Contains("getHiddenIframe(window, 'CB').location.replace(callbackRequestURL);", page);
 
         // Two polls: the older one, of a page the browser has left, ends as soon as the newer
         // one waits, and only the newer one takes the message.
-        Func<Task<string>> start = () => Task.Factory.StartNew(() => Poll(cookie, "/hcb?ID=" + id), TaskCreationOptions.LongRunning);
+        Func<Task<string>> start = () => Task.Factory.StartNew(() => c.Get("/hcb?ID=" + id).text(), TaskCreationOptions.LongRunning);
         Task<string>[] polls = { start(), start() };
         int left = Task.WaitAny(polls, 10000);
         Assert.Contains("window.location.reload(true);", polls[left].Result);
         Task<string> shown = polls[1 - left];
-        Assert.Equal("Waiting for the other thread...", Result(Poll(cookie, "/html/Async", Field(page, "Change") + "=Activate")));
+        Assert.Equal("Waiting for the other thread...", Result(c.Post("/html/Async", Field(page, "Change"), "Activate").text()));
 
         // Only a message ends a poll with sendData, and it must come within the poll's 3 s.
         Assert.True(shown.Wait(10000));
         Assert.Contains("parent.sendData();", shown.Result);
-        Assert.StartsWith("Changed by another thread", Result(Poll(cookie, "/html/Async", "JdgFrame=top")));
+        Assert.StartsWith("Changed by another thread", Result(c.Post("/html/Async", "JdgFrame", "top").text()));
     }
 
     [Fact]
     public void J8_PollWithoutMessageTimesOutAndReloads_Method2ReloadsThePage()
     {
-        string[] cookie = new string[1];
-        Poll(cookie, "/html/Async");
+        Client c = new Client(_pollHost.Value);
+        c.Get("/html/Async");
         // No queue of that name gets a message: the poll ends with a reload at the interval.
         DateTime start = DateTime.UtcNow;
-        string r = Poll(cookie, "/hcb?ID=NoSuchWindow");
+        string r = c.Get("/hcb?ID=NoSuchWindow").text();
         Assert.Contains("window.location.reload(true);", r);
         Assert.DoesNotContain("sendData", r);
         Assert.True(DateTime.UtcNow - start >= TimeSpan.FromMilliseconds(2900));
@@ -107,7 +95,7 @@ public class SessionTests
         _pollEnv.setValue("CATServer.CATAsyncCallback.Method", "2");
         try
         {
-            string page = Poll(new string[1], "/html/Async");
+            string page = new Client(_pollHost.Value).Get("/html/Async").text();
             Assert.Contains("setTimeout(\"Jdg_smartReload()\",3000);", page);
             Assert.Contains("autoRefresh();", page);
             Assert.DoesNotContain("hcb?ID=", page);
