@@ -183,7 +183,6 @@ namespace com.quavanex.catjdialog
         private CATDialog _parent;
         internal string _name;
         private List<CATDialog> _children = new List<CATDialog>();
-        private bool _visible = true;
         private bool _enable = true;
         private bool _asyncRefreshable;
         private string _title;
@@ -280,12 +279,12 @@ namespace com.quavanex.catjdialog
             return null;
         }
 
-        public virtual bool getVisibility() { return _visible; }
+        // Nothing in the application hides a dialog.
+        public virtual bool getVisibility() { return true; }
 
-        // Shown in the page: visible, and so are all its ancestors, each showing this child.
+        // Shown in the page: its ancestors show it, each showing this child.
         public virtual bool isDisplayed()
         {
-            if (!_visible) return false;
             if (_parent == null) return true;
             return _parent.isChildDisplayed(this) && _parent.isDisplayed();
         }

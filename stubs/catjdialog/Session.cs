@@ -130,7 +130,6 @@ namespace com.quavanex.catjdialog
         internal bool _autoKill;
         private bool _terminated;
         private bool _switching;
-        private string _pageID;
 
         public CATDocumentManager(CATDialog iParent, string iName) : base(iParent, iName) { }
 
@@ -171,7 +170,8 @@ namespace com.quavanex.catjdialog
 
         public virtual bool isTerminated() { return _terminated; }
 
-        public virtual void _internalSetPageID(string iPageID) { _pageID = iPageID; }
+        // The WPS page ID: nothing reads it back.
+        public virtual void _internalSetPageID(string iPageID) { }
 
         // Makes iCommand on iDocument the only command of this window, unless it already is the
         // active one. An unknown command leaves the window with no command.
