@@ -177,7 +177,7 @@ namespace com.quavanex.catjdialog.catjdghtml
       CATTheme theme=CATHTMLTheme.getTheme(iDialog);
       
       iWriter.writeInHeader("<title>");
-      iWriter.writeInHeader(dialog.getTitle());
+      iWriter.writeInHeader(CATHTMLUtilities.encodeAsHTML(dialog.getTitle(), false));
       iWriter.writeInHeader("</title>\n");
       
       bool hJustOrUnk=CATPosition.isHJustOrUnk(iPosition);
@@ -203,8 +203,8 @@ namespace com.quavanex.catjdialog.catjdghtml
         iRenderer.render(iWriter, dialog.getContent(), new CATPosition(0, 0, iPosition.w, iPosition.h, 3));
       } else {
         iWriter.write("<TABLE cellspacing=0 cellpadding=0");
-        if (CATPosition.isHJustOrUnk(iPosition)) iWriter.write(" width='100%'");
-        if (CATPosition.isVJustOrUnk(iPosition)) iWriter.write(" height='100%'");
+        if (hJustOrUnk) iWriter.write(" width='100%'");
+        if (vJustOrUnk) iWriter.write(" height='100%'");
         iWriter.write(">");
         iWriter.writeln("<TR><TD>");
         iWriter.addIndent();

@@ -40,9 +40,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 		public override CATSize computeSize(CATDialog iDialog)
 		{
 			CATDialog command=((CATDocumentManager)iDialog).getCommand();
-			if (command!=null) {
-				// Unlike renderDocumentRoot, this assumes the command always has an "html"
-				// renderer.
+			// As in renderDocumentRoot, a command with no html renderer counts as none.
+			if (command!=null && command.getExtension("html")!=null) {
 				return ((CATHTMLWidgetRenderer)command.getExtension("html")).computeSize(command);
 			} else {
 				return new CATSize(0, 0);

@@ -70,14 +70,15 @@ public class CATDoppleGanger : CATIImageGenerator
 		}
 
 
+		// The second image is drawn beside the first one, both centred on one height.
 		tmp = iTheme.getImage(nImage);
 		if(tmp != null)
 		{
-		   result.w = tmp.getWidth();
-		   result.h = tmp.getHeight();
+		   result.w += tmp.getWidth();
+		   result.h = Math.Max(result.h, tmp.getHeight());
 		}
 
-		return null;
+		return result;
 	}
     public virtual CATSize getImageSize(CATTheme iTheme, String iFirstImage, String iSecondImage)
     {

@@ -19,6 +19,8 @@ public class CATDrawServlet : CATServlet
 
 	private long _startup;
     private static bool ARGS_IN_PATH;
+    // The largest side, in pixels, of an image this servlet draws.
+    private const int MAX_IMAGE_SIDE = 4096;
 
     public CATDrawServlet()
 	{
@@ -52,6 +54,11 @@ public class CATDrawServlet : CATServlet
 			CATSize size = new CATSize(0, 0);
 			size.w = Int32.Parse((String) tokenizer.nextToken());
 			size.h = Int32.Parse((String) tokenizer.nextToken());
+			// A larger image is refused rather than allocated.
+			if (size.w > MAX_IMAGE_SIDE || size.h > MAX_IMAGE_SIDE) {
+				iRequest.sendError(400);
+				return;
+			}
 
             String[] args = new String[tokenizer.countTokens()];
 			for (int i=0; i<args.Length; i++) {

@@ -27,7 +27,7 @@ public class CATGeneratedImage_html : CATHTMLWidgetRenderer
 		iWriter.write("<A Target=_new HREF='");
 		iWriter.write(uri);
 		iWriter.write("'><IMG ALT='");
-		iWriter.write(gi.getTitle());
+		iWriter.write(gi.getTitle()!=null?CATHTMLUtilities.encodeAsHTML(gi.getTitle(),false):gi.getTitle());
 		iWriter.write("' Border=0 Width=" + gi.getWidth());
 		iWriter.write(" Height=" + gi.getHeight());
 		iWriter.write(" SRC='");

@@ -377,9 +377,8 @@ namespace com.quavanex.catjdialog.catjdghtml {
                 return;
             }
             CATHTMLSessionManager mgr = (CATHTMLSessionManager)CATSessionManager.getSessionManager(session);
-            // The title is written as raw HTML, without encodeAsHTML.
             iWriter.write("<img align=absmiddle style='margin-right: 5;' src='" + mgr.getResourceURI("resources/graphic/portlet_logo.gif") + "'>");
-            iWriter.write(title);
+            iWriter.write(CATHTMLUtilities.encodeAsHTML(title, false));
         }
 
         /// <summary>

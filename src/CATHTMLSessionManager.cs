@@ -312,14 +312,20 @@ namespace com.quavanex.catjdialog.catjdghtml
                 // Load session expired page instead of default content
                 Reader aSrc = CATPrivate.getResource(getSession(), getSession().getEnv().getValue("CATLogOutPage", "resources/HTML/CATJDialogLogOut.html"));
                 char[] buffer = new char[4096];
-                for (; ; )
+                try
                 {
-                    int n = aSrc.read(buffer);
-                    if (n <= 0)
-                        break;
-                    iWriter.write(buffer, 0, n);
+                    for (; ; )
+                    {
+                        int n = aSrc.read(buffer);
+                        if (n <= 0)
+                            break;
+                        iWriter.write(buffer, 0, n);
+                    }
                 }
-                aSrc.close();
+                finally
+                {
+                    aSrc.close();
+                }
             }
             else
             {

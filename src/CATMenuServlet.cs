@@ -185,7 +185,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				{
 					sb.append('[');
 					
-					bool disabled = (menuDis != null) && menuDis.isDisabled(item, null);
+					bool disabled = (menuDis != null) && menuDis.isDisabled(item, context);
 					bool submenu = menu.isSubMenu(item, context);
 					System.String icon = menu.getItemIcon(item, context);
 					System.String label = menu.getItemLabel(item, context);

@@ -49,7 +49,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 			
 			iDocumentWriter.write(">");
 			
-			iDocumentWriter.writeln(((CATRadioButton) iDialog).getTitle());
+			System.String title = ((CATRadioButton) iDialog).getTitle();
+			iDocumentWriter.writeln(title!=null?CATHTMLUtilities.encodeAsHTML(title, false):title);
 		}
 		
 		public override void  translateMessage(CATNotificationList iNotifications, CATDialog iDialog, System.String iMessage, System.String iMessageEx)

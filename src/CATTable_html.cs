@@ -242,7 +242,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                     if (displayedRows > minHeight) displayedRows += -1;
                 }
                 model.giveDisplayedColumns(table, cols);
-                if (keyCount >= 0 && table.getFirstLine() >= keyCount) table.setFirstLine(keyCount - displayedRows);
+                if (keyCount >= 0 && table.getFirstLine() >= keyCount) table.setFirstLine(System.Math.Max(0, keyCount - displayedRows));
                 string[] keys = null;
                 int nbKeys = 0;
                 if (keyCount < 0) {
@@ -698,7 +698,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                                 image = image.Substring(10);
                                 iWriter.write("<img class=JdgTableThumbnail");
                                 if (image.StartsWith("http", StringComparison.Ordinal) || image.StartsWith("/", StringComparison.Ordinal)) {
-                                    string thumbId = "THUMB@" + (ThumbnailCount = ThumbnailCount + 1);
+                                    string thumbId = "THUMB@" + System.Threading.Interlocked.Increment(ref ThumbnailCount);
                                     iWriter.write(" id='");
                                     iWriter.write(thumbId);
                                     iWriter.write("'");
@@ -796,12 +796,15 @@ namespace com.quavanex.catjdialog.catjdghtml {
                                 }
                                 catch (ClassNotFoundException ex) {
                                     ex.printStackTrace();
+                                    iWriter.write(html);
                                 }
                                 catch (IllegalAccessException ex) {
                                     ex.printStackTrace();
+                                    iWriter.write(html);
                                 }
                                 catch (InstantiationException ex) {
                                     ex.printStackTrace();
+                                    iWriter.write(html);
                                 }
                             }
                             else iWriter.write(html);

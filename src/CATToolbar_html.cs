@@ -202,7 +202,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					bool isMenuTool = iMenuModel.isSubMenu(item, iDialog);
 					// Disabled items get only a disabled image, with no highlight and no script,
 					// so they cannot be clicked.
-					if (modelDisabledEx != null && modelDisabledEx.isDisabled(item, null))
+					if (modelDisabledEx != null && modelDisabledEx.isDisabled(item, iDialog))
 					{
 						imageURI = _tbd.getImageURI(iDialog, imageSize, iThemePrefix, iVertical, "Disabled", itemIcon, imgCaption, isMenuTool, x, y, preferedSize, imgCaptionLocation);
 					}
@@ -244,29 +244,29 @@ namespace com.quavanex.catjdialog.catjdghtml
 						y += imageSize.h;
 					else
 						x += imageSize.w;
-					
-					// Spaces are added only when the theme gives a positive size, and only between
-					// items, never after the last one. This matches the sum in getToolbarSize.
-					if (spaceSize.w > 0 && spaceSize.h > 0)
+				}
+				
+				// Spaces are added only when the theme gives a positive size, and only between
+				// items (a separator being one), never after the last one, as getToolbarSize sums them.
+				if (spaceSize.w > 0 && spaceSize.h > 0)
+				{
+					if (i < buildItems.size() - 1)
 					{
-						if (i < buildItems.size() - 1)
-						{
-							// The space image is generated once, at the offset of the first gap,
-							// and reused.
-							if (spaceURI == null)
-								spaceURI = _tbd.getSpaceURI(iDialog, spaceSize, iThemePrefix, iVertical, x, y, preferedSize);
-							
-							if (iVertical)
-								iDocumentWriter.writeln("<tr><td>");
-							CATButton_html.renderClickImage(iRenderer, iDocumentWriter, spaceURI, null, null, null, false, null, false);
-							if (iVertical)
-								iDocumentWriter.writeln("</td></tr>");
-							
-							if (iVertical)
-								y += spaceSize.h;
-							else
-								x += spaceSize.w;
-						}
+						// The space image is generated once, at the offset of the first gap,
+						// and reused.
+						if (spaceURI == null)
+							spaceURI = _tbd.getSpaceURI(iDialog, spaceSize, iThemePrefix, iVertical, x, y, preferedSize);
+						
+						if (iVertical)
+							iDocumentWriter.writeln("<tr><td>");
+						CATButton_html.renderClickImage(iRenderer, iDocumentWriter, spaceURI, null, null, null, false, null, false);
+						if (iVertical)
+							iDocumentWriter.writeln("</td></tr>");
+						
+						if (iVertical)
+							y += spaceSize.h;
+						else
+							x += spaceSize.w;
 					}
 				}
 			}
@@ -393,7 +393,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			
 			iDocumentWriter.addHiddenInput(dialogName, "");
 			
-			iDocumentWriter.write("<TABLE HEIGHT=100% cellspacing=0 cellpading=0>\n");
+			iDocumentWriter.write("<TABLE HEIGHT=100% cellspacing=0 cellpadding=0>\n");
 			if (toolbar.getLayout() != 0)
 				iDocumentWriter.write("<TR>");
 			int count = 0;
@@ -532,10 +532,9 @@ namespace com.quavanex.catjdialog.catjdghtml
 		
         private static ToolbarDrawer _tbd = new ToolbarDrawer();
         /// <summary>
-        /// The default icon path is built once, from the theme of the session that is current when
-        /// the class loads.
+        /// The default icon path, in the theme of the session whose request is running.
         /// </summary>
-        private static System.String DEFAULT_TOOLBAR_ICON = "Theme_" + CATTheme.getThemeName(CATSession.getCurrentSession()) + "/DefaultToolbar.gif";
+        private static System.String DEFAULT_TOOLBAR_ICON { get { return "Theme_" + CATTheme.getThemeName(CATSession.getCurrentSession()) + "/DefaultToolbar.gif"; } }
 		
 		[JavaFlags(42)]
 		[JavaInterfaces("1;com/quavanex/catjdialog/catjdghtml/CATHTMLUtilities+ScriptRenderer;")]

@@ -82,6 +82,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 			CATSize r1=new CATSize(0,0);
 			CATSize r2=new CATSize(0,0);
 			if(l.hasImage()) r1=CATHTMLTheme.getImageSize(l.getImage());
+			// hspace pads both sides of the image too.
+			if(l.hasImage()) r1.w+=HSPACE*2;
 			if(l.hasTitle())
 			{
 				if(CATHTMLUtilities.useIconOnLink())

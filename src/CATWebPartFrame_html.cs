@@ -109,10 +109,10 @@ namespace com.quavanex.catjdialog.catjdghtml
 
 				// Middle line.
 				iWriter.write("<tr>");
-				// Content size is the given position minus the borders and the title row, e.g. 300
-				// wide with 5 and 5 margins leaves 290.
+				// Content size is the given position minus the borders and the title row (never
+				// shorter than the top margin), e.g. 300 wide with 5 and 5 margins leaves 290.
 				int wm_c=iPosition.w-mms.x-mms.w;
-				int hm_c=iPosition.h-sz_title.h-mms.h;
+				int hm_c=iPosition.h-Math.Max(mms.y,sz_title.h)-mms.h;
 				if(mms.x>0)
 				{
 					iWriter.write("<td nowrap align=right width="+mms.x);

@@ -2,6 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using com.quavanex.catjdialog;
 using com.quavanex.catjdialog.catjdghtml;
+using com.quavanex.catjdialog.catjdghtml.impl;
 using Xunit;
 
 // Issue 7: the containers of example/ContainersCommand.cs through the html servlet: each shows its
@@ -283,5 +284,23 @@ public class ContainerTests
         Assert.Contains("top.open('/page/Hello','Page','width=500,height=300,resizable=yes,status=yes');", answer);
         // The window is open: a later page does not open it again.
         Assert.DoesNotContain("top.open(", post("/html/Windows", "JdgFrame", "top"));
+    }
+
+    // A frame whose root goes first in an event takes its child frame with it at the end of the
+    // event; the child's own check then leaves it as it is.
+    [Fact]
+    public void FramesWhoseRootsGoInOneEventAreDestroyedOnce()
+    {
+        _c.Get("/html/Home");
+        CATDialog window = CATSessionManager.getSessionManager(_c.Session).getDialog("/Win1");
+        CATDialog parentRoot = new CATFrame(window, "ParentRoot"), childRoot = new CATFrame(window, "ChildRoot");
+        CATJdgFrameImpl top = CATJdgFrameImpl.newMainWindow();
+        CATJdgFrameImpl parent = CATJdgFrameImpl.newFrame(top, "Parent"), child = CATJdgFrameImpl.newFrame(parent, "Child");
+        parent.setRoot(parentRoot);
+        child.setRoot(childRoot);
+        parentRoot.destroy();
+        childRoot.destroy();
+        com.quavanex.catjdialog.catjdghtml.CATPrivate.fireEndOfEventProcessing(_c.Session);
+        Assert.Null(top.getChildren());
     }
 }

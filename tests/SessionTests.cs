@@ -285,6 +285,9 @@ public class SessionTests
         string count = Field(page, "Count");
         Assert.Contains("submitHidden('" + count + "','Activate','Win1')", page);
         Assert.Equal("Counted 1 time(s), text 'hi'", Result(c.Post("/portal", count, "Activate", Field(page, "Text"), "hi").text()));
+        // The portlet's title is text, not markup.
+        CATSessionManager.getSessionManager(c.Session).getDialog("/Win1/Helpers").setTitle("Nuts & <bolts>");
+        Assert.Contains("portlet_logo.gif'>Nuts &amp; &lt;bolts&gt;</th>", c.Get("/portal").text());
 
         // A portlet ID that is not one: nothing is rendered.
         java.io.StringWriter w = new java.io.StringWriter();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SkiaSharp;
 using Xunit;
 using com.quavanex.catjsystem;
+using com.quavanex.catjdialog;
 using com.quavanex.catjdialog.catjdghtml;
 
 // J4 (the theme stylesheet) and J5 (generated images), through the host's dispatch.
@@ -96,9 +97,25 @@ public class ThemeTests
         Assert.Equal(20, jpeg.Height);
     }
 
+    // The portal's double image: both images side by side, as high as the taller one.
     [Fact]
-    public void J5_UnknownGeneratorIs404()
+    public void J5_DoppleGangerImageHoldsBothImages()
+    {
+        Client c = new Client();
+        c.Get("/html");
+        CATDialog window = CATSessionManager.getSessionManager(c.Session).getDialog("/Win1");
+        string uri = CATDoppleGanger.getDoppleGanger().getImageURI(window, CATHTMLTheme.getTheme(window), "Globe.gif", "Check.gif");
+        Assert.Contains("/Dopple/28/16/", uri);
+        SKBitmap png = Draw(c, uri.Substring(uri.IndexOf("Args=") + 5), "image/png");
+        Assert.Equal(28, png.Width);
+        Assert.Equal(16, png.Height);
+    }
+
+    [Fact]
+    public void J5_UnknownGeneratorIs404_TooLargeImageIs400()
     {
         Assert.Equal(404, new Client().Get("/draw?Args=Classic/NoSuchGenerator/10/10/null").status);
+        CATSimpleImageGenerator.get("Button");
+        Assert.Equal(400, new Client().Get("/draw?Args=Classic/SIButton/4097/20/" + Hex("Normal") + "/" + Hex("OK")).status);
     }
 }

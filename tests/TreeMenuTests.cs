@@ -143,6 +143,10 @@ public class TreeMenuTests
         Assert.Contains("onClick=\"return submitHidden('" + Tools + "','New','JdgForm');\"", page);
         Assert.Contains("onClick=\"JdgToolbar_raisePopup(event, [[1,'Export',null,'Export',&quot;return submitHidden('" + Tools + "','Export','JdgForm');&quot;],[1,'Import',null,'Import',&quot;return submitHidden('" + Tools + "','Import','JdgForm');&quot;]])\"", page);
         Assert.Matches("name='TOOL_Print@" + Tools + "' src='[^']*/" + Hex("Disabled") + "/[^']*' title='Print'>", page);
+        // A space follows the separator too: the last item ends where the toolbar's size does.
+        string[] more = Regex.Match(page, "name='TOOL_More@" + Tools + "' src='[^']*Args=([^']*)'").Groups[1].Value.Split('/');
+        Func<string, int> number = h => int.Parse(Encoding.UTF8.GetString(Convert.FromHexString(h)));
+        Assert.Equal(number(more[8]), number(more[6]) + int.Parse(more[2]));
 
         Assert.Equal("Toolbar: Export", Label(c.Post("/html/Tree", "JdgFrame", "top", Tools, "Export").text()));
         Assert.Equal("Toolbar: Bold off", Label(c.Post("/html/Tree", "JdgFrame", "top", Tools, "Bold").text()));

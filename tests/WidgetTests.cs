@@ -144,6 +144,21 @@ public class WidgetTests
         Assert.Contains("SRC='/widgetimage/green'", next);
     }
 
+    // Titles are text, not markup: the window's title, a radio button's, a generated image's ALT.
+    [Fact]
+    public void TitlesWithMarkupCharactersShowAsText()
+    {
+        com.quavanex.catjdialog.CATSessionManager sm = com.quavanex.catjdialog.CATSessionManager.getSessionManager(_c.Session);
+        string path = "/" + _w.Split('_')[1] + "/Widgets";
+        sm.getDialog(path).setTitle("Nuts & <bolts>");
+        sm.getDialog(path + "/Content/Small").setTitle("Small <S>");
+        sm.getDialog(path + "/Content/Image").setTitle("Bob's image");
+        string next = post();
+        Assert.Contains("<title>Nuts &amp; &lt;bolts&gt;</title>", next);
+        Assert.Contains(">Small &lt;S&gt;", next);
+        Assert.Contains("<IMG ALT='Bob&#039;s image' Border=0", next);
+    }
+
     [Fact]
     public void FocusWritesWindowFocusScript()
     {

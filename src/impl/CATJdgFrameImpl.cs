@@ -271,10 +271,13 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		
 		/// <summary>
 		/// Runs at the end of event processing after the root dialog was destroyed; the frame
-		/// survives only if a new root or URL was set in between.
+		/// survives only if a new root or URL was set in between. A frame destroyed meanwhile
+		/// (with its parent, or replaced by a new frame of its name) is left as it is.
 		/// </summary>
 		public virtual void  onCheckStatus(CATDialog iDialog, CATNotification iNotification, System.Object iData)
 		{
+			if (_killed)
+				return ;
 			if (_root == null && _url == null)
 				destroy();
 			else
