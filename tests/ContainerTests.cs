@@ -5,7 +5,7 @@ using com.quavanex.catjdialog.catjdghtml;
 using com.quavanex.catjdialog.catjdghtml.impl;
 using Xunit;
 
-// Issue 7: the containers of example/ContainersCommand.cs through the html servlet: each shows its
+// The containers of example/ContainersCommand.cs through the html servlet: each shows its
 // children, its own interactions reach the model, frames load their dialogs and the refresh
 // scripts open or reload the windows and frames that changed.
 public class ContainerTests

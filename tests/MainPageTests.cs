@@ -4,7 +4,7 @@ using com.quavanex.catjsystem;
 using com.quavanex.catjdialog;
 using Xunit;
 
-// Job J1: open the application (GET /html), act in it (POST the form), the page is rendered again.
+// Open the application (GET /html), act in it (POST the form), the page is rendered again.
 public class MainPageTests
 {
     // The value of the first group of iPattern in iPage; fails when it is not there.

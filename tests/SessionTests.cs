@@ -11,8 +11,8 @@ using com.quavanex.catjdialog.catjdghtml;
 using com.quavanex.catjsystem.catjsyenv;
 using Xunit;
 
-// Issue 10: async refresh (J8), upload (J9), end of session (J10), browser helpers (J12),
-// debug borders (J14), WPS mode (J2) and the portlet helper (J3), through the example's
+// Async refresh, upload, end of session, browser helpers, debug borders, WPS mode and the
+// portlet helper, through the example's
 // commands Async, Upload, Session and Helpers and its portal servlet.
 public class SessionTests
 {
@@ -57,7 +57,7 @@ public class SessionTests
     });
 
     [Fact]
-    public void J8_AnotherThreadsChangeReachesTheLatestPollThenThePage()
+    public void AnotherThreadsChangeReachesTheLatestPollThenThePage()
     {
         Client c = new Client(_pollHost.Value);
         string page = c.Get("/html/Async").text();
@@ -81,7 +81,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J8_PollWithoutMessageTimesOutAndReloads_Method2ReloadsThePage()
+    public void PollWithoutMessageTimesOutAndReloads_Method2ReloadsThePage()
     {
         Client c = new Client(_pollHost.Value);
         c.Get("/html/Async");
@@ -104,7 +104,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J9_UploadFormAndFileInputHandTheFileToTheApplication()
+    public void UploadFormAndFileInputHandTheFileToTheApplication()
     {
         Client c = new Client();
         string page = c.Get("/html/Upload").text();
@@ -129,7 +129,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J9_MissingFileShowsItsErrorOnce_BadExtensionIsTheBrowsersCheck()
+    public void MissingFileShowsItsErrorOnce_BadExtensionIsTheBrowsersCheck()
     {
         Client c = new Client();
         string page = c.Get("/html/Upload").text();
@@ -143,7 +143,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J10_LogoutButtonReachesTheModelThenTheLogoutServlet()
+    public void LogoutButtonReachesTheModelThenTheLogoutServlet()
     {
         Client c = new Client();
         string page = c.Get("/html/Session").text();
@@ -159,7 +159,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J10_CloseOrRestartGoThroughLogout_EndedSessionShowsTheLogOutPage()
+    public void CloseOrRestartGoThroughLogout_EndedSessionShowsTheLogOutPage()
     {
         Client c = new Client();
         string page = c.Get("/html/Session").text();
@@ -182,7 +182,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J10_TimeoutRedirectFromHtmlMenuAndTree_UnloadScriptCallsKill()
+    public void TimeoutRedirectFromHtmlMenuAndTree_UnloadScriptCallsKill()
     {
         foreach (string uri in new string[] { "/html?JdgFrame=top&JDGW_Win1_Home_ButtonArea_Copy=Activate", "/htmlmenu?JdgFrame=top&Command=Reset", "/tree?JdgFrame=top&Root=JDGW_Win1_Tree_Content_Folders&Action=Expand&Node=486F6D65" })
         {
@@ -201,7 +201,7 @@ public class SessionTests
     // Kill after unload: 304, and a timer that closes the session once its delay is over unless
     // an html request came first (timers of no delay, run here, stand for the kill's 60 s one).
     [Fact]
-    public void J10_KillClosesTheSessionAfterTheDelayUnlessHtmlCameFirst()
+    public void KillClosesTheSessionAfterTheDelayUnlessHtmlCameFirst()
     {
         Client c = new Client();
         c.Get("/html");
@@ -225,7 +225,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J12_BookmarkClipboardQuickBarFocusAndWaitCursor()
+    public void BookmarkClipboardQuickBarFocusAndWaitCursor()
     {
         Client c = new Client();
         string page = c.Get("/html/Helpers").text();
@@ -245,7 +245,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J14_HtmlDebugOnGivesColouredBorders_AnyOtherValueDoesNot()
+    public void HtmlDebugOnGivesColouredBorders_AnyOtherValueDoesNot()
     {
         string page = new Client().Get("/html/Helpers?htmldebug=on").text();
         Assert.Matches("border=1 bgcolor='#[0-9a-f]{6}' bordercolor='#[0-9a-f]{6}'", page);
@@ -253,7 +253,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J2_WpsWaitsThenShowsTheCommandWindow_MissingIdTakesTheDefault()
+    public void WpsWaitsThenShowsTheCommandWindow_MissingIdTakesTheDefault()
     {
         Client c = new Client();
         string wait = c.Get("/html/Helpers?WPS=1&ID=P1&PageID=Page7").text();
@@ -274,7 +274,7 @@ public class SessionTests
     }
 
     [Fact]
-    public void J3_PortalPageShowsOnePortletWhoseFormPostsBackToIt()
+    public void PortalPageShowsOnePortletWhoseFormPostsBackToIt()
     {
         Client c = new Client();
         string page = c.Get("/portal").text();

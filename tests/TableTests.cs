@@ -8,7 +8,7 @@ using com.quavanex.catjdialog.catjdghtml;
 using com.quavanex.catjdialog;
 using Xunit;
 
-// The table (issue 8) through the example command "Table": 25 parts, 8 rows a page, columns
+// The table through the example command "Table": 25 parts, 8 rows a page, columns
 // Name (10 characters, sortable), Kind (image), In stock (check), Details (action link).
 // DataCaching runs on a host whose settings turn on CATHtmlDataCaching, which the back end then
 // keeps for the whole process (read by every table and tree page): these tests run alone, after
@@ -64,7 +64,7 @@ public class TableTests
     private string row(int iIndex) { return Regex.Matches(_page, "<TR ID='5.*?</TR>", RegexOptions.Singleline)[iIndex].Value; }
     private string label(string iName) { return Regex.Match(_page, "Render '/Win1/Table/Content/" + iName + "' \\(CATLabel\\) -->\\s*([^<]*?)\\s*<").Groups[1].Value.Replace("&nbsp;", " "); }
 
-    // 1. Rows and columns from the model: header, images with tooltips, check boxes, truncated
+    // Rows and columns from the model: header, images with tooltips, check boxes, truncated
     // text with its tooltip, links; Link/<col>-<hexKey> reaches the application.
     [Fact]
     public void RowsColumnsCellsAndLink()
@@ -86,7 +86,7 @@ public class TableTests
         Assert.Equal("P02", table().getActivatedLink()._key);
     }
 
-    // 2. Paging, sorting (the header shows the arrow and offers the other way), column shift.
+    // Paging, sorting (the header shows the arrow and offers the other way), column shift.
     [Fact]
     public void PagingSortingAndShift()
     {
@@ -116,7 +116,7 @@ public class TableTests
         Assert.Equal(new[] { "Name", "Kind", "In stock", "Details" }, headers());
     }
 
-    // 3. Row selection, single and multiple, and cell selection, to the application's
+    // Row selection, single and multiple, and cell selection, to the application's
     // callbacks; the cell action.
     [Fact]
     public void SelectionAndCellAction()
@@ -149,7 +149,7 @@ public class TableTests
         public void on(CATDialog iSource, CATNotification iNotification, object iData) { _a(); }
     }
 
-    // 4. Customisation: columns shown, widths, number of rows; OK saves, Cancel drops, Reset
+    // Customisation: columns shown, widths, number of rows; OK saves, Cancel drops, Reset
     // goes back to the defaults; texts from the table catalog.
     [Fact]
     public void Customisation()
@@ -186,7 +186,7 @@ public class TableTests
         Assert.Matches("ID='0' width=\\d+><A", _page);
     }
 
-    // 5. Table toolbar command; context menu through the menu servlet (getMenuContext → decodeCell).
+    // Table toolbar command; context menu through the menu servlet (getMenuContext → decodeCell).
     [Fact]
     public void ToolbarAndContextMenu()
     {
@@ -207,7 +207,7 @@ public class TableTests
         Assert.Equal("Selected: P04", label("Status"));
     }
 
-    // 6. The export link, when the table is exportable.
+    // The export link, when the table is exportable.
     [Fact]
     public void ExportLink()
     {
@@ -218,7 +218,7 @@ public class TableTests
         Assert.DoesNotContain("/reporting/export", _page);
     }
 
-    // 7. J13: with CATHtmlDataCaching the visible page goes into the form and comes back as the
+    // With CATHtmlDataCaching the visible page goes into the form and comes back as the
     // table's model on the next post; any action but a selection drops it.
     [Fact]
     public void DataCaching()

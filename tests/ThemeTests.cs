@@ -6,7 +6,7 @@ using com.quavanex.catjsystem;
 using com.quavanex.catjdialog;
 using com.quavanex.catjdialog.catjdghtml;
 
-// J4 (the theme stylesheet) and J5 (generated images), through the host's dispatch.
+// The theme stylesheet and generated images, through the host's dispatch.
 public class ThemeTests
 {
     private const string IE = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
@@ -21,7 +21,7 @@ public class ThemeTests
     }
 
     [Fact]
-    public void J4_StylesheetIsBuiltFromTheThemeValues()
+    public void StylesheetIsBuiltFromTheThemeValues()
     {
         CATHttpResponse r = new Client().Get("/css/Classic");
         Assert.Equal(200, r.status);
@@ -41,7 +41,7 @@ public class ThemeTests
     }
 
     [Fact]
-    public void J4_ProxySessionGetsProxiedResourceURLs()
+    public void ProxySessionGetsProxiedResourceURLs()
     {
         Client c = new Client();
         Assert.Equal(200, c.Get("/css/Classic").status);
@@ -53,7 +53,7 @@ public class ThemeTests
     }
 
     [Fact]
-    public void J4_IEGetsChromaFilterAndHandCursor()
+    public void IEGetsChromaFilterAndHandCursor()
     {
         Client c = new Client();
         c.UserAgent = IE;
@@ -71,7 +71,7 @@ public class ThemeTests
     }
 
     [Fact]
-    public void J5_ButtonImageIsAPngOfTheAskedSizeWithTitleOnSkin()
+    public void ButtonImageIsAPngOfTheAskedSizeWithTitleOnSkin()
     {
         CATSimpleImageGenerator.get("Button");
         SKBitmap png = Draw(new Client(), "Classic/SIButton/80/24/" + Hex("Normal") + "/" + Hex("OK"), "image/png");
@@ -87,7 +87,7 @@ public class ThemeTests
     }
 
     [Fact]
-    public void J5_IEGetsAJpeg()
+    public void IEGetsAJpeg()
     {
         CATSimpleImageGenerator.get("Button");
         Client c = new Client();
@@ -99,7 +99,7 @@ public class ThemeTests
 
     // The portal's double image: both images side by side, as high as the taller one.
     [Fact]
-    public void J5_DoppleGangerImageHoldsBothImages()
+    public void DoppleGangerImageHoldsBothImages()
     {
         Client c = new Client();
         c.Get("/html");
@@ -112,7 +112,7 @@ public class ThemeTests
     }
 
     [Fact]
-    public void J5_UnknownGeneratorIs404_TooLargeImageIs400()
+    public void UnknownGeneratorIs404_TooLargeImageIs400()
     {
         Assert.Equal(404, new Client().Get("/draw?Args=Classic/NoSuchGenerator/10/10/null").status);
         CATSimpleImageGenerator.get("Button");

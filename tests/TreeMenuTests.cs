@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using com.quavanex.catjdialog;
 
-// Issue 9 through the example's "Tree" command: the tree page, the tree servlet, the menu servlet
+// Through the example's "Tree" command: the tree page, the tree servlet, the menu servlet
 // and the toolbar.
 public class TreeMenuTests
 {
@@ -35,7 +35,7 @@ public class TreeMenuTests
         return Regex.Match(page, @"\(CATLabel\) -->\s*([^<\r\n]*)").Groups[1].Value.Trim().Replace("&nbsp;", " ");
     }
 
-    // 1. The page builds each tree from its model: labels, icons, modes and selection flags.
+    // The page builds each tree from its model: labels, icons, modes and selection flags.
     [Fact]
     public void PageBuildsTheTreesFromTheirModels()
     {
@@ -53,7 +53,7 @@ public class TreeMenuTests
         Assert.Contains("JdgTree_makeTree(treeArray, \"" + Parts + "\", false, true, false, false, false, 'JdgForm');", page);
     }
 
-    // 2. Expand answers the node's children; the expansion state is the model's; collapse closes it.
+    // Expand answers the node's children; the expansion state is the model's; collapse closes it.
     [Fact]
     public void TreeServletExpandsAndCollapses()
     {
@@ -72,7 +72,7 @@ public class TreeMenuTests
         Assert.Contains("top.JdgTree_refreshNode(\"" + Hex("Engine") + "\", treeArray, \"" + Parts + "\", false, false, true);", answer);
     }
 
-    // 2. Select runs the selection callback; its label change reloads the page. An unchanged
+    // Select runs the selection callback; its label change reloads the page. An unchanged
     // selection (as every later post of the page carries it) runs no callback.
     [Fact]
     public void TreeServletSelectRunsTheSelectionCallbackOnChangeOnly()
@@ -89,7 +89,7 @@ public class TreeMenuTests
         Assert.Equal("Selected: Home/Pictures", Label(c.Post("/html/Tree", "JdgFrame", "top", Folders + "&Selection", KeyPath("Home", "Pictures")).text()));
     }
 
-    // 3. The selection posted with the page reaches the model (multiple selection, key mode).
+    // The selection posted with the page reaches the model (multiple selection, key mode).
     [Fact]
     public void PageSelectionReachesTheModel()
     {
@@ -99,7 +99,7 @@ public class TreeMenuTests
         Assert.Contains("Name='" + Parts + "&amp;Selection' Type=Hidden Value='" + Hex("Piston") + ";" + Hex("Seat") + "'", page);
     }
 
-    // 3. Changes made by the application come back as scripts: the selection (onNewSelection),
+    // Changes made by the application come back as scripts: the selection (onNewSelection),
     // one node (onNodeRefresh), the whole content (onContentChanged reloads the page).
     [Fact]
     public void MenuCommandsComeBackAsRefreshScripts()

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Issue 6: the simple widgets of the command "Widgets" (example/WidgetsCommand.cs), through the
+// The simple widgets of the command "Widgets" (example/WidgetsCommand.cs), through the
 // html servlet: each shows in the page, and what the browser posts reaches the model and the
 // callback, whose effect (the label "Result") shows in the next page.
 public class WidgetTests

@@ -27,7 +27,7 @@ function Jdg_setHidden(iForm, iName, iValue) {
 }
 
 // Posts the form as it is, with the window's size (wWidth, wHeight) for the layout.
-// J9 file input (CATFileUploader, whose page declares JDG_UPLOAD_URI): each file chosen in an
+// File input (CATFileUploader, whose page declares JDG_UPLOAD_URI): each file chosen in an
 // input JDGW_<path> is first posted to <JDG_UPLOAD_URI>/uploader/_<path> (the uploader
 // registered for the widget's path); the form is posted once their answers are read (a pending
 // one would be cancelled by the page's navigation), the input giving the file's name.
@@ -140,9 +140,9 @@ function Jdg_servletURL(iURI, iForm) {
     return iURI + '?JdgFrame=' + encodeURIComponent(frame) + '&JdgForm=' + encodeURIComponent(iForm);
 }
 
-// ---- session jobs (issue 10): async refresh, upload, end of session, browser helpers
+// ---- session: async refresh, upload, end of session, browser helpers
 
-// J8 async refresh: the hidden iframe iName of iWindow (made when missing). The page loads the
+// Async refresh: the hidden iframe iName of iWindow (made when missing). The page loads the
 // hcb long poll in it; the answer calls parent.sendData() or reloads the poll.
 function getHiddenIframe(iWindow, iName) {
     var doc = iWindow.document;
@@ -156,7 +156,7 @@ function getHiddenIframe(iWindow, iName) {
     return frame.contentWindow;
 }
 
-// J9 upload form (CATUploadForm): posts the form UPLOAD, unless the chosen file's extension is
+// Upload form (CATUploadForm): posts the form UPLOAD, unless the chosen file's extension is
 // not one of iExtensions (null: any), which shows the div ExtensionError instead. The answer
 // redirects to the page, which shows what the upload did (or UploadError). iSync (portal
 // sessions) changes nothing here: the post always loads its answer in the window.
@@ -173,7 +173,7 @@ function submitUpload(iExtensions, iSync) {
     return false;
 }
 
-// J10 logout button (CATLogoutButton): the click goes to the model first (the button's hidden
+// Logout button (CATLogoutButton): the click goes to the model first (the button's hidden
 // input set to Activate, the form posted in the background), then the top window goes to the
 // logout servlet iURL, which ends the session.
 function Jdg_logout(iName, iForm, iURL) {
@@ -184,7 +184,7 @@ function Jdg_logout(iName, iForm, iURL) {
     return false;
 }
 
-// J10 kill after unload: when the application's main page goes away, the kill servlet
+// Kill after unload: when the application's main page goes away, the kill servlet
 // (<kill>/<theme>/<page>) closes the session unless a request of the html servlet follows the
 // kill within its delay. The page's own posts, links and scripted loads fire the Navigation
 // API's navigate event towards this server first, so they call no kill; frames and popups
@@ -208,14 +208,14 @@ Jdg_addEventHandler(window, 'load', function () {
     fetch(location.href);
 });
 
-// J12 bookmark: the page's address and title become iURL and iName, so the browser's own
+// Bookmark: the page's address and title become iURL and iName, so the browser's own
 // bookmark (Ctrl+D) takes them.
 function bookmark(iURL, iName) {
     try { history.replaceState(history.state, iName, iURL); } catch (e) { }
     document.title = iName;
 }
 
-// J12 clipboard: copyToClipboard puts the application's text (setClipboard) into the browser's
+// Clipboard: copyToClipboard puts the application's text (setClipboard) into the browser's
 // clipboard. Text the user copies or pastes in the page goes back with the next post as
 // JdgClipboard, unless the server has it already (its checksum is ClipboardChecksum).
 function copyToClipboard(iText) {
@@ -252,7 +252,7 @@ function Jdg_clipboardBack(iText) {
 Jdg_addEventHandler(document, 'copy', function () { Jdg_clipboardBack(String(window.getSelection())); });
 Jdg_addEventHandler(document, 'paste', function (e) { Jdg_clipboardBack(e.clipboardData.getData('text')); });
 
-// J12 quick-bar message (session property JDialog.QuickBarCommands): handed to the page's
+// Quick-bar message (session property JDialog.QuickBarCommands): handed to the page's
 // quick bar, a function onQuickBarMessage(iCommand, iArgument) of the top window, if any.
 function sendQuickBarMessage(iCommand, iArgument) {
     if (typeof top.onQuickBarMessage == 'function') top.onQuickBarMessage(iCommand, iArgument);
@@ -286,7 +286,7 @@ function collapseTreeZone() {
     if (fs) fs.cols = '0,*';
 }
 
-// J2 WPS mode: a page opened as html/<Cmd>/<Doc>?WPS=1&ID=<id> posts back to that address (its
+// WPS mode: a page opened as html/<Cmd>/<Doc>?WPS=1&ID=<id> posts back to that address (its
 // form's action is the path alone), so the post is taken for that command window again.
 Jdg_addEventHandler(window, 'load', function () {
     var form = document.forms['JdgForm'];
