@@ -42,8 +42,8 @@ public class CATDrawServlet : CATServlet
 		    bool transparence = (iRequest.getBrowserProperties().getType() != CATBrowserProperties.BT_IENXX);
 		    java.util.StringTokenizer tokenizer = new java.util.StringTokenizer(ARGS_IN_PATH ? iPath : iRequest.getParameter("Args"), "/");
 
-		    CATTheme theTheme = CATHTMLTheme.getTheme(iSession, (String) tokenizer.nextToken());
-		    String name = (String) tokenizer.nextToken();
+		    CATTheme theTheme = CATHTMLTheme.getTheme(iSession, tokenizer.nextToken());
+		    String name = tokenizer.nextToken();
 			CATIImageGenerator g = (CATIImageGenerator) _generators[name];
 
 			if (g == null) {
@@ -52,8 +52,8 @@ public class CATDrawServlet : CATServlet
 			}
 
 			CATSize size = new CATSize(0, 0);
-			size.w = Int32.Parse((String) tokenizer.nextToken());
-			size.h = Int32.Parse((String) tokenizer.nextToken());
+			size.w = Int32.Parse(tokenizer.nextToken());
+			size.h = Int32.Parse(tokenizer.nextToken());
 			// A larger image is refused rather than allocated.
 			if (size.w > MAX_IMAGE_SIDE || size.h > MAX_IMAGE_SIDE) {
 				iRequest.sendError(400);
@@ -62,7 +62,7 @@ public class CATDrawServlet : CATServlet
 
             String[] args = new String[tokenizer.countTokens()];
 			for (int i=0; i<args.Length; i++) {
-				String p = (String) tokenizer.nextToken();
+				String p = tokenizer.nextToken();
 				if (p.Equals("null"))
 					args[i] = null;
 				else
@@ -89,9 +89,7 @@ public class CATDrawServlet : CATServlet
 			} catch (java.io.IOException io) {
 				throw io;
 			} catch (Exception e) {
-                System.Exception exception = e ;
-
-				Console.Error.WriteLine(exception);
+				Console.Error.WriteLine(e);
 				iRequest.sendError(500);
 			}
 		}
@@ -123,8 +121,8 @@ public class CATDrawServlet : CATServlet
 							m.y + m.h + strSize.h);
 
 		CATSize sk = iSkin.getPreferredSize();
-		size.w = 	System.Math.Max(size.w, sk.w);
-		size.h = 	System.Math.Max(size.h, sk.h);
+		size.w = 	Math.Max(size.w, sk.w);
+		size.h = 	Math.Max(size.h, sk.h);
 
 		return size;
 	}

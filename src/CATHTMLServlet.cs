@@ -75,7 +75,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				else
 				  	iRequest.setCache(false);
 
-				CATDocWriterImpl  writer = new CATDocWriterImpl(iSession, iRequest.getBrowserProperties(), 0);
+				CATDocWriterImpl  writer = new CATDocWriterImpl(iSession, iRequest.getBrowserProperties(), CATDocWriterImpl.FULLPAGE_MODE);
 				writer.setFormName("JdgForm");
 
 				Throwable  error = null;
@@ -196,7 +196,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					smanager = new CATHTMLSessionManager(iSession, jdgFrame, iReq.getBrowserProperties(), 1, false);
 					CATSessionManager.setSessionManager(iSession, smanager);
 
-					CATDocumentManager  commandToFocus = (CATDocumentManager)(smanager.newCommandWindowCreated(null, false));
+					CATDocumentManager  commandToFocus = smanager.newCommandWindowCreated(null, false);
 					jdgFrame.setRoot(commandToFocus);
 				}
 				_trace.traceText("CATSessionManager created: " + smanager);
@@ -300,11 +300,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			String  doc;
 			if (iURL == null)
 			{
-				String[]  tHandleStrings = new String[2];
-				tHandleStrings[0] = "";
-				tHandleStrings[1] = "";
-
-				return tHandleStrings;
+				return new String[]{"", ""};
 			}
 			else
 			{
@@ -327,11 +323,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					doc = "";
 				}
 
-				String[]  tHandleStrings = new String[2];
-				tHandleStrings[0] = cmd;
-				tHandleStrings[1] = doc;
-
-				return tHandleStrings;
+				return new String[]{cmd, doc};
 			}
 		}
 

@@ -43,16 +43,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 		public CATSize getScrollerSize(CATTheme iTheme, bool iVertical)
 		{
 			CATSize s1, s2;
-			{
-				System.String[] tempInputsVariable0_sub0 = new System.String[1];
-				tempInputsVariable0_sub0[0] = "Previous";
-				s1 = getImageSize(iTheme, tempInputsVariable0_sub0);
-			}
-			{
-				System.String[] tempInputsVariable0_sub0 = new System.String[1];
-				tempInputsVariable0_sub0[0] = "Next";
-				s2 = getImageSize(iTheme, tempInputsVariable0_sub0);
-			}
+			s1 = getImageSize(iTheme, new System.String[]{"Previous"});
+			s2 = getImageSize(iTheme, new System.String[]{"Next"});
 			
 			// Vertical stacks the two arrows, adding heights; horizontal places them side by side,
 			// adding widths. Both take the other dimension from Previous.
@@ -114,10 +106,10 @@ namespace com.quavanex.catjdialog.catjdghtml
 			else
 			{
 				iDocumentWriter.write("width:");
-				iDocumentWriter.write(System.Convert.ToString(iPosition.w));
+				iDocumentWriter.write(Convert.ToString(iPosition.w));
 				iDocumentWriter.write(";");
 				iDocumentWriter.write("height:");
-				iDocumentWriter.write(System.Convert.ToString(iPosition.h));
+				iDocumentWriter.write(Convert.ToString(iPosition.h));
 				iDocumentWriter.write(";");
 			}
 			iDocumentWriter.write("'");
@@ -161,12 +153,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			
 			CATTheme theme = CATHTMLTheme.getTheme(iDialog);
 			
-			CATSize ds;
-			{
-				System.String[] tempInputsVariable0_sub0 = new System.String[1];
-				tempInputsVariable0_sub0[0] = "Previous";
-				ds = getImageSize(theme, tempInputsVariable0_sub0);
-			}
+			CATSize ds = getImageSize(theme, new System.String[]{"Previous"});
 			{
 				// uniqueToken must match the div id written by renderOpenScrollArea, since the
 				// client callbacks find the area through it.
@@ -179,12 +166,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			}
 			
 			{
-				CATSize scrollsize;
-				{
-					System.String[] tempInputsVariable0_sub = new System.String[1];
-					tempInputsVariable0_sub[0] = "Next";
-					scrollsize = getImageSize(theme, tempInputsVariable0_sub);
-				}
+				CATSize scrollsize = getImageSize(theme, new System.String[]{"Next"});
 				System.String nextCallback = "nextTab(event, '" + uniqueToken + "');";
 				
 				System.String nextURI = getURI(iDialog, scrollsize.w, scrollsize.h, "Next");
@@ -206,27 +188,17 @@ namespace com.quavanex.catjdialog.catjdghtml
 			CATTheme theme = CATHTMLTheme.getTheme(iDialog);
 			
 			
-			CATSize nextsize;
-			{
-				System.String[] tempInputsVariable0_sub = new System.String[1];
-				tempInputsVariable0_sub[0] = "Previous";
-				nextsize = getImageSize(theme, tempInputsVariable0_sub);
-			}
-			System.String previousImage = getURI(iDialog, nextsize.w, nextsize.h, "Previous");
+			CATSize previousSize = getImageSize(theme, new System.String[]{"Previous"});
+			System.String previousImage = getURI(iDialog, previousSize.w, previousSize.h, "Previous");
 			// Disabled images reuse the enabled sizes because getImageSize returns null for the
 			// .Disable names.
-			System.String previousImageDisable = getURI(iDialog, nextsize.w, nextsize.h, "Previous.Disable");
+			System.String previousImageDisable = getURI(iDialog, previousSize.w, previousSize.h, "Previous.Disable");
 			
 			
 			
-			CATSize prevsize;
-			{
-				System.String[] tempInputsVariable0_sub = new System.String[1];
-				tempInputsVariable0_sub[0] = "Next";
-				prevsize = getImageSize(theme, tempInputsVariable0_sub);
-			}
-			System.String nextImage = getURI(iDialog, prevsize.w, prevsize.h, "Next");
-			System.String nextImageDisable = getURI(iDialog, prevsize.w, prevsize.h, "Next.Disable");
+			CATSize nextSize = getImageSize(theme, new System.String[]{"Next"});
+			System.String nextImage = getURI(iDialog, nextSize.w, nextSize.h, "Next");
+			System.String nextImageDisable = getURI(iDialog, nextSize.w, nextSize.h, "Next.Disable");
 			
 			
 			

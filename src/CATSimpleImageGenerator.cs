@@ -46,36 +46,24 @@ namespace com.quavanex.catjdialog.catjdghtml
 			
 			// The arguments are ordered mode then title; drawImage and getImageSize read them at
 			// indexes 0 and 1.
-			System.String[] tempInputsVariable0_sub = new System.String[2];
-			tempInputsVariable0_sub[0] = iMode;
-			tempInputsVariable0_sub[1] = iTitle;
-			return getImageSize(theme, tempInputsVariable0_sub);
+			return getImageSize(theme, new System.String[]{iMode, iTitle});
 		}
 		
 		public CATSize getImageSize(CATSession iSession, System.String iMode, System.String iTitle)
 		{
 			CATTheme theme = CATHTMLTheme.getTheme(iSession, CATTheme.getThemeName(iSession));
 			
-			System.String[] tempInputsVariable0_sub = new System.String[2];
-			tempInputsVariable0_sub[0] = iMode;
-			tempInputsVariable0_sub[1] = iTitle;
-			return getImageSize(theme, tempInputsVariable0_sub);
+			return getImageSize(theme, new System.String[]{iMode, iTitle});
 		}
 		
 		public System.String getImageURI(CATDialog iDialog, CATSize iSize, System.String iMode, System.String iTitle)
 		{
-			System.String[] tempInputsVariable0_sub = new System.String[2];
-			tempInputsVariable0_sub[0] = iMode;
-			tempInputsVariable0_sub[1] = iTitle;
-			return CATDrawServlet.getImageURI(iDialog, this, iSize, tempInputsVariable0_sub);
+			return CATDrawServlet.getImageURI(iDialog, this, iSize, new System.String[]{iMode, iTitle});
 		}
 		
 		public System.String getImageURI(CATSession iSession, CATSize iSize, System.String iMode, System.String iTitle)
 		{
-			System.String[] tempInputsVariable0_sub = new System.String[2];
-			tempInputsVariable0_sub[0] = iMode;
-			tempInputsVariable0_sub[1] = iTitle;
-			return CATDrawServlet.getImageURI(iSession, this, iSize, tempInputsVariable0_sub);
+			return CATDrawServlet.getImageURI(iSession, this, iSize, new System.String[]{iMode, iTitle});
 		}
 			
 

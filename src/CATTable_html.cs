@@ -106,7 +106,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
             CATDrawServlet.register(this);
         }
         public override void render(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iWriter, CATDialog iDialog, CATRect iPosition) {
-            bool isMozilla = iRenderer.getBrowser().getType() == 5;
+            bool isMozilla = iRenderer.getBrowser().getType() == CATBrowserProperties.BT_MOZILLA;
             CATTable table = (CATTable) iDialog;
             CATSession session = iDialog.getSession();
             CATKeyTableModel model = null;
@@ -148,7 +148,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                 bool customizing = table._internalGetPrefsRepo() != null;
                 CATMenuModel toolbar = table.getToolbar();
                 bool hasMenu = table.hasMenu();
-                bool hasCellAction = ((CATCallbackSource) table).hasCallback((CATNotification) table.getCellActionNotification());
+                bool hasCellAction = ((CATCallbackSource) table).hasCallback(table.getCellActionNotification());
                 int selectionMode = table.getSelectionMode();
                 string shiftId = table._internalGetShiftID();
                 bool multipleSelection = table.getMultipleSelection();
@@ -290,8 +290,8 @@ namespace com.quavanex.catjdialog.catjdghtml {
                 if (hasMenu) iWriter.includeScript("Menu.js");
                 if (hasFilter) iWriter.includeScript("PopupWindow.js");
                 if (CATPosition.isLooseConstr(iPosition)) {
-                    if (autoAdjustHeight() && CATPosition.isVJustOrUnk(iPosition)) iWriter.setReloadOnResize(2);
-                    if (CATPosition.isHJust(iPosition) && nbSizedCols > 0 && truncatePolicy != 2) iWriter.setReloadOnResize(1);
+                    if (autoAdjustHeight() && CATPosition.isVJustOrUnk(iPosition)) iWriter.setReloadOnResize(CATHTMLDocumentWriter.VERTICAL_RESIZE);
+                    if (CATPosition.isHJust(iPosition) && nbSizedCols > 0 && truncatePolicy != 2) iWriter.setReloadOnResize(CATHTMLDocumentWriter.HORIZONTAL_RESIZE);
                 }
                 else iWriter.setReloadOnResize();
                 string prevIcon = null, prevScript = null, nextIcon = null, nextScript = null;
@@ -788,7 +788,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                             CATServer server = CATServerManager.getServer(iDialog.getSession().getEnv(), "CMYServicesSAStarter");
                             if (server != null && server.getServerStatus() == CATServer.CATSERVER_UP) {
                                 try {
-                                    CATHTMLWidgetRenderer cellRenderer = (CATHTMLWidgetRenderer) java.lang.Class.forName("com.quavanex.enovcollaborationui.enovwdgcollaboration.html.ENOVTableCellRenderer").newInstance();
+                                    CATHTMLWidgetRenderer cellRenderer = (CATHTMLWidgetRenderer) Class.forName("com.quavanex.enovcollaborationui.enovwdgcollaboration.html.ENOVTableCellRenderer").newInstance();
                                     iDialog.getSession().setProperty("ENOVCOLLABORATION.CURRENT_NAME_TO_RENDER", text);
                                     iDialog.getSession().setProperty("ENOVCOLLABORATION.CURRENT_KEY", key);
                                     iDialog.getSession().setProperty("ENOVCOLLABORATION.ISALIVENAME", new java.lang.Boolean(collabModel.isALiveName(key, col)));
@@ -1042,8 +1042,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                 for (char c; ; ) {
                     c = chars[idx++];
                     if (c == ';') {
-                        string result = sb.ToString();
-                        return result;
+                        return sb.ToString();
                     }
                     if (c == '\\') {
                         c = chars[idx++];

@@ -22,12 +22,11 @@ public class CATTextField_html : CATHTMLWidgetRenderer
                               CATRect       iPosition)
   {
 
-	  CATTextField_html result=this;	
 	  
 	// Browser type 2 below version 6 is treated as lacking CSS support: such pages get no tooltip
 	// or width style, and a disabled field becomes gray text in a bordered table instead of an
 	// input.
-	bool unsupportedCSS = iRenderer.getBrowser().getType() == 2 && iRenderer.getBrowser().getVersion() < 6f;
+	bool unsupportedCSS = iRenderer.getBrowser().getType() == CATBrowserProperties.BT_NETSCAPE && iRenderer.getBrowser().getVersion() < 6f;
 
     CATTextField  lTF      = (CATTextField)iDialog ;
 
@@ -39,7 +38,7 @@ public class CATTextField_html : CATHTMLWidgetRenderer
     if ( lTF.getExpectedFormat() != null )
       lExpFrmt = CATUtilities.encodeToJsString( lTF.getExpectedFormat() ) ;
 
-    int lXPos       = iPosition.w ;
+    int lFieldWidth = iPosition.w ;
 
     // With loose horizontal justification the width comes from the page, so a minimum width is
     // emitted to keep the field from shrinking below its computed size.
@@ -52,11 +51,11 @@ public class CATTextField_html : CATHTMLWidgetRenderer
     {
       // The status icon shares the assigned width, so the field itself is narrowed by
       // statusIconWidth (15). Example: a 200 wide slot leaves 185 for the input.
-      lXPos -= statusIconWidth ;
+      lFieldWidth -= statusIconWidth ;
 
       // The init script defines the icon URIs used by the format check; it is written once per
       // document even when several formatted fields exist.
-      result.writeFormatInitScript( iDocumentWriter
+      writeFormatInitScript( iDocumentWriter
                                   , iDialog.getSession()
                                   , iRenderer ) ;
 
@@ -85,7 +84,7 @@ public class CATTextField_html : CATHTMLWidgetRenderer
     if (unsupportedCSS && !lTF.getEnable()) // disabled
     {
       iDocumentWriter.write("<table border width=\" ");
-      iDocumentWriter.write( System.Convert.ToString( lXPos ) ) ;
+      iDocumentWriter.write( Convert.ToString( lFieldWidth ) ) ;
       iDocumentWriter.write("\"> <tr> <td> <font color=\"gray\">" );
 
       iDocumentWriter.write(encodeText(lTF.getText()));
@@ -102,9 +101,9 @@ public class CATTextField_html : CATHTMLWidgetRenderer
         iDocumentWriter.write(" name=" ) ;
         iDocumentWriter.write( lName ) ;
         iDocumentWriter.write(" maxlength=" ) ;
-        iDocumentWriter.write( System.Convert.ToString( lTF.getMaxLength() ) ) ;
+        iDocumentWriter.write( Convert.ToString( lTF.getMaxLength() ) ) ;
         iDocumentWriter.write(" size=" ) ;
-        iDocumentWriter.write( System.Convert.ToString( lTF.getWidth() ) ) ;
+        iDocumentWriter.write( Convert.ToString( lTF.getWidth() ) ) ;
 
         if ( !unsupportedCSS && lTF.getTooltip() != null )
           {
@@ -120,13 +119,13 @@ public class CATTextField_html : CATHTMLWidgetRenderer
             else
             {
               iDocumentWriter.write(" style='width:" ) ;
-              iDocumentWriter.write( System.Convert.ToString( lXPos ) ) ;
+              iDocumentWriter.write( Convert.ToString( lFieldWidth ) ) ;
               iDocumentWriter.write(";'" ) ;
             }
           else
           {
               iDocumentWriter.write(" style='width:" ) ;
-              iDocumentWriter.write( System.Convert.ToString( lXPos ) ) ;
+              iDocumentWriter.write( Convert.ToString( lFieldWidth ) ) ;
               iDocumentWriter.write(";'" ) ;
           }
 
@@ -173,13 +172,13 @@ public class CATTextField_html : CATHTMLWidgetRenderer
             else
             {
               iDocumentWriter.write(" style='width:" ) ;
-              iDocumentWriter.write( System.Convert.ToString( lXPos ) ) ;
+              iDocumentWriter.write( Convert.ToString( lFieldWidth ) ) ;
               iDocumentWriter.write(";'" ) ;
             }
           else
           {
               iDocumentWriter.write(" style='width:" ) ;
-              iDocumentWriter.write( System.Convert.ToString( lXPos ) ) ;
+              iDocumentWriter.write( Convert.ToString( lFieldWidth ) ) ;
               iDocumentWriter.write(";'" ) ;
           }
           
@@ -282,7 +281,7 @@ public class CATTextField_html : CATHTMLWidgetRenderer
 
     // Example: width 20 whose 'X' string measures 240 is capped at 200, then becomes 206 for a
     // single line.
-    lSize.w = System.Math.Min( lSize.w, 10*lWidth ) ;
+    lSize.w = Math.Min( lSize.w, 10*lWidth ) ;
     if ( lHeight == 1 )
     {
       // Single-line fields add 6 on each axis for the input border.

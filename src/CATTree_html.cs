@@ -58,13 +58,13 @@ namespace com.quavanex.catjdialog.catjdghtml
             [JavaFlags(4227077)]
             public virtual Object MemberwiseClone()
             {
-                com.ms.vjsharp.lang.ObjectImpl.clone(this);
+                ObjectImpl.clone(this);
                 return base.MemberwiseClone();
             }
             [JavaFlags(4227073)]
             public override String ToString()
             {
-                return com.ms.vjsharp.lang.ObjectImpl.jloToString(this);
+                return ObjectImpl.jloToString(this);
             }
 
         }
@@ -78,13 +78,12 @@ namespace com.quavanex.catjdialog.catjdghtml
         // CATHTMLEventListener
         public virtual void onNewSelection(CATDialog iDialog, CATNotification iNotification, Object iData)
         {
-            CATTree_html _this = this;
             CATTree tree = (CATTree)iDialog;
             // Hidden trees get no selection script, since the page holds no table to update.
             if (!tree.isDisplayed())
                 return;
             CallbackData data = (CallbackData)iData;
-            String sel = _this.getEncodedSelection(tree);
+            String sel = getEncodedSelection(tree);
             // An empty selection is sent as an empty string so the script clears the selection on
             // the client.
             if (sel == null)
@@ -93,7 +92,7 @@ namespace com.quavanex.catjdialog.catjdghtml
             // tree's HTML name and the encoded selection.
             String script = new java.lang.StringBuffer().append("^this^").append(".JdgTree_setSelection('").append(data._formName).append("','").append(CATHTMLSessionManager.getHTMLName(tree)).append("','").append(sel).append("',true);").ToString();
             data._frame.addLocalScript(script);
-            _trace.traceText(new java.lang.StringBuffer().append("Asynchronous tree selection script: ").append(script).ToString());
+            _trace.traceText("Asynchronous tree selection script: " + script);
         }
         public virtual void onContentChanged(CATDialog iDialog, CATNotification iNotification, Object iData)
         {
@@ -118,7 +117,7 @@ namespace com.quavanex.catjdialog.catjdghtml
             String[] keyPath = ((CATNodeRefreshNotification)iNotification).getKeyPath();
             String script = CATTreeServlet.getRefreshTreeNodeScript(data._tree, keyPath, "^this^", data._formName);
             data._frame.addLocalScript(script);
-            _trace.traceText(new java.lang.StringBuffer().append("Asynchronous refresh tree node script: ").append(script).ToString());
+            _trace.traceText("Asynchronous refresh tree node script: " + script);
         }
 
         [JavaThrownExceptions("1;java/io/IOException;")]
@@ -145,16 +144,16 @@ namespace com.quavanex.catjdialog.catjdghtml
             if (jars.Length >= 1)
             {
                 String sHttpDir = new java.lang.StringBuffer().append(CATServletManager.getURI(iDialog.getSession(), "file")).append("/docs/java/").ToString();
-                iDocumentWriter.write(new java.lang.StringBuffer().append(" archive='").append(sHttpDir).append(jars[0]).ToString());
+                iDocumentWriter.write(" archive='" + sHttpDir + jars[0]);
                 for (int i = 1; i < jars.Length; i++)
-                    iDocumentWriter.write(new java.lang.StringBuffer().append(",").append(sHttpDir).append(jars[i]).ToString());
+                    iDocumentWriter.write("," + sHttpDir + jars[i]);
                 iDocumentWriter.write("'");
             }
             iDocumentWriter.writeln(">");
             iDocumentWriter.writeln(new java.lang.StringBuffer().append("<Param Name=servlet Value='").append(CATServletManager.getURI(iDialog.getSession(), "xml")).append("/'>").ToString());
             iDocumentWriter.writeln("<Param Name=location Value='Browser'>");
             String parameters = new java.lang.StringBuffer().append("Root=").append(iDialog.getPath()).ToString(); //$NON-NLS-1$
-            iDocumentWriter.writeln(new java.lang.StringBuffer().append("<Param Name=parameters Value='").append(parameters).append("'>").ToString());
+            iDocumentWriter.writeln("<Param Name=parameters Value='" + parameters + "'>");
             // The HTTP session id is passed to the applet as a parameter.
             iDocumentWriter.writeln(new java.lang.StringBuffer().append("<Param Name=sessionID Value='").append(iDialog.getSession().getProperty("HTTP.Session")).append("'>").ToString());
             iDocumentWriter.writeln("</Applet>");
@@ -162,7 +161,6 @@ namespace com.quavanex.catjdialog.catjdghtml
         [JavaThrownExceptions("1;java/io/IOException;")]
         public virtual void renderJavascript(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iDocumentWriter, CATDialog iDialog, CATRect iPosition)
         {
-            CATTree_html _this = this;
             CATTree tree = (CATTree)iDialog;
             String htmlName = iRenderer.getName(iDialog);
             //  Resource include
@@ -172,18 +170,18 @@ namespace com.quavanex.catjdialog.catjdghtml
                 iDocumentWriter.includeScript("Menu.js");
 
             // Init script should be written nevertheless
-            _this.writeTreeInitScript(iDocumentWriter, iDialog.getSession(), iRenderer);
+            writeTreeInitScript(iDocumentWriter, iDialog.getSession(), iRenderer);
             // Selection support
-            iDocumentWriter.addHiddenInput(new java.lang.StringBuffer().append(htmlName).append("&Selection").ToString(), _this.getEncodedSelection(tree));
+            iDocumentWriter.addHiddenInput(new java.lang.StringBuffer().append(htmlName).append("&Selection").ToString(), getEncodedSelection(tree));
             // Scrolling and resizing
             CATHTMLFrame frame = iRenderer.getFrame();
             if (tree.getScrollable())
             {
-                CATSize size = _this.computeSize(tree);
+                CATSize size = computeSize(tree);
 
                 // Browser type 5 uses a resizable DIV sized on load and on window resize. Other
                 // browsers get a zero-height table that forces the minimum width.
-                if (iRenderer.getBrowser().getType() == 5)
+                if (iRenderer.getBrowser().getType() == CATBrowserProperties.BT_MOZILLA)
                 {
                     iDocumentWriter.addBodyEventHandler("onLoad", new java.lang.StringBuffer().append("Jdg_initResizableDiv('DIV@").append(htmlName).append("',").append(size.w).append(",").append(size.h).append(")").ToString(), true);
                     iDocumentWriter.addBodyEventHandler("onLoad", "Jdg_resizeDivs()"); //$NON-NLS-1$
@@ -369,7 +367,7 @@ namespace com.quavanex.catjdialog.catjdghtml
         public override CATSize computeSize(CATDialog iDialog)
         {
             CATTheme theme = CATHTMLTheme.getTheme(iDialog);
-            com.quavanex.catjdialog.theme.CATIFont font = theme.getFont("Tree.Font"); //$NON-NLS-1$
+            CATIFont font = theme.getFont("Tree.Font"); //$NON-NLS-1$
             CATSize st = font.getStringDimension("A"); //$NON-NLS-1$
             CATTree tree = (CATTree)iDialog;
             // Minimum width and row count are measured in units of the tree font's "A" glyph. For

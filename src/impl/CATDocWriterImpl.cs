@@ -72,7 +72,7 @@ public class CATDocWriterImpl : CATHTMLDocumentWriter, CATHTMLRootDef
     }
 			
 						
-    public override void setReloadOnResize() { setReloadOnResize(3); }
+    public override void setReloadOnResize() { setReloadOnResize(HORIZONTAL_RESIZE | VERTICAL_RESIZE); }
     /// <summary>
     /// Policies are OR-ed together, so several requests combine bits rather than replace one
     /// another; the no-argument form sets both bits 1 and 2.
@@ -144,8 +144,6 @@ public class CATDocWriterImpl : CATHTMLDocumentWriter, CATHTMLRootDef
     {
         _trace.println("CATHTMLDocumentWriter.includeScript(" + scriptName + ")");
 
-        CATDocWriterImpl impl = this;
-
         if (isScriptWritten(scriptName))
             {
             _trace.println("\t... already included");
@@ -160,7 +158,7 @@ public class CATDocWriterImpl : CATHTMLDocumentWriter, CATHTMLRootDef
             // searching again.
             _scriptsList.addElement(scriptName);
 
-            string jsFile = impl.findScript(scriptName);
+            string jsFile = findScript(scriptName);
             if (jsFile == null)
             {	{
                 _trace.println("\t... not found");
@@ -177,38 +175,38 @@ public class CATDocWriterImpl : CATHTMLDocumentWriter, CATHTMLRootDef
 
     private string findScript(string scriptFileName)
     {
-        string dialogPath = "resources" + java.io.File.separator + "jscript" + java.io.File.separator;
+        string dialogPath = "resources" + File.separator + "jscript" + File.separator;
 
         int dotIndex = scriptFileName.LastIndexOf('.');
         string scriptNameWithoutDot = (dotIndex >= 0) ? scriptFileName.Substring(0, dotIndex) : scriptFileName;
-        string leftDotRight = (dotIndex >= 0) ? scriptFileName.Substring(dotIndex) : "";
+        string extension = (dotIndex >= 0) ? scriptFileName.Substring(dotIndex) : "";
 
-        string fn_collator = scriptNameWithoutDot + leftDotRight;
+        string fileName = scriptNameWithoutDot + extension;
 
         // Cache key joins the file name with the install path, so writers built with different
         // CATInstallPath values keep separate entries. The cache is static and shared by every
         // writer, and misses are cached too, so a script added to disk later is not seen by a
         // lookup that already failed.
-        string java_scriptLocationOut = (string)scriptFilesCache.get(fn_collator + "@" + _resourcePathConcat);
+        string cachedLocation = (string)scriptFilesCache.get(fileName + "@" + _resourcePathConcat);
 
-        if (java_scriptLocationOut != null)
+        if (cachedLocation != null)
         {
-            // Reference comparison against the shared sentinel instance: a cached miss is told
+            // Comparison with the shared sentinel value: a cached miss is told
             // apart from a found path without searching again.
-            if (java_scriptLocationOut == FILENOTFOUND) return null;
-            else return java_scriptLocationOut;
+            if (cachedLocation == FILENOTFOUND) return null;
+            else return cachedLocation;
         }
         else
         {
-            java.io.File file = CATUtilities.searchFile(_resourcePathConcat, dialogPath + fn_collator);
+            File file = CATUtilities.searchFile(_resourcePathConcat, dialogPath + fileName);
             if (file != null)
             {
-                scriptFilesCache.put(fn_collator + "@" + _resourcePathConcat, dialogPath + fn_collator);
-                return dialogPath + fn_collator;
+                scriptFilesCache.put(fileName + "@" + _resourcePathConcat, dialogPath + fileName);
+                return dialogPath + fileName;
             }
             else
             {
-                scriptFilesCache.put(fn_collator + "@" + _resourcePathConcat, FILENOTFOUND);
+                scriptFilesCache.put(fileName + "@" + _resourcePathConcat, FILENOTFOUND);
                 return null;
             }
         }
@@ -523,7 +521,7 @@ public class CATDocWriterImpl : CATHTMLDocumentWriter, CATHTMLRootDef
                 writer.write(iMinWidth.ToString());
                 writer.write("></TABLE>");
             }
-	    	if (_browser.getType() == 5)
+	    	if (_browser.getType() == CATBrowserProperties.BT_MOZILLA)
 			{
 				// For browser type 5 a 1-pixel-wide blank image of height iMinHeight sets the
 				// minimum height.
@@ -554,7 +552,7 @@ public class CATDocWriterImpl : CATHTMLDocumentWriter, CATHTMLRootDef
 				writer.write(iFormAction);
 				writer.write("'");
 
-				if (_browser.getType() == 5)
+				if (_browser.getType() == CATBrowserProperties.BT_MOZILLA)
                 	writer.write(" style='height:100%'");
 
                 writer.write(">\n");
