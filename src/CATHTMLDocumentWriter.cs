@@ -227,13 +227,13 @@ namespace com.quavanex.catjdialog.catjdghtml {
         public virtual System.Object MemberwiseClone() {
             // Applies the vjslib clone check before the shallow copy, so the Java cloning rules
             // are kept.
-            com.ms.vjsharp.lang.ObjectImpl.clone(this);
+            ObjectImpl.clone(this);
             return base.MemberwiseClone();
         }
 
         [com.ms.vjsharp.cor.JavaFlags(4227073)]
         public override System.String ToString() {
-            return com.ms.vjsharp.lang.ObjectImpl.jloToString(this);
+            return ObjectImpl.jloToString(this);
         }
     }
 } //end of namespace com.quavanex.catjdialog.catjdghtml

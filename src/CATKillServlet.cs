@@ -6,15 +6,15 @@ using System.Threading;
 
 namespace com.quavanex.catjdialog.catjdghtml
 {
-	public class CATKillServlet : com.quavanex.catjsystem.CATServlet
+	public class CATKillServlet : CATServlet
 	{
-		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATKillServlet));
+		private static CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATKillServlet));
 		private static java.lang.Throwable THEME_INIT_ERROR;
 		public CATKillServlet()
 		{
 		}
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
-		public override void  request(System.String iPath, com.quavanex.catjsystem.CATSession iSession, com.quavanex.catjsystem.CATServletRequest iRequest)
+		public override void  request(System.String iPath, CATSession iSession, CATServletRequest iRequest)
 		{
 			// Splits a path of the form "/<theme>/<rest>". For "/Blue/a/b", theme is "Blue" and
 			// pth is "a/b". A null path, or one with no second slash, leaves both null.
@@ -24,7 +24,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			int idx;
 			if (iPath != null && iPath.StartsWith("/"))
 			{
-				idx = iPath.IndexOf((System.Char) '/', 1);
+				idx = iPath.IndexOf('/', 1);
 				if (idx > 0)
 				{
 					theme = iPath.Substring(1, (idx) - (1));

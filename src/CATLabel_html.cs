@@ -11,7 +11,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			// The renderer registers itself for title refreshes on each render, so a changed title
 			// can be redrawn.
 			CATLabel iLabel = (CATLabel) iDialog;
-			iLabel.addCallback(com.quavanex.catjdialog.catjdghtml.CATPrivate._refreshTitle, iRenderer, "onInternalChange", null);
+			iLabel.addCallback(CATPrivate._refreshTitle, iRenderer, "onInternalChange", null);
 			System.String name = iRenderer.getName(iLabel);
 			
 			// Levels above 0 wrap the content in a heading, e.g. level 2 gives <h2>...</h2>. Level
@@ -26,13 +26,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 			if (iLabel.hasImage()) 
 			{
 				iDocumentWriter.write("<img border=0");
-				iDocumentWriter.write(" hspace=" + 4);
+				iDocumentWriter.write(" hspace=" + HSPACE);
 				iDocumentWriter.write(" name='LBLIMG@" + name + "'");
-				iDocumentWriter.write(" src='" + iRenderer.getIconURI((System.String) iLabel.getImage()) + "'");
+				iDocumentWriter.write(" src='" + iRenderer.getIconURI(iLabel.getImage()) + "'");
 				if (iLabel.getTooltip() != null) 
 				{
 					iDocumentWriter.write(" title='");
-					iDocumentWriter.write(com.quavanex.catjdialog.catjdghtml.CATHTMLUtilities.encodeAsHTML((System.String) iLabel.getTooltip(), false));
+					iDocumentWriter.write(CATHTMLUtilities.encodeAsHTML(iLabel.getTooltip(), false));
 					iDocumentWriter.write("'");
 				}
 				iDocumentWriter.write(">");
@@ -40,7 +40,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 
             // The title is HTML-encoded before writing, so markup characters in it show as text.
             if (iLabel.hasTitle())
-                iDocumentWriter.write(CATHTMLDocumentWriter.encodeAsHTML((System.String)iLabel.getTitle(), true));
+                iDocumentWriter.write(CATHTMLDocumentWriter.encodeAsHTML(iLabel.getTitle(), true));
 			
 			if (iLabel.getLevel() > 0) 
 			{
@@ -64,12 +64,12 @@ namespace com.quavanex.catjdialog.catjdghtml
 			
 			CATLabel iLabel = (CATLabel) iDialog;
 			CATSize size = new CATSize(0, 0);
-			com.quavanex.catjdialog.theme.CATTheme theme = com.quavanex.catjdialog.catjdghtml.CATHTMLTheme.getTheme((CATDialog) iDialog);
+			com.quavanex.catjdialog.theme.CATTheme theme = CATHTMLTheme.getTheme(iDialog);
 			int level = iLabel.getLevel();
 			CATSize imageSize;
 			if (iLabel.hasImage())
 			{
-				imageSize = com.quavanex.catjdialog.catjdghtml.CATHTMLTheme.getImageSize((System.String) iLabel.getImage());
+				imageSize = CATHTMLTheme.getImageSize(iLabel.getImage());
 				imageSize.w = imageSize.w + 8;
 			}
 			else
@@ -78,12 +78,12 @@ namespace com.quavanex.catjdialog.catjdghtml
 			{
 				// Level 0 or below uses the plain "Font" key; level 2, for example, uses
 				// "Heading2.Font".
-				com.quavanex.catjdialog.theme.CATIFont font = (com.quavanex.catjdialog.theme.CATIFont) theme.getFont((level <= 0)?"Font":"Heading" + level + ".Font");
-				size = font.getStringDimension((System.String) iLabel.getTitle());
+				com.quavanex.catjdialog.theme.CATIFont font = theme.getFont((level <= 0)?"Font":"Heading" + level + ".Font");
+				size = font.getStringDimension(iLabel.getTitle());
 			}
 			
 			size.w = size.w + imageSize.w;
-			size.h = System.Math.Max(size.h, imageSize.h);
+			size.h = Math.Max(size.h, imageSize.h);
 			
 			// The margin keys are built even for level 0 ("Heading0.Margin-top"), so the theme
 			// must answer for every level used.

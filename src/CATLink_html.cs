@@ -41,7 +41,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				if (iLink.getTooltip() != null) 
 				{
 					iDocumentWriter.write(" title='");
-					iDocumentWriter.write(com.quavanex.catjdialog.catjdghtml.CATHTMLUtilities.encodeAsHTML((System.String) iLink.getTooltip(), false));
+					iDocumentWriter.write(CATHTMLUtilities.encodeAsHTML(iLink.getTooltip(), false));
 					iDocumentWriter.write("'");
 				}
 				
@@ -57,20 +57,20 @@ namespace com.quavanex.catjdialog.catjdghtml
 				if (iLink.hasImage())
 				{
 					iDocumentWriter.write("<img border=0");
-					iDocumentWriter.write(" hspace=" + 4);
+					iDocumentWriter.write(" hspace=" + HSPACE);
 					iDocumentWriter.write(" name='LINKIMG@" + name + "'");
-					iDocumentWriter.write(" src='" + iRenderer.getIconURI((System.String) iLink.getImage()) + "'");
+					iDocumentWriter.write(" src='" + iRenderer.getIconURI(iLink.getImage()) + "'");
 					if (iLink.getTooltip() != null) 
 					{
 						iDocumentWriter.write(" title='");
-						iDocumentWriter.write(com.quavanex.catjdialog.catjdghtml.CATHTMLUtilities.encodeAsHTML((System.String) iLink.getTooltip(), false));
+						iDocumentWriter.write(CATHTMLUtilities.encodeAsHTML(iLink.getTooltip(), false));
 						iDocumentWriter.write("'");
 					}
 					iDocumentWriter.write(">");
 				}
 				
                 if (iLink.hasTitle())
-                    iDocumentWriter.write(CATHTMLDocumentWriter.encodeAsHTML((System.String)iLink.getTitle(), true));
+                    iDocumentWriter.write(CATHTMLDocumentWriter.encodeAsHTML(iLink.getTitle(), true));
 
 				if (iLink.getLevel() > 0) 
 				{

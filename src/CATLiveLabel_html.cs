@@ -12,7 +12,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		public override void  render(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iDocumentWriter, CATDialog iDialog, CATRect iPosition)
 		{
 			CATLiveLabel iLabel = (CATLiveLabel) iDialog;
-			iLabel.addCallback(com.quavanex.catjdialog.catjdghtml.CATPrivate._refreshTitle, iRenderer, "onInternalChange", null);
+			iLabel.addCallback(CATPrivate._refreshTitle, iRenderer, "onInternalChange", null);
 			System.String name = iRenderer.getName(iLabel);
 			System.String key = iLabel.getKey();
 			if (iLabel.hasTitle())
@@ -57,8 +57,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 			com.quavanex.catjdialog.theme.CATTheme theme = CATHTMLTheme.getTheme(iDialog);
 			if (iLabel.hasTitle())
 			{
-				com.quavanex.catjdialog.theme.CATIFont font = (com.quavanex.catjdialog.theme.CATIFont) theme.getFont("Font");
-				size = font.getStringDimension((System.String) iLabel.getTitle());
+				com.quavanex.catjdialog.theme.CATIFont font = theme.getFont("Font");
+				size = font.getStringDimension(iLabel.getTitle());
 			}	
 			return size;
 		}

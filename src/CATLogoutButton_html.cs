@@ -27,7 +27,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			iWriter.write(" }");
 			iWriter.write("</SCRIPT>");
 			
-			System.String name = iRenderer.getName((CATDialog) iDialog);
+			System.String name = iRenderer.getName(iDialog);
 			System.String tooltip = iButton.getTooltip();
 			// Falls back to the title when no tooltip is set.
 			if (tooltip == null)

@@ -8,13 +8,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 		public override void  render(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iDocumentWriter, CATDialog iDialog, CATRect iPosition)
 		{
 			CATLongText iLabel = (CATLongText) iDialog;
-			iLabel.addCallback(com.quavanex.catjdialog.catjdghtml.CATPrivate._refreshTitle, iRenderer, "onInternalChange", null);
+			iLabel.addCallback(CATPrivate._refreshTitle, iRenderer, "onInternalChange", null);
 			if (iLabel.hasTitle()) 
 			{
 				iDocumentWriter.write("<table class=JdgDef cellspacing=0 cellpadding=0><tr><td>");
 				if (iLabel.getLevel() > 0) 
 					iDocumentWriter.write("<h" + iLabel.getLevel() + ">");
-				iDocumentWriter.write(com.quavanex.catjdialog.catjdghtml.CATHTMLDocumentWriter.encodeAsHTML((System.String) iLabel.getTitle(),false));
+				iDocumentWriter.write(CATHTMLDocumentWriter.encodeAsHTML(iLabel.getTitle(),false));
 				
 				if (iLabel.getLevel() > 0) 
 					iDocumentWriter.write("</h" + iLabel.getLevel() + ">");
@@ -35,17 +35,17 @@ namespace com.quavanex.catjdialog.catjdghtml
 		{
 			CATLongText iLabel = (CATLongText) iDialog;
 			CATSize size = new CATSize(0, 0);
-			com.quavanex.catjdialog.theme.CATTheme theme = com.quavanex.catjdialog.catjdghtml.CATHTMLTheme.getTheme((CATDialog) iDialog);
+			com.quavanex.catjdialog.theme.CATTheme theme = CATHTMLTheme.getTheme(iDialog);
 			int level = iLabel.getLevel();
 			CATSize imageSize;
 			if (iLabel.hasImage())
-				imageSize = com.quavanex.catjdialog.catjdghtml.CATHTMLTheme.getImageSize((System.String) iLabel.getImage());
+				imageSize = CATHTMLTheme.getImageSize(iLabel.getImage());
 			else
 				imageSize = new CATSize(0, 0);
 			if (iLabel.hasTitle())
 			{
-				com.quavanex.catjdialog.theme.CATIFont font = (com.quavanex.catjdialog.theme.CATIFont) theme.getFont((level <= 0)?"Font":"Heading" + level + ".Font");
-				size = font.getStringDimension((System.String) iLabel.getTitle());
+				com.quavanex.catjdialog.theme.CATIFont font = theme.getFont((level <= 0)?"Font":"Heading" + level + ".Font");
+				size = font.getStringDimension(iLabel.getTitle());
 				if (level > 0)
 					size.h = com.ms.vjsharp.util.Utilities.doubleToInt(1.5 * size.h);
 			}

@@ -7,12 +7,12 @@ using Exception = System.Exception;
 
 namespace com.quavanex.catjdialog.catjdghtml
 {
-	public class CATMenuServlet : com.quavanex.catjsystem.CATServlet
+	public class CATMenuServlet : CATServlet
 	{
-		private static com.quavanex.catjsystem.catjsymonitor.CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATMenuServlet));
+		private static CATIMonitor _trace = CATMonitorManager.getMonitor(typeof(CATMenuServlet));
 		private static char QUOTE = '\'';
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
-		public override void  request(System.String iPath, com.quavanex.catjsystem.CATSession iSession, com.quavanex.catjsystem.CATServletRequest iRequest)
+		public override void  request(System.String iPath, CATSession iSession, CATServletRequest iRequest)
 		{
 			_trace.traceText("request(" + iPath + ") - params: " + iRequest.getParameters());
             
@@ -20,7 +20,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				iRequest.setContentType("text/html; charset=utf-8");
 			
 			iRequest.setCache(false);
-			CATDocWriterImpl iWriter = new CATDocWriterImpl(iSession, iRequest.getBrowserProperties(), 0);
+			CATDocWriterImpl iWriter = new CATDocWriterImpl(iSession, iRequest.getBrowserProperties(), CATDocWriterImpl.FULLPAGE_MODE);
 			
 			try
 			{
@@ -42,23 +42,23 @@ namespace com.quavanex.catjdialog.catjdghtml
 			// client.
 			if (_trace.isTracing(0))
 			{
-				java.io.StringWriter strw = new java.io.StringWriter();
+				StringWriter strw = new StringWriter();
 				iWriter.renderHTMLDocument(strw, null);
 				_trace.traceText("HTML source:\n" + strw);
-				java.io.Writer w = new java.io.OutputStreamWriter(iRequest.getOutput(), "UTF8");
+				Writer w = new OutputStreamWriter(iRequest.getOutput(), "UTF8");
 				iWriter.renderHTMLDocument(w, null);
 				w.flush();
 				
 			}
 			else
 			{
-				java.io.Writer w = new java.io.OutputStreamWriter(iRequest.getOutput(), "UTF8");
+				Writer w = new OutputStreamWriter(iRequest.getOutput(), "UTF8");
 				iWriter.renderHTMLDocument(w, null);
 				w.flush();
 			}
 		}
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
-		public virtual void  processRequest(System.String iPath, com.quavanex.catjsystem.CATSession iSession, com.quavanex.catjsystem.CATServletRequest iRequest, CATHTMLDocumentWriter iWriter)
+		public virtual void  processRequest(System.String iPath, CATSession iSession, CATServletRequest iRequest, CATHTMLDocumentWriter iWriter)
 		{
 			CATHTMLSessionManager sessionMgr = (CATHTMLSessionManager) (CATSessionManager.getSessionManager(iSession));
 			// With no session manager or frame, the session has timed out and the page redirects
@@ -165,7 +165,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			{
 				menuDis = (CATMenuModelDisabledEx) menu;
 			}
-			java.lang.StringBuffer sb = new java.lang.StringBuffer();
+			StringBuffer sb = new StringBuffer();
 			sb.append('[');
 			bool first = true;
 			// A null enumeration yields "[]".

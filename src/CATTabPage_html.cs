@@ -22,7 +22,7 @@ using com.quavanex.catjdialog.theme;
 
 #pragma warning disable CS0162 // Unreachable code detected
 
-[com.ms.vjsharp.cor.JavaInterfaces("1;com/quavanex/catjdialog/catjdghtml/CATIImageGenerator;")]
+[JavaInterfaces("1;com/quavanex/catjdialog/catjdghtml/CATIImageGenerator;")]
 
 public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 {
@@ -40,12 +40,12 @@ public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 
 	private string getURI(CATDialog iDialog, int w, int h, string iName)
 	{
-		{ return CATDrawServlet.getImageURI(iDialog, this, new CATSize(w, h), new[] { iName }); }
+		return CATDrawServlet.getImageURI(iDialog, this, new CATSize(w, h), new[] { iName });
 	}
 
 	private string getURI(CATDialog iDialog, int w, int h, string iName1, string iName2)
 	{
-		{ return CATDrawServlet.getImageURI(iDialog, this, new CATSize(w, h), new[] { iName1, iName2 }); }
+		return CATDrawServlet.getImageURI(iDialog, this, new CATSize(w, h), new[] { iName1, iName2 });
 	}
 
 	public override void render(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iWriter, CATDialog iDialog, CATRect iPosition)
@@ -104,7 +104,7 @@ public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 		{
 			/* --- Calcul de la taille des onglets */
 			CATSize n = getTabsSize(iDialog);
-			tabW.h = System.Math.Max(tabW.h, n.h);
+			tabW.h = Math.Max(tabW.h, n.h);
 			// Under loose constraints the final width is unknown, so the scroll area is always
 			// added. Otherwise it is added only when the tabs overflow, and its buttons then take
 			// width from the strip.
@@ -278,7 +278,7 @@ public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 		CATSize tabs = getTabsSize(iDialog);
 		CATSize cst = getSize(child);
 		int w = cst.w + M.x + M.w;
-		int h = System.Math.Max(tabs.h, M.y) + cst.h + M.h;
+		int h = Math.Max(tabs.h, M.y) + cst.h + M.h;
 
 		return new CATSize(w, h);
 	}
@@ -303,7 +303,7 @@ public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 				string label = tp.getTabTitle(tabName);
 				CATSize tabSize =getImageSize(th, new[] { StringImpl.equals(tabName, tp.getSelection()) ? "S" : "N", label });
 				w += tabSize.w;
-				h = System.Math.Max(h, tabSize.h);
+				h = Math.Max(h, tabSize.h);
 			}
 		}
 
@@ -314,13 +314,13 @@ public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 	{
 		if (StringImpl.equals(iArgs[0], "N"))
 		{
-			{ CATDrawServlet.drawText(iGC, iTheme.getSkin("TabPage.Normal"), iTheme.getFont("TabPage.Font"), iTheme.getColor("TabPage.Text"), iArgs[1], iSize); }
+			CATDrawServlet.drawText(iGC, iTheme.getSkin("TabPage.Normal"), iTheme.getFont("TabPage.Font"), iTheme.getColor("TabPage.Text"), iArgs[1], iSize);
 			return;
 		}
 
 		if (StringImpl.equals(iArgs[0], "H"))
 		{
-			{ CATDrawServlet.drawText(iGC, iTheme.getSkin("TabPage.Highlight"), iTheme.getFont("TabPage.Highlight"), iTheme.getColor("TabPage.Highlight"), iArgs[1], iSize); }
+			CATDrawServlet.drawText(iGC, iTheme.getSkin("TabPage.Highlight"), iTheme.getFont("TabPage.Highlight"), iTheme.getColor("TabPage.Highlight"), iArgs[1], iSize);
 			// Each image key gets its own theme skin, font and colour; "N" alone uses the
 			// "TabPage.Font" font key instead of its own name.
 			return;
@@ -328,7 +328,7 @@ public class CATTabPage_html : CATHTMLWidgetRenderer, CATIImageGenerator
 
 		if (StringImpl.equals(iArgs[0], "S"))
 		{
-			{ CATDrawServlet.drawText(iGC, iTheme.getSkin("TabPage.Selected"), iTheme.getFont("TabPage.Selected"), iTheme.getColor("TabPage.Selected"), iArgs[1], iSize); }
+			CATDrawServlet.drawText(iGC, iTheme.getSkin("TabPage.Selected"), iTheme.getFont("TabPage.Selected"), iTheme.getColor("TabPage.Selected"), iArgs[1], iSize);
 			return;
 		}
 		// The "Next"/"Previous" keys and their ".Disable" variants paint a single skin stretched

@@ -222,10 +222,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 								iDocumentWriter.writeScript("InitMenu", "<script>\n" + "popupExpandIcon = '" + sessionManager.getIconURI("Theme_" + CATTheme.getThemeName(iDialog) + "/PopupExpand.gif") + "';\n</script>");
 							}
 							
-							System.Text.StringBuilder tmp = new System.Text.StringBuilder("JdgToolbar_raisePopup(event, ");
-							tmp.Append(CATMenuServlet.renderMenuAsJSArray(iMenuModel, item, iDialog, sessionManager, iScriptRenderer));
-							tmp.Append(')');
-							script = tmp.ToString();
+							script = "JdgToolbar_raisePopup(event, " + CATMenuServlet.renderMenuAsJSArray(iMenuModel, item, iDialog, sessionManager, iScriptRenderer) + ')';
 						}
 						else
 							script = iScriptRenderer.getScript(item);
@@ -236,7 +233,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					// The element id combines the item and the dialog name. normalize removes
 					// quote, slash and angle-bracket characters so the id can sit inside HTML and
 					// script strings.
-					CATButton_html.renderClickImage(iRenderer, iDocumentWriter, imageURI, imageHighlightURI, new System.Text.StringBuilder("TOOL_").Append(normalize(item)).Append('@').Append(dialogName).ToString(), script, true, itemLabel, false);
+					CATButton_html.renderClickImage(iRenderer, iDocumentWriter, imageURI, imageHighlightURI, "TOOL_" + normalize(item) + '@' + dialogName, script, true, itemLabel, false);
 					if (iVertical)
 						iDocumentWriter.writeln("</td></tr>");
 					
@@ -410,14 +407,14 @@ namespace com.quavanex.catjdialog.catjdghtml
 				count++;
 				// For browser type 2 below version 6, plain click images built from the raw icon
 				// resource are used instead of server-drawn skinned buttons.
-				if (iRenderer.getBrowser().getType() == 2 && iRenderer.getBrowser().getVersion() < 6)
+				if (iRenderer.getBrowser().getType() == com.quavanex.catjsystem.CATBrowserProperties.BT_NETSCAPE && iRenderer.getBrowser().getVersion() < 6)
 				{
-					System.String script = new System.Text.StringBuilder("return submitHidden('").Append(dialogName).Append("','").Append(o).Append("','").Append(iDocumentWriter.getFormName()).Append("');").ToString();
-					CATButton_html.renderClickImage(iRenderer, iDocumentWriter, iRenderer.getResourceURI(icon), null, new System.Text.StringBuilder("TOOL_").Append(normalize(o)).Append('@').Append(dialogName).ToString(), script, false, model.getItemLabel(o, null), false);
+					System.String script = "return submitHidden('" + dialogName + "','" + o + "','" + iDocumentWriter.getFormName() + "');";
+					CATButton_html.renderClickImage(iRenderer, iDocumentWriter, iRenderer.getResourceURI(icon), null, "TOOL_" + normalize(o) + '@' + dialogName, script, false, model.getItemLabel(o, null), false);
 				}
 				else if (model.isChecked(o, null))
 				{
-					iDocumentWriter.write(new System.Text.StringBuilder("<TD class=Toolbar><img onClick=\"return submitHidden('").Append(dialogName).Append("','").Append(o).Append("','").Append(iDocumentWriter.getFormName()).Append("');\" src='").ToString());
+					iDocumentWriter.write("<TD class=Toolbar><img onClick=\"return submitHidden('" + dialogName + "','" + o + "','" + iDocumentWriter.getFormName() + "');\" src='");
 					if (toolbar.getLayout() == 0)
 						iDocumentWriter.write(_btig.getURI(iDialog, buttonSize.w, buttonSize.h, "Toolbar.HighlightV", icon));
 					else
@@ -426,7 +423,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				}
 				else
 				{
-					iDocumentWriter.write(new System.Text.StringBuilder("<TD class=Toolbar><img onClick=\"return submitHidden('").Append(dialogName).Append("','").Append(o).Append("','").Append(iDocumentWriter.getFormName()).Append("');\" src='").ToString());
+					iDocumentWriter.write("<TD class=Toolbar><img onClick=\"return submitHidden('" + dialogName + "','" + o + "','" + iDocumentWriter.getFormName() + "');\" src='");
 					if (toolbar.getLayout() == 0)
 						iDocumentWriter.write(_btig.getURI(iDialog, buttonSize.w, buttonSize.h, "Toolbar.ButtonV", icon));
 					else
@@ -548,7 +545,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			/// </param>
 			public virtual System.String getScript(System.String iMenuItem)
 			{
-				return new System.Text.StringBuilder("return submitHidden('").Append(_htmlName).Append("','").Append(iMenuItem).Append("','").Append(_formName).Append("');").ToString();
+				return "return submitHidden('" + _htmlName + "','" + iMenuItem + "','" + _formName + "');";
 			}
 			
 			/// <summary> Constructor
@@ -630,10 +627,10 @@ namespace com.quavanex.catjdialog.catjdghtml
 				bool vertical = (iArgs[index++][0] == 'V' ? true : false);
 				
 				// Args
-				int tmpX = java.lang.Integer.parseInt(iArgs[index++]);
-				int tmpY = java.lang.Integer.parseInt(iArgs[index++]);
-				int tmpW = java.lang.Integer.parseInt(iArgs[index++]);
-				int tmpH = java.lang.Integer.parseInt(iArgs[index++]);
+				int offsetX = java.lang.Integer.parseInt(iArgs[index++]);
+				int offsetY = java.lang.Integer.parseInt(iArgs[index++]);
+				int fullWidth = java.lang.Integer.parseInt(iArgs[index++]);
+				int fullHeight = java.lang.Integer.parseInt(iArgs[index++]);
 				
 				//
 				// Whole toolbar
@@ -647,7 +644,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					// Painting at (-x, -y) with the full toolbar size makes each small image show
 					// only its own slice of one continuous background. For example, a button at
 					// x=40 on a 300-wide toolbar paints the background from -40 to 260.
-					bgSkin.paint(iGC, - tmpX, - tmpY, tmpW, tmpH);
+					bgSkin.paint(iGC, - offsetX, - offsetY, fullWidth, fullHeight);
 				}
 				
 				//
@@ -659,7 +656,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					CATSkin bgSkin = iTheme.getSkin(prefix + ".ToolbarBg");
 					if (bgSkin is CATSkinDefault)
 						bgSkin = iTheme.getSkin("Button.Normal");
-					bgSkin.paint(iGC, - tmpX, - tmpY, tmpW, tmpH);
+					bgSkin.paint(iGC, - offsetX, - offsetY, fullWidth, fullHeight);
 					
 					CATSkin separatorSkin = iTheme.getSkin(prefix + (vertical?".ToolbarSepV":".ToolbarSepH"));
 					// With no separator skin, a black rectangle inset by 2 pixels on every side is
@@ -698,8 +695,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					// passes it as the text "true" or "false".
 					if (iArgs.Length == 11)
 					{
-						System.String isSubMenu = "true";
-						isMenu = String.equals(isSubMenu, iArgs[index++]);
+						isMenu = String.equals("true", iArgs[index++]);
 					}
 					
 					// Full size
@@ -712,8 +708,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 						sbgSkin = null;
 					if (bgSkin is CATSkinDefault)
 						bgSkin = null;
-					CATIFont name = iTheme.getFont(prefix + "." + mode + ".Font");
-					CATIColor text = iTheme.getColor(prefix + "." + mode + ".Text");
+					CATIFont font = iTheme.getFont(prefix + "." + mode + ".Font");
+					CATIColor textColor = iTheme.getColor(prefix + "." + mode + ".Text");
 					
 					//
 					// If the tool bar uses the theme forbidden toolbar keys, then use
@@ -723,14 +719,14 @@ namespace com.quavanex.catjdialog.catjdghtml
 						if (String.equals(prefix, "Toolbar"))
 						{
 							sbgSkin = iTheme.getSkin("Button." + mode);
-							name = iTheme.getFont("Button." + mode + ".Font");
-							text = iTheme.getColor("Button." + mode + ".Text");
+							font = iTheme.getFont("Button." + mode + ".Font");
+							textColor = iTheme.getColor("Button." + mode + ".Text");
 						}
 						else
 						{
 							bgSkin = iTheme.getSkin("Table.Toolbar." + mode + ".Background");
-							name = iTheme.getFont("Table.Toolbar." + mode + ".Font");
-							text = iTheme.getColor("Table.Toolbar." + mode + ".Text");
+							font = iTheme.getFont("Table.Toolbar." + mode + ".Font");
+							textColor = iTheme.getColor("Table.Toolbar." + mode + ".Text");
 						}
 					
 					//
@@ -741,26 +737,26 @@ namespace com.quavanex.catjdialog.catjdghtml
 						// The shared background is painted across the full toolbar and offset,
 						// like the separator and space images, so adjacent buttons join without a
 						// seam.
-						sbgSkin.paint(iGC, - tmpX, - tmpY, tmpW, tmpH);
+						sbgSkin.paint(iGC, - offsetX, - offsetY, fullWidth, fullHeight);
 						
 						CATRect m = sbgSkin.getMargins();
 						// Outer margins are subtracted only on the edges that touch the toolbar's
 						// border: the first button in x or y, and the one whose right or bottom
 						// edge equals the full size. This matches getImageSize, which adds those
 						// margins only for position 0 and total-1.
-						if (tmpX == 0)
+						if (offsetX == 0)
 						{
 							fullRect.x += m.x;
 							fullRect.w -= m.x;
 						}
-						if (tmpX + iSize.w == tmpW)
+						if (offsetX + iSize.w == fullWidth)
 							fullRect.w -= m.w;
-						if (tmpY == 0)
+						if (offsetY == 0)
 						{
 							fullRect.y += m.y;
 							fullRect.h -= m.y;
 						}
-						if (tmpY + iSize.h == tmpH)
+						if (offsetY + iSize.h == fullHeight)
 							fullRect.h -= m.h;
 					}
 					
@@ -797,8 +793,8 @@ namespace com.quavanex.catjdialog.catjdghtml
 					}
 					
 					CATSize textSize = null;
-					if (label != null && String.length(label) > 0 && name != null)
-						textSize = name.getStringDimension(label);
+					if (label != null && String.length(label) > 0 && font != null)
+						textSize = font.getStringDimension(label);
 					
 					// When there is no icon, textSize is used directly, so a label and a font are
 					// expected whenever the icon is missing.
@@ -806,7 +802,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					{
 						int textX = fullRect.x + (fullRect.w - textSize.w) / 2;
 						int textY = fullRect.y + (fullRect.h - textSize.h) / 2;
-						iGC.drawString(name, text, label, textX, textY);
+						iGC.drawString(font, textColor, label, textX, textY);
 					}
 					else if (textSize == null)
 					{
@@ -828,13 +824,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 								int imageYR = fullRect.y + (fullRect.h - icoImg.getHeight()) / 2;
 								iGC.drawImage(icoImg, fullRect.x + offsetXR, imageYR, icoImg.getWidth(), icoImg.getHeight());
 								int textYR = fullRect.y + (fullRect.h - textSize.h) / 2;
-								iGC.drawString(name, text, label, fullRect.x + offsetXR + icoImg.getWidth() + offsetXR, textYR);
+								iGC.drawString(font, textColor, label, fullRect.x + offsetXR + icoImg.getWidth() + offsetXR, textYR);
 								break;
 							
 							case 'L':
 								int offsetXL = (fullRect.w - textSize.w - icoImg.getWidth()) / 3;
 								int textYL = fullRect.y + (fullRect.h - textSize.h) / 2;
-								iGC.drawString(name, text, label, fullRect.x + offsetXL, textYL);
+								iGC.drawString(font, textColor, label, fullRect.x + offsetXL, textYL);
 								int imageYL = fullRect.y + (fullRect.h - icoImg.getHeight()) / 2;
 								iGC.drawImage(icoImg, fullRect.x + offsetXL + textSize.w + offsetXL, imageYL, icoImg.getWidth(), icoImg.getHeight());
 								break;
@@ -846,13 +842,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 								int imageXB = fullRect.x + (fullRect.w - icoImg.getWidth()) / 2;
 								iGC.drawImage(icoImg, imageXB, fullRect.y + offsetYB, icoImg.getWidth(), icoImg.getHeight());
 								int textXB = fullRect.x + (fullRect.w - textSize.w) / 2;
-								iGC.drawString(name, text, label, textXB, fullRect.y + offsetYB + icoImg.getHeight() + offsetYB);
+								iGC.drawString(font, textColor, label, textXB, fullRect.y + offsetYB + icoImg.getHeight() + offsetYB);
 								break;
 							
 							case 'T':
 								int offsetYT = (fullRect.h - textSize.h - icoImg.getHeight()) / 3;
 								int textXT = fullRect.x + (fullRect.w - textSize.w) / 2;
-								iGC.drawString(name, text, label, textXT, fullRect.y + offsetYT);
+								iGC.drawString(font, textColor, label, textXT, fullRect.y + offsetYT);
 								int imageXT = fullRect.x + (fullRect.w - icoImg.getWidth()) / 2;
 								iGC.drawImage(icoImg, imageXT, fullRect.y + offsetYT + textSize.h + offsetYT, icoImg.getWidth(), icoImg.getHeight());
 								break;
@@ -960,7 +956,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 						sbgSkin = null;
 					if (bgSkin is CATSkinDefault)
 						bgSkin = null;
-					CATIFont name = iTheme.getFont(prefix + "." + mode + ".Font");
+					CATIFont font = iTheme.getFont(prefix + "." + mode + ".Font");
 					
 					// This flags the Button-skin fallback used by the plain "Toolbar" prefix. Such
 					// buttons are sized as standalone buttons and skip the per-position edge
@@ -972,12 +968,12 @@ namespace com.quavanex.catjdialog.catjdghtml
 						{
 							isBrowserK = true;
 							sbgSkin = iTheme.getSkin("Button." + mode);
-							name = iTheme.getFont("Button." + mode + ".Font");
+							font = iTheme.getFont("Button." + mode + ".Font");
 						}
 						else
 						{
 							bgSkin = iTheme.getSkin("Table.Toolbar." + mode + ".Background");
-							name = iTheme.getFont("Table.Toolbar." + mode + ".Font");
+							font = iTheme.getFont("Table.Toolbar." + mode + ".Font");
 						}
 					}
 					
@@ -994,9 +990,9 @@ namespace com.quavanex.catjdialog.catjdghtml
 						}
 					}
 					
-					if (label != null && String.length(label) > 0 && name != null)
+					if (label != null && String.length(label) > 0 && font != null)
 					{
-						CATSize textSize = name.getStringDimension(label);
+						CATSize textSize = font.getStringDimension(label);
 						// A caption placed beside the icon adds to the width; one placed above or
 						// below adds to the height. The other dimension takes the larger of the
 						// two.
