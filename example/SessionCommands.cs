@@ -38,7 +38,7 @@ public class SessionCommands : ResultCommand
         {
             Thread.Sleep(1000);
             _result.setTitle("Changed by another thread at " + DateTime.Now.ToString("HH:mm:ss") + " (" + (++_count) + ")");
-            _result.sendNotification(com.quavanex.catjdialog.CATPrivate._asynchronousRefresh);
+            _result.sendNotification(CATPrivate._asynchronousRefresh);
         }) { IsBackground = true }.Start();
     }
 

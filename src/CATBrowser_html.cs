@@ -58,8 +58,8 @@ namespace com.quavanex.catjdialog.catjdghtml
                                             CATDialog          iRootDialog,
                                             CATRect            iPosition)
     {
-      //Must not use a FrameSet
-      iRootDef.setType(1);
+      //Must use a FrameSet
+      iRootDef.setType(CATHTMLRootDef.FRAMESET);
     }
 
     // Collapse frame implementation by HTML renderer for Browser
@@ -85,7 +85,7 @@ namespace com.quavanex.catjdialog.catjdghtml
         // current URL or root straight away.
         this.updateBrowserFrame(widget,contentFrame);
         // we do not want to renderer colapse option for html3
-        if (iRenderer.getBrowser().getType() != 2 || iRenderer.getBrowser().getVersion() >= 6)
+        if (iRenderer.getBrowser().getType() != CATBrowserProperties.BT_NETSCAPE || iRenderer.getBrowser().getVersion() >= 6)
         if (widget.getToolbarLayout()== 0)
         {
             //Root Toolbar

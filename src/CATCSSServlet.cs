@@ -19,7 +19,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			// stylesheet for one hour.
 			iRequest.setDateHeader("Expires", time + 3600000L);
 			// The theme is looked up from the session and the theme name of the path.
-			com.quavanex.catjdialog.theme.CATTheme theme = com.quavanex.catjdialog.catjdghtml.CATHTMLTheme.getTheme(iSession, iPathInfo.Substring(1));
+			com.quavanex.catjdialog.theme.CATTheme theme = CATHTMLTheme.getTheme(iSession, iPathInfo.Substring(1));
 			com.quavanex.catjsystem.CATBrowserProperties properties = iRequest.getBrowserProperties();
 			java.io.PrintWriter w = new java.io.PrintWriter(iRequest.getOutput());
 			// The first character of the path info is dropped to get the theme name. For example,
@@ -38,18 +38,18 @@ namespace com.quavanex.catjdialog.catjdghtml
 		/// earlier .JdgDefBody margin through selector specificity, so moving blocks can change
 		/// which value wins.
 		/// </summary>
-		private System.Text.StringBuilder getCSS(string iThemeName, com.quavanex.catjdialog.theme.CATTheme iTheme, com.quavanex.catjsystem.CATSession iSession, com.quavanex.catjsystem.CATBrowserProperties iBrowser)
+		private StringBuilder getCSS(string iThemeName, com.quavanex.catjdialog.theme.CATTheme iTheme, com.quavanex.catjsystem.CATSession iSession, com.quavanex.catjsystem.CATBrowserProperties iBrowser)
 		{
 			com.quavanex.catjdialog.theme.CATTheme t = iTheme;
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			StringBuilder sb = new StringBuilder();
 			// Browser type 1 is given the cursor name "hand" and every other type gets "pointer".
 			// Every rule that prints a clickable cursor uses this value, so changing it here
 			// changes them all.
-			string pointer = iBrowser.getType() != 1 ? "pointer" : "hand";
+			string pointer = iBrowser.getType() != com.quavanex.catjsystem.CATBrowserProperties.BT_IENXX ? "pointer" : "hand";
 			// This flag is true only for browser type 2 with a version below 6.0. When it is set,
 			// the themed colours and borders on .textfield and textarea.MVCombo are left out. It
 			// also adds the a.T<n> and a.T<n>B link rules inside the table loop.
-			bool IE5 = iBrowser.getType() == 2 && iBrowser.getVersion() < 6.0f;
+			bool oldNetscape = iBrowser.getType() == com.quavanex.catjsystem.CATBrowserProperties.BT_NETSCAPE && iBrowser.getVersion() < 6.0f;
 			string defaultcursor = "default";
 			// The trailing slash lets every later image or cursor path be joined straight on, as
 			// in resourceURI + "resources/graphic/...". This applies to both the direct address
@@ -59,13 +59,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 			// one, resource URLs point directly at the servlet manager's "file" URI.
 			if (iSession.getProperty("CATJDialogProxy.URL") != null)
 			{
-				resourceURI = com.quavanex.catjdialog.catjdghtml.CATHTMLUtilities.convertURL("<" + resourceURI + ">");
+				resourceURI = CATHTMLUtilities.convertURL("<" + resourceURI + ">");
 			    resourceURI = resourceURI.Substring(1, resourceURI.Length-1 - 1);
 			}
 			println(sb, ".JdgDynImg {");
 			// The chroma filter is written only when CATDrawServlet has a transparent colour and
 			// the browser type is 1. Otherwise .JdgDynImg is printed as an empty rule.
-			if (com.quavanex.catjdialog.catjdghtml.CATDrawServlet._transparentColor != null && iBrowser.getType() == 1) println(sb, "    filter:progid:DXImageTransform.Microsoft.Chroma(color=", com.quavanex.catjdialog.catjdghtml.CATDrawServlet._transparentColor.getName(), ");");
+			if (CATDrawServlet._transparentColor != null && iBrowser.getType() == com.quavanex.catjsystem.CATBrowserProperties.BT_IENXX) println(sb, "    filter:progid:DXImageTransform.Microsoft.Chroma(color=", CATDrawServlet._transparentColor.getName(), ");");
 			println(sb, "}");
 			println(sb, "td.JdgTopWPF {");
 			println(sb, "    background-position:bottom;");
@@ -214,7 +214,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			printfont(sb, t.getFont("TextField.Font"));
 			// For the older browser flag, only the font is kept and the browser's own field
 			// styling stays in place.
-			if (!IE5)
+			if (!oldNetscape)
 			{
 				println(sb, "    background-color:", t.getColor("TextField.Background").getName(), ";");
 				println(sb, "    color:", t.getColor("TextField.Text").getName(), ";");
@@ -270,7 +270,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			println(sb, "}");
 			println(sb, "textarea.MVCombo {");
 			printfont(sb, t.getFont("TextField.Font"));
-			if (!IE5)
+			if (!oldNetscape)
 			{
 				println(sb, "    background-color:", t.getColor("TextField.Background").getName(), ";");
 				println(sb, "    color:", t.getColor("TextField.Text").getName(), ";");
@@ -455,7 +455,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				println(sb, "    padding-left: ", t.getInteger("Table." + i2 + ".Padding-left") + " ;");
 				println(sb, "    padding-right: ", t.getInteger("Table." + i2 + ".Padding-right") + " ;");
 				println(sb, "}");
-				if (IE5)
+				if (oldNetscape)
 				{
 					println(sb, "a.T" + i2 + " {");
 					println(sb, "    text-decoration: none;");
@@ -642,7 +642,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		/// image. A flat skin gives its own colour. No skin, or any other skin kind, falls back to
 		/// the theme colour under the same key.
 		/// </summary>
-		private static void printbg(System.Text.StringBuilder s, com.quavanex.catjdialog.theme.CATTheme iTheme, string iResourceURI, string iName)
+		private static void printbg(StringBuilder s, com.quavanex.catjdialog.theme.CATTheme iTheme, string iResourceURI, string iName)
 		{
 			com.quavanex.catjdialog.theme.CATSkin skin = iTheme.getSkin(iName);
 			// A missing skin and an unknown skin kind both read getColor(iName). That colour key
@@ -667,7 +667,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		/// This has the same branching as printbg but writes border-color. Image skins have no
 		/// colour, so they get white. The resource URI parameter is not read.
 		/// </summary>
-		private static void printbrdrbgclr(System.Text.StringBuilder s, com.quavanex.catjdialog.theme.CATTheme iTheme, string iResourceURI, string iName)
+		private static void printbrdrbgclr(StringBuilder s, com.quavanex.catjdialog.theme.CATTheme iTheme, string iResourceURI, string iName)
 		{
 			com.quavanex.catjdialog.theme.CATSkin skin = iTheme.getSkin(iName);
 			if (skin == null) println(s, "    border-color:", iTheme.getColor(iName).getName(), ";"); else
@@ -679,7 +679,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		/// Bit 1 of the style adds bold and bit 2 adds italic, so both can apply together. For
 		/// example, a style of 3 writes both lines. The size is always written in points.
 		/// </summary>
-		private static void printfont(System.Text.StringBuilder s, com.quavanex.catjdialog.theme.CATIFont iFont)
+		private static void printfont(StringBuilder s, com.quavanex.catjdialog.theme.CATIFont iFont)
 		{
 			println(s, "    font-size:", iFont.getSize(), "pt;");
 			println(s, "    font-family: ", iFont.getFamily(), ";");
@@ -690,20 +690,20 @@ namespace com.quavanex.catjdialog.catjdghtml
 		/// <summary>
 		/// Each line ends with a bare "\n" whatever the platform newline is.
 		/// </summary>
-		private static void println(System.Text.StringBuilder iBuffer, string iString)
+		private static void println(StringBuilder iBuffer, string iString)
 		{
 			iBuffer.Append(iString);
 			iBuffer.Append("\n");
 		}
 
-		private static void println(System.Text.StringBuilder iBuffer, string iString1, string iString2)
+		private static void println(StringBuilder iBuffer, string iString1, string iString2)
 		{
 			iBuffer.Append(iString1);
 			iBuffer.Append(iString2);
 			iBuffer.Append("\n");
 		}
 
-		private static void println(System.Text.StringBuilder iBuffer, string iString1, string iString2, string iString3)
+		private static void println(StringBuilder iBuffer, string iString1, string iString2, string iString3)
 		{
 			iBuffer.Append(iString1);
 			iBuffer.Append(iString2);
@@ -715,10 +715,10 @@ namespace com.quavanex.catjdialog.catjdghtml
 		/// The integer overload lets sizes and indices be appended without converting them to
 		/// strings first.
 		/// </summary>
-		private static void println(System.Text.StringBuilder iBuffer, string iString1, int iString2, string iString3)
+		private static void println(StringBuilder iBuffer, string iString1, int iInt2, string iString3)
 		{
 			iBuffer.Append(iString1);
-			iBuffer.Append(iString2);
+			iBuffer.Append(iInt2);
 			iBuffer.Append(iString3);
 			iBuffer.Append("\n");
 		}

@@ -72,7 +72,7 @@ namespace com.quavanex.catjdialog.catjdghtml
       CATSize retVal=null;
       
       CATTheme theme=CATHTMLTheme.getTheme(dialog);
-      com.quavanex.catjdialog.theme.CATIFont font=theme.getFont("Font");
+      CATIFont font=theme.getFont("Font");
       
       string help=getHelp(dialog);
       if (help != null) {
@@ -200,7 +200,7 @@ namespace com.quavanex.catjdialog.catjdghtml
       // content-only branch runs only if a subclass returns null.
       bool hasNonContentSize=toolbarSize!=null || buttonsSize!=null || isTitleNeeded;
       if (hasNonContentSize == false) {
-        iRenderer.render(iWriter, dialog.getContent(), new CATPosition(0, 0, iPosition.w, iPosition.h, 3));
+        iRenderer.render(iWriter, dialog.getContent(), new CATPosition(0, 0, iPosition.w, iPosition.h, CATPosition.FILL));
       } else {
         iWriter.write("<TABLE cellspacing=0 cellpadding=0");
         if (hJustOrUnk) iWriter.write(" width='100%'");
@@ -258,7 +258,7 @@ namespace com.quavanex.catjdialog.catjdghtml
         }
         if (dialog.getContent() != null) {
   	iWriter.writeln("<TR><TD width='100%' height='100%' valign=top>");
-  	iRenderer.render(iWriter, dialog.getContent(), new CATPosition(0, 0, iPosition.w, iPosition.h, 3));
+  	iRenderer.render(iWriter, dialog.getContent(), new CATPosition(0, 0, iPosition.w, iPosition.h, CATPosition.FILL));
   	iWriter.writeln("</TD></TR>");
         }
         iWriter.writeln("</TABLE>");
@@ -286,7 +286,7 @@ namespace com.quavanex.catjdialog.catjdghtml
         string[] arg = { dialog.getTitle() };
         size=getImageSize(theme, arg);
 
-        com.quavanex.catjdialog.theme.CATIFont font = theme.getFont("Font");
+        CATIFont font = theme.getFont("Font");
         int maxw=0;
         string help=getHelp(iDialog);
         if (help!=null) {

@@ -11,13 +11,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 			CATDocumentManager dm=(CATDocumentManager)iRootDialog;
 			CATDialog command=dm.getCommand();
 			if (command!=null) {
-			  CATHTMLWidgetRenderer render=(CATHTMLWidgetRenderer)command.getExtension("html");
-			  if (render!=null) {
-			    render.renderDocumentRoot(iRenderer, iRootDef, command, iPosition);
+			  CATHTMLWidgetRenderer renderer=(CATHTMLWidgetRenderer)command.getExtension("html");
+			  if (renderer!=null) {
+			    renderer.renderDocumentRoot(iRenderer, iRootDef, command, iPosition);
 			    return;
 			  }
 			}
-			iRootDef.setType(0);
+			iRootDef.setType(CATHTMLRootDef.FRAME);
 		}
 		
 		public override void render(CATHTMLRenderer iRenderer, CATHTMLDocumentWriter iDocumentWriter, CATDialog iDialog, CATRect iPosition)

@@ -26,31 +26,31 @@ public class CATDoppleGanger : CATIImageGenerator
 
 	public virtual void drawImage(CATTheme iTheme, CATIGraphicContext iGC, CATSize iSize, String[] iArgs)
 	{
-		CATIColor c = (CATIColor)iTheme.getColor("Portal.Starter.Background");
+		CATIColor c = iTheme.getColor("Portal.Starter.Background");
 		iGC.fillRect(c, 0, 0, iSize.w, iSize.h);
 
-		String leftPictureColor = iArgs[0];
-		String rightPictureColor = iArgs[1];
+		String firstImage = iArgs[0];
+		String secondImage = iArgs[1];
 
-		CATIImage picture = iTheme.getImage(leftPictureColor);
+		CATIImage picture = iTheme.getImage(firstImage);
 
 		int x = 0;
 
 		if (picture != null)
 		{
-			int fight = picture.getHeight();
-			int up =  (iSize.h - fight)/2;
-			iGC.drawImage(picture, x, up, picture.getWidth(), picture.getHeight());
+			int height = picture.getHeight();
+			int y =  (iSize.h - height)/2;
+			iGC.drawImage(picture, x, y, picture.getWidth(), picture.getHeight());
 			x+=picture.getWidth();
 		}
 
-		picture = iTheme.getImage(rightPictureColor);
+		picture = iTheme.getImage(secondImage);
 
 		if(picture != null)
 		{
-			int fight = picture.getHeight();
-			int up =  (iSize.h - fight)/2;
-			iGC.drawImage(picture, x, up, picture.getWidth(), picture.getHeight());
+			int height = picture.getHeight();
+			int y =  (iSize.h - height)/2;
+			iGC.drawImage(picture, x, y, picture.getWidth(), picture.getHeight());
 		}
 	}
 
@@ -58,10 +58,10 @@ public class CATDoppleGanger : CATIImageGenerator
     {
 		CATSize result = new CATSize(0,0);
 
-		String oImage = iArgs[0];
-		String nImage = iArgs[1];
+		String firstImage = iArgs[0];
+		String secondImage = iArgs[1];
 
-		CATIImage tmp = iTheme.getImage(oImage);
+		CATIImage tmp = iTheme.getImage(firstImage);
 
 		if (tmp != null)
 		{
@@ -71,7 +71,7 @@ public class CATDoppleGanger : CATIImageGenerator
 
 
 		// The second image is drawn beside the first one, both centred on one height.
-		tmp = iTheme.getImage(nImage);
+		tmp = iTheme.getImage(secondImage);
 		if(tmp != null)
 		{
 		   result.w += tmp.getWidth();

@@ -189,15 +189,15 @@ public class CATFrame_html : CATHTMLWidgetRenderer
 				if (c != null) {
 
 					//	Treatment of the special case of overlaping components
-					gc = (GC) (iFrame.getConstraints(c.getName()));
+					gc = iFrame.getConstraints(c.getName());
 					if (gc._x != x || gc._y != y)
 						continue;
 
 					//	In some cases, we cannot afford to simplify the child in its smallest
 					// 	size, because the child will be stretched in the javascript renderer.
 					
-					if ((fillHorizontally && (gc._justify & 1) == 0)
-								|| (fillVertically && (gc._justify & 2) == 0))
+					if ((fillHorizontally && (gc._justify & CATPosition.FILLH) == 0)
+								|| (fillVertically && (gc._justify & CATPosition.FILLV) == 0))
                     {
 						realConstr = gc;
                     } 

@@ -52,15 +52,15 @@ namespace com.quavanex.catjdialog.catjdghtml {
         /// Request
         /// </summary>
         [com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
-        public override void request(/* final */System.String iPathInfo, CATSession iSession, com.quavanex.catjsystem.CATServletRequest iRequest) {
+        public override void request(/* final */System.String iPathInfo, CATSession iSession, CATServletRequest iRequest) {
 
-            _trace.traceText("(HTML) request(" + iPathInfo + ") - session: " + ((CATSession)iSession).getID() + " - parameters: " + iRequest.getParameters());
+            _trace.traceText("(HTML) request(" + iPathInfo + ") - session: " + iSession.getID() + " - parameters: " + iRequest.getParameters());
             // The ID parameter names the page's notifier; it must match the document manager name
             // used by Listener.onAsynchRefresh, since both build the same "CallbackQueue." key.
             System.String notifier = iRequest.getParameter("ID");
             // One queue per notifier per session. A missing ID still works, but every such request
             // shares the key "CallbackQueue.null".
-            CATMessageQueue queue = (CATMessageQueue)((CATSession)iSession).getProperty("CallbackQueue." + notifier);
+            CATMessageQueue queue = (CATMessageQueue)iSession.getProperty("CallbackQueue." + notifier);
 
             // Session begin.
             // Start the session may be done iin this servlet mehtod, but IBM impose
@@ -72,12 +72,12 @@ namespace com.quavanex.catjdialog.catjdghtml {
                 // The first long-poll for a notifier creates its queue. Until then, refresh
                 // messages for that notifier are dropped and only traced by the listener.
                 queue = CATMessageQueue.newQueue("HTMLCallback");
-                ((CATSession)iSession).setProperty("CallbackQueue." + notifier, queue);
+                iSession.setProperty("CallbackQueue." + notifier, queue);
             }
 
             // The async callback server is looked up on every request only to read the wait
             // interval.
-            CATAsyncCallbackServer server = (CATAsyncCallbackServer)CATServerManager.getServer(((CATSession)iSession).getEnv(), "CATAsyncCallback");
+            CATAsyncCallbackServer server = (CATAsyncCallbackServer)CATServerManager.getServer(iSession.getEnv(), "CATAsyncCallback");
 
             // This blocks the request thread for up to the server interval. Each open page holds
             // one thread while it waits.
@@ -102,7 +102,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
 
                 // Only one message is taken per request. Others stay queued and are delivered on
                 // the following polls.
-                _trace.traceText("(HTML) Notification from widget: " + notification + " in session: " + ((CATSession)iSession).getID());
+                _trace.traceText("(HTML) Notification from widget: " + notification + " in session: " + iSession.getID());
 
                 // Notify parent iFrame to send messages
                 java.lang.StringBuffer sc = new java.lang.StringBuffer();
@@ -144,7 +144,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
 
         [com.ms.vjsharp.cor.JavaFlags(4227073)]
         public override System.String ToString() {
-            return com.ms.vjsharp.lang.ObjectImpl.jloToString(this);
+            return ObjectImpl.jloToString(this);
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
                 else {
                     // The key must equal the one the servlet builds from the request's ID
                     // parameter.
-                    CATMessageQueue queue = (CATMessageQueue)((CATSession)iDialog.getSession()).getProperty("CallbackQueue." + mgr.getName());
+                    CATMessageQueue queue = (CATMessageQueue)iDialog.getSession().getProperty("CallbackQueue." + mgr.getName());
                     if (queue == null) {
                         CATHTMLCallbackServlet._trace.traceText("!!! No MessageQueue for " + iDialog);
                     }
@@ -194,13 +194,13 @@ namespace com.quavanex.catjdialog.catjdghtml {
             public virtual System.Object MemberwiseClone() {
                 // Runs the vjslib clone check first, so the Java CloneNotSupportedException rules
                 // apply before the copy is made.
-                com.ms.vjsharp.lang.ObjectImpl.clone(this);
+                ObjectImpl.clone(this);
                 return base.MemberwiseClone();
             }
 
             [com.ms.vjsharp.cor.JavaFlags(4227073)]
             public override System.String ToString() {
-                return com.ms.vjsharp.lang.ObjectImpl.jloToString(this);
+                return ObjectImpl.jloToString(this);
             }
         }
     }

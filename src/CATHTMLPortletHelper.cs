@@ -80,7 +80,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
             // ignore the new portal type and user agent.
             CATHTMLSessionManager mgr = (CATHTMLSessionManager)CATSessionManager.getSessionManager(iSession);
             if (mgr == null) {
-                CATIJdgFrame wnd = com.quavanex.catjdialog.catjdghtml.impl.CATJdgFrameImpl.newMainWindow();
+                CATIJdgFrame wnd = CATJdgFrameImpl.newMainWindow();
                 // The value 2 is always OR-ed into the portal type flags, e.g.
                 // WP_PORTALTYPE|IBM_WPAPI (16|64) becomes 82.
                 mgr = new CATHTMLSessionManager(iSession, wnd, CATBrowserProperties.get(iUserAgent), 2|iPortalType, false);
@@ -122,7 +122,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
             }
             catch (System.Exception e) {
                 // The .NET exception is wrapped so the Java stack trace printing can be used.
-                java.lang.Throwable t = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(e);
+                java.lang.Throwable t = ThrowableWrapper.wrapThrowable(e);
                 trace("Portlet: Exception in newPortlet():");
                 t.printStackTrace();
                 // Callers must handle null, because no portlet is created on failure.
@@ -415,7 +415,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
 
                 // Created with the browser properties of the first portlet rendered in this
                 // request. Later calls reuse it whatever browser is passed.
-                docWriter = new CATDocWriterImpl(iSession, iBrowser, 1);
+                docWriter = new CATDocWriterImpl(iSession, iBrowser, CATDocWriterImpl.ELEMENT_MODE);
                 iSession.setVolatileProperty("JdgDocWriter", docWriter);
                 return docWriter;
             }
@@ -438,13 +438,13 @@ namespace com.quavanex.catjdialog.catjdghtml {
         [com.ms.vjsharp.cor.JavaFlags(4227077)]
         [com.ms.vjsharp.cor.JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
         public virtual System.Object MemberwiseClone() {
-            com.ms.vjsharp.lang.ObjectImpl.clone(this);
+            ObjectImpl.clone(this);
             return base.MemberwiseClone();
         }
 
         [com.ms.vjsharp.cor.JavaFlags(4227073)]
         public override System.String ToString() {
-            return com.ms.vjsharp.lang.ObjectImpl.jloToString(this);
+            return ObjectImpl.jloToString(this);
         }
     }
 } //end of namespace com.quavanex.catjdialog.catjdghtml

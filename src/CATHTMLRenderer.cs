@@ -35,12 +35,12 @@ namespace com.quavanex.catjdialog.catjdghtml
 		/// </summary>
 		CATSize getSize(System.Object iDialog);
 		
-		[System.Obsolete()]
+		[Obsolete()]
 		System.String getId();
 		
-		[System.Obsolete()]
+		[Obsolete()]
 		CATHTMLFrame getTopFrame();
-		[System.Obsolete()]
+		[Obsolete()]
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
 		void  render(java.io.OutputStream iStream, System.String iServletURL, java.util.Hashtable parameters);
 	}

@@ -79,7 +79,7 @@ public partial class CATHTMLUtilities
         // sur les erreurs java les applets prennent toute la page
         // meme avec allowScriptAccess pour Windows...
         // pas de solution --> on force le resize avec des instructions JS
-        if (iRenderer.getBrowser().getType() == 5 && !iRenderer.getBrowser().isWindows()) {
+        if (iRenderer.getBrowser().getType() == CATBrowserProperties.BT_MOZILLA && !iRenderer.getBrowser().isWindows()) {
             // The script and body handlers are registered only once per document, even if several
             // applets call this.
             if (iDocumentWriter.isScriptWritten("UniqueResize")) {
@@ -146,9 +146,9 @@ public partial class CATHTMLUtilities
         // Bit 1 of _justify/_align is the horizontal axis (align 1 or 2) and bit 2 is the vertical
         // axis (align 4 or 8). When the outer constraint stretches on an axis, the child's own
         // justify and align on that axis apply. Otherwise the outer alignment wins.
-        if ((iGC._justify&1)!=0)
+        if ((iGC._justify&CATPosition.FILLH)!=0)
             {
-            gc._justify=d_gc._justify&1;
+            gc._justify=d_gc._justify&CATPosition.FILLH;
             if ((d_gc._align&1)!=0)
                 gc._align=1;
             else if ((d_gc._align&2)!=0)
@@ -158,9 +158,9 @@ public partial class CATHTMLUtilities
             gc._align=1;
         else if ((iGC._align&2)!=0)
             gc._align=2;
-        if ((iGC._justify&2)!=0)
+        if ((iGC._justify&CATPosition.FILLV)!=0)
             {
-            gc._justify|=d_gc._justify&2;
+            gc._justify|=d_gc._justify&CATPosition.FILLV;
             if ((d_gc._align&4)!=0)
                 gc._align|=4;
             else if ((d_gc._align&8)!=0)
@@ -604,7 +604,7 @@ private class FontSizer  {
         while (tk.hasMoreTokens()) {
             // Each token is hex-decoded. Empty segments are skipped by StringTokenizer, so "a//b"
             // gives two items.
-            array[i++]=decodeID((string)tk.nextToken());
+            array[i++]=decodeID(tk.nextToken());
             }
         return array;
     }
@@ -614,7 +614,7 @@ private class FontSizer  {
         string [][] array=new string[tk.countTokens()][];
         int i=0;
         while (tk.hasMoreTokens())
-            array[i++]=decodeList((string)tk.nextToken(),iSecondSeparator);
+            array[i++]=decodeList(tk.nextToken(),iSecondSeparator);
         return array;
     }
 

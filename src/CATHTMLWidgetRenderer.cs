@@ -15,7 +15,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
 		public virtual void  renderDocumentRoot(CATHTMLRenderer iRenderer, CATHTMLRootDef iRootDef, CATDialog iRootDialog, CATRect iPosition)
 		{
-			iRootDef.setType(0);
+			iRootDef.setType(CATHTMLRootDef.FRAME);
 		}
 		/// <summary>
 		/// Default preferred size for renderers that do not override it: 0 x 0.

@@ -45,7 +45,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		
 		public override System.String ToString()
 		{
-			return new System.Text.StringBuilder().Append("CATPosition(x:").Append(x).Append( ",y:").Append(y).Append(",w:").Append(w).Append(",h:").Append(h).Append(",justif:").Append(justif).Append(")").ToString();
+			return "CATPosition(x:" + x + ",y:" + y + ",w:" + w + ",h:" + h + ",justif:" + justif + ")";
 		}
 		
 		

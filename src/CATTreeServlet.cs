@@ -27,7 +27,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 
     public class CATTreeServlet : CATServlet
     {
-        private static CATIMonitor _trace = CATMonitorManager.getMonitor(com.ms.vjsharp.lang.__vj2csConversion.GetTypeOf(typeof(CATTreeServlet)));
+        private static CATIMonitor _trace = CATMonitorManager.getMonitor(__vj2csConversion.GetTypeOf(typeof(CATTreeServlet)));
 
         /// <summary>
         /// Method called to process the request. 
@@ -51,12 +51,12 @@ namespace com.quavanex.catjdialog.catjdghtml
         {
             // Every request is traced with its path and parameters before any processing, so a
             // failing request still leaves its inputs in the trace.
-            _trace.traceText(new java.lang.StringBuffer().append("request(").append(iPath).append(") - params: ").append((object)iRequest.getParameters()).ToString());
+            _trace.traceText(new java.lang.StringBuffer().append("request(").append(iPath).append(") - params: ").append(iRequest.getParameters()).ToString());
             iRequest.setContentType("text/html; charset=utf-8");
             iRequest.setCache(false);
             // The document writer collects scripts, body handlers and markup, and nothing reaches
             // the response until renderHTMLDocument runs below.
-            CATDocWriterImpl writer = new CATDocWriterImpl(iSession, iRequest.getBrowserProperties(), 0);
+            CATDocWriterImpl writer = new CATDocWriterImpl(iSession, iRequest.getBrowserProperties(), CATDocWriterImpl.FULLPAGE_MODE);
             try
             {
                 // Any exception from processing is caught and traced, so the client still receives
@@ -67,7 +67,7 @@ namespace com.quavanex.catjdialog.catjdghtml
             {
                 // Exceptions are wrapped into Java throwables so that both .NET and Java
                 // exceptions go through the same trace path.
-                java.lang.Throwable wrappedThrowable = com.ms.vjsharp.lang.ThrowableWrapper.wrapThrowable(e);
+                java.lang.Throwable wrappedThrowable = ThrowableWrapper.wrapThrowable(e);
                 if (wrappedThrowable is java.lang.Exception)
                 {
                     _trace.traceException("Error in CATTreeServlet:", (java.lang.Exception)wrappedThrowable);
@@ -84,7 +84,7 @@ namespace com.quavanex.catjdialog.catjdghtml
             {
                 java.io.StringWriter sw = new java.io.StringWriter();
                 writer.renderHTMLDocument(sw, null);
-                _trace.traceText(new java.lang.StringBuffer().append("HTML source:\n").append(sw.ToString()).ToString());
+                _trace.traceText("HTML source:\n" + sw.ToString());
                 // Final reply
                 java.io.Writer w = new java.io.OutputStreamWriter(iRequest.getOutput(), "UTF8");
                 writer.renderHTMLDocument(w, null);
@@ -204,8 +204,8 @@ namespace com.quavanex.catjdialog.catjdghtml
             id = StringImpl.substring(id, id.IndexOf("_") + 1, id.IndexOf("_", id.IndexOf("_") + 1));
             if (((CATHTMLSessionManager)CATSessionManager.getSessionManager(iTree.getSession())).getWPSIFrameEnable())
             {
-                java.lang.System.@out.println(new java.lang.StringBuffer().append("jsVarToTreeFrame:  top.frames[\"").append(id).append("\"].JdgTree_refreshNode").ToString());
-                result.append(new java.lang.StringBuffer().append("    top.frames[\"").append(id).append("\"].JdgTree_refreshNode(").ToString());
+                java.lang.System.@out.println("jsVarToTreeFrame:  top.frames[\"" + id + "\"].JdgTree_refreshNode");
+                result.append("    top.frames[\"" + id + "\"].JdgTree_refreshNode(");
             }
             else
             {
@@ -300,13 +300,13 @@ namespace com.quavanex.catjdialog.catjdghtml
         [JavaThrownExceptions("1;java/lang/CloneNotSupportedException;")]
         public override object MemberwiseClone()
         {
-            com.ms.vjsharp.lang.ObjectImpl.clone(this);
+            ObjectImpl.clone(this);
             return base.MemberwiseClone();
         }
         [JavaFlags(4227073)]
         public override String ToString()
         {
-            return com.ms.vjsharp.lang.ObjectImpl.jloToString(this);
+            return ObjectImpl.jloToString(this);
         }
 
     }

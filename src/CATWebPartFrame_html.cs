@@ -44,7 +44,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			else
 			{
 				CATTheme t=CATHTMLTheme.getTheme(wpf);
-				CATSkin skin=(CATSkin)t.getSkin("WebPartFrame.Border");
+				CATSkin skin=t.getSkin("WebPartFrame.Border");
 				String sOneByOne="<img src=\""+iRenderer.getIconURI("blank.gif")+"\" width=\"1\" height=\"1\" border=\"0\">";
 				CATRect mms=skin.getMargins();
 				CATSize sz_title=getHeaderSize(iDialog);
@@ -123,7 +123,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 					iWriter.writeln("</td>");
 				}
 				// Content.
-				CATHTMLUtilities.DialogAndConstr dc=CATHTMLUtilities.simplifyChild(wpf.getContent(),new GC(0,0,wm_c,hm_c,0,3));
+				CATHTMLUtilities.DialogAndConstr dc=CATHTMLUtilities.simplifyChild(wpf.getContent(),new GC(0,0,wm_c,hm_c,0,CATPosition.FILL));
 				iWriter.write("<td class=WebPartContent");
 				if(CATPosition.isLooseConstr(iPosition))
 				{
@@ -198,7 +198,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			CATSize p1=cont!=null?getSize((CATDialog)wpf.getChildren().nextElement()):new CATSize(0,0);
 			if(!wpf.getBorder()) return p1;
 			CATTheme t=CATHTMLTheme.getTheme(iDialog);
-			CATSkin skin=(CATSkin)t.getSkin("WebPartFrame.Border");
+			CATSkin skin=t.getSkin("WebPartFrame.Border");
 			CATRect mms=skin.getMargins();
 			CATSize sz_title=getHeaderSize(iDialog);
 			int _cw=Math.Max(sz_title.w,p1.w)+mms.x+mms.w;
@@ -222,7 +222,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		/// </summary>
 		public virtual void drawImage(CATTheme iTheme,CATIGraphicContext iGC,CATSize iSize,String[] iArgs)
 		{
-			CATSkin skin=(CATSkin)iTheme.getSkin("WebPartFrame.Border");
+			CATSkin skin=iTheme.getSkin("WebPartFrame.Border");
 			CATIColor c=iTheme.getColor("Background");
 			// Filled first so parts of the image the skin does not cover show the background
 			// colour.

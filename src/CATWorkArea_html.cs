@@ -17,7 +17,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 		public override void renderDocumentRoot(CATHTMLRenderer iRenderer,CATHTMLRootDef iRootDef,CATDialog iRootDialog,CATRect iPosition)
 		{
 			// Sets the document root type to 1 for the frameset.
-			iRootDef.setType(1);
+			iRootDef.setType(CATHTMLRootDef.FRAMESET);
 		}
 
 		public override void render(CATHTMLRenderer iRenderer,CATHTMLDocumentWriter iDocumentWriter,CATDialog iDialog,CATRect iPosition)

@@ -58,7 +58,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		/// </summary>
 		public static CATJdgFrameImpl getRequestHiddenFrame(CATHTMLFrame iFather)
 		{
-			return new CATJdgFrameImpl((CATJdgFrameImpl) iFather, (System.String) null);
+			return new CATJdgFrameImpl((CATJdgFrameImpl) iFather, null);
 		}
 		
 		/// <summary>
@@ -129,19 +129,19 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 				CATJdgFrameImpl r = _parent.getChild(iName) as CATJdgFrameImpl;
 				if (r != null)
 				{
-					java.lang.System.@out.println(new java.lang.StringBuffer().append("Warning: frame ").append((System.Object) _parent).append(" already has a child named '").append(iName).append("' :").append((System.Object) r).append(" it will be destroyed.").ToString());
+					java.lang.System.@out.println(new java.lang.StringBuffer().append("Warning: frame ").append(_parent).append(" already has a child named '").append(iName).append("' :").append(r).append(" it will be destroyed.").ToString());
 					r.destroy();
 				}
 				if (_parent._children == null)
 					_parent._children = new java.util.Vector();
 				_parent._children.addElement(this);
 			}
-			_trace.traceText(new java.lang.StringBuffer().append("New: ").append((System.Object) this).ToString());
+			_trace.traceText(new java.lang.StringBuffer().append("New: ").append(this).ToString());
 		}
 		
 		public override System.String ToString()
 		{
-			return new java.lang.StringBuffer().append(CATPrivate.getShortClassName(com.ms.vjsharp.lang.ObjectImpl.getClass((System.Object) this))).append("(").append(getPath()).append(")").ToString();
+			return new java.lang.StringBuffer().append(CATPrivate.getShortClassName(com.ms.vjsharp.lang.ObjectImpl.getClass(this))).append("(").append(getPath()).append(")").ToString();
 		}
 		
 		public virtual System.String getName()
@@ -196,7 +196,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		/// </summary>
 		public virtual void  destroy()
 		{
-			_trace.traceText(new java.lang.StringBuffer().append("Destroy: ").append((System.Object) this).ToString());
+			_trace.traceText(new java.lang.StringBuffer().append("Destroy: ").append(this).ToString());
 			_killed = true;
 			setRoot(null);
 			setURL(null);
@@ -281,7 +281,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 			if (_root == null && _url == null)
 				destroy();
 			else
-				_trace.traceText(new java.lang.StringBuffer().append("Frame ").append((System.Object) this).append(" saved (new Root Dialog or URL).").ToString());
+				_trace.traceText(new java.lang.StringBuffer().append("Frame ").append(this).append(" saved (new Root Dialog or URL).").ToString());
 		}
 		
 		public virtual void  onDialogDestroyed(CATDialog iDialog, CATNotification iNotification, System.Object iData)
@@ -384,7 +384,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		public virtual void  renderRefreshScripts(java.lang.StringBuffer iBuffer, CATHTMLFrame iFromFrame)
 		{
 			CATJdgFrameImpl frame = this;
-			_trace.traceText(new java.lang.StringBuffer().append("renderRefreshScripts: ").append((System.Object) this).ToString());
+			_trace.traceText(new java.lang.StringBuffer().append("renderRefreshScripts: ").append(this).ToString());
 			if (this == iFromFrame)
 			{
 				setRefreshed();
@@ -617,7 +617,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 				return new System.String[]{"", ""};
 			System.String cmd = null;
 			System.String doc = null;
-			int pos = iURL.IndexOf((Char) '/', 1);
+			int pos = iURL.IndexOf('/', 1);
 			if (pos >= 0)
 			{
 				cmd = iURL.Substring(1, (pos) - (1));
@@ -675,7 +675,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 				cmdName = "";
 			if (docName == null)
 				docName = "";
-			if (cmdAndDoc[0].Equals((System.Object) cmdName) && cmdAndDoc[1].Equals((System.Object) docName))
+			if (cmdAndDoc[0].Equals(cmdName) && cmdAndDoc[1].Equals(docName))
 				return null;
 			return getFullURL();
 		}
@@ -702,7 +702,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		public virtual void  onInternalChange(CATDialog iDialog, CATNotification iNotification, System.Object iData)
 		{
 			if (_killed)
-				_trace.traceText(new java.lang.StringBuffer().append(" -> warning: zombie window: ").append((System.Object) this).append(" called ").ToString());
+				_trace.traceText(new java.lang.StringBuffer().append(" -> warning: zombie window: ").append(this).append(" called ").ToString());
 			// Changes to hidden dialogs do not force a refresh.
 			if (!iDialog.isDisplayed())
 				return ;
@@ -713,14 +713,14 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 				if (WPSframename != null && WPSframename.Length > 2)
 				{
 					// Keeps the first path segment, e.g. "/abc/def" gives "abc".
-					int slashIndex = WPSframename.IndexOf((System.String) "/", 2);
+					int slashIndex = WPSframename.IndexOf("/", 2);
 					if (slashIndex <= 0)
 						slashIndex = WPSframename.Length;
 					WPSframename = WPSframename.Substring(1, slashIndex - 1);
 				}
 			}
 			
-			_trace.traceText(new java.lang.StringBuffer().append("onInternalChange: ").append(iDialog.getPath()).append(" (").append((System.Object) iNotification).append(") -> refresh.").ToString());
+			_trace.traceText(new java.lang.StringBuffer().append("onInternalChange: ").append(iDialog.getPath()).append(" (").append(iNotification).append(") -> refresh.").ToString());
 			needRefresh();
 		}
 		
@@ -847,8 +847,8 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 					documentWriter.write("<!-- Render '");
 					documentWriter.write(iDialog.getPath());
 					documentWriter.write("' (");
-					System.String rbn = com.ms.vjsharp.lang.ObjectImpl.getClass((System.Object) iDialog).getName();
-					int index = rbn.LastIndexOf((Char) '.');
+					System.String rbn = com.ms.vjsharp.lang.ObjectImpl.getClass(iDialog).getName();
+					int index = rbn.LastIndexOf('.');
 					documentWriter.write(index <= 0?rbn:rbn.Substring(index + 1));
 					documentWriter.writeln(") -->");
 					documentWriter.addIndent();
@@ -867,7 +867,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
 		public virtual void  renderFrame(CATDialog iRoot, CATDocWriterImpl iWriter, System.String iPathInfo, java.util.Hashtable iParams)
 		{
-			_trace.traceText(new java.lang.StringBuffer().append("renderFrame: ").append((System.Object) this).ToString());
+			_trace.traceText(new java.lang.StringBuffer().append("renderFrame: ").append(this).ToString());
 			_curWriter = iWriter;
 			isWPS = getSessionManager().getWPSIFrameEnable();
 			iWriter.addHiddenInput(CATHTMLFrame.PATH_PARAMNAME, getPath());
@@ -913,7 +913,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		[com.ms.vjsharp.cor.JavaFlags(0x408005)]
 		public virtual System.Object MemberwiseClone()
 		{
-			com.ms.vjsharp.lang.ObjectImpl.clone((System.Object) this);
+			com.ms.vjsharp.lang.ObjectImpl.clone(this);
 			return base.MemberwiseClone();
 		}
 		

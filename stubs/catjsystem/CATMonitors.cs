@@ -49,7 +49,7 @@ namespace com.quavanex.catjsystem.catjsymonitor
     {
         // The monitor of a class is named by the class's short name.
         public static CATIMonitor getMonitor(java.lang.Class iClass) { return getMonitor(iClass.getType()); }
-        public static CATIMonitor getMonitor(System.Type iType) { return new CATMonitor(iType.Name); }
+        public static CATIMonitor getMonitor(Type iType) { return new CATMonitor(iType.Name); }
     }
 
     public class TheMonitorManager
