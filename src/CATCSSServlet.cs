@@ -60,7 +60,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			if (iSession.getProperty("CATJDialogProxy.URL") != null)
 			{
 				resourceURI = CATHTMLUtilities.convertURL("<" + resourceURI + ">");
-			    resourceURI = resourceURI.Substring(1, resourceURI.Length-1 - 1);
+			    resourceURI = resourceURI.Substring(1, resourceURI.Length - 2);
 			}
 			println(sb, ".JdgDynImg {");
 			// The chroma filter is written only when CATDrawServlet has a transparent colour and

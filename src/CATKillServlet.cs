@@ -27,13 +27,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 				idx = iPath.IndexOf('/', 1);
 				if (idx > 0)
 				{
-					theme = iPath.Substring(1, (idx) - (1));
+					theme = iPath.Substring(1, idx - 1);
 					pth = iPath.Substring(idx + 1);
 				}
 			}
 			// The session is not closed during this request; a separate thread closes it after
 			// 60000 ms (60 s).
-			CATSessionCloseTimer runnable = new CATSessionCloseTimer(iSession, (long) 60000, theme, pth);
+			CATSessionCloseTimer runnable = new CATSessionCloseTimer(iSession, 60000L, theme, pth);
 			java.lang.Thread thread = new java.lang.Thread(runnable, "SessionCloseTimer");
 			thread.start();
 			// Always answers 304, so the browser gets no body and keeps what it has.

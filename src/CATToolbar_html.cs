@@ -36,7 +36,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			{
 				CATToolbar toolbar = (CATToolbar) iDialog;
 				// Layout 0 means vertical.
-				bool vertical = (toolbar.getLayout() == 0)?true:false;
+				bool vertical = (toolbar.getLayout() == 0);
 				CATMenuModel model = toolbar.getModel();
 				if (model == null)
 					return ;
@@ -77,7 +77,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 			if (model == null)
 				return new CATSize(0, 0);
 			
-			bool vertical = (toolbar.getLayout() == 0)?true:false;
+			bool vertical = (toolbar.getLayout() == 0);
 			CATSetting setting = new CATSetting(iDialog.getSession().getEnv(), false);
 			int policy = CATJDialogPrefs.getToolbarDisplayPolicy(setting);
 			return getToolbarSize(iDialog, model, policy, vertical, "Toolbar");
@@ -624,7 +624,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				System.String prefix = iArgs[index++];
 				
 				// Orientation
-				bool vertical = (iArgs[index++][0] == 'V' ? true : false);
+				bool vertical = (iArgs[index++][0] == 'V');
 				
 				// Args
 				int offsetX = java.lang.Integer.parseInt(iArgs[index++]);
@@ -895,7 +895,7 @@ namespace com.quavanex.catjdialog.catjdghtml
 				System.String prefix = iArgs[index++];
 				
 				// Orientation
-				bool vertical = (iArgs[index++][0] == 'V' ? true : false);
+				bool vertical = (iArgs[index++][0] == 'V');
 				
 				//
 				// Space
@@ -1295,18 +1295,13 @@ namespace com.quavanex.catjdialog.catjdghtml
 			[JavaFlags(17)]
 			public string getURI(CATDialog iDialog, int w, int h, System.String iName)
 			{
-				System.String[] args = new System.String[1];
-				args[0] = iName;
-				return CATDrawServlet.getImageURI(iDialog, this, new CATSize(w, h), args);
+				return CATDrawServlet.getImageURI(iDialog, this, new CATSize(w, h), new System.String[]{iName});
 			}
 			
 			[JavaFlags(17)]
 			public string getURI(CATDialog iDialog, int w, int h, System.String iName1, System.String iName2)
 			{
-				System.String[] args = new System.String[2];
-				args[0] = iName1;
-				args[1] = iName2;
-				return CATDrawServlet.getImageURI(iDialog, this, new CATSize(w, h), args);
+				return CATDrawServlet.getImageURI(iDialog, this, new CATSize(w, h), new System.String[]{iName1, iName2});
 			}
 			
 			public virtual void  drawImage(CATTheme iTheme, CATIGraphicContext iGC, CATSize iSize, System.String[] iArgs)

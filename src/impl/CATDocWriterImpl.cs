@@ -160,10 +160,9 @@ public class CATDocWriterImpl : CATHTMLDocumentWriter, CATHTMLRootDef
 
             string jsFile = findScript(scriptName);
             if (jsFile == null)
-            {	{
+            {
                 _trace.println("\t... not found");
                 return false;
-            }
             }
             _trace.println("\t... found at: " + jsFile);
             // Backslashes from the file-system path are turned into forward slashes before the

@@ -383,7 +383,6 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		/// </summary>
 		public virtual void  renderRefreshScripts(java.lang.StringBuffer iBuffer, CATHTMLFrame iFromFrame)
 		{
-			CATJdgFrameImpl frame = this;
 			_trace.traceText(new java.lang.StringBuffer().append("renderRefreshScripts: ").append(this).ToString());
 			if (this == iFromFrame)
 			{
@@ -393,7 +392,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 			{
 				if (_scripts != null)
 				{
-					System.String jsName = frame.getJavascriptVariable(iFromFrame);
+					System.String jsName = getJavascriptVariable(iFromFrame);
 					// The frame cannot be reached from iFromFrame, so it is reloaded in full
 					// instead of running its scripts.
 					if (jsName == null)
@@ -412,7 +411,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 					while (pos < code.Length && (pos2 = code.IndexOf(CATHTMLFrame.THIS_JS_MARKER, pos, System.StringComparison.Ordinal)) >= 0)
 					{
 						if (pos2 > pos)
-							iBuffer.append(code.Substring(pos, (pos2) - (pos)));
+							iBuffer.append(code.Substring(pos, pos2 - pos));
 						iBuffer.append(jsName);
 						pos = pos2 + CATHTMLFrame.THIS_JS_MARKER.Length;
 					}
@@ -620,7 +619,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 			int pos = iURL.IndexOf('/', 1);
 			if (pos >= 0)
 			{
-				cmd = iURL.Substring(1, (pos) - (1));
+				cmd = iURL.Substring(1, pos - 1);
 				doc = iURL.Substring(pos + 1);
 			}
 			else
@@ -633,7 +632,6 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		
 		public virtual void  translateURL(System.String iURL)
 		{
-			CATJdgFrameImpl frame = this;
 			if (!isShowingURL())
 				return ;
 			if (getRoot() == null)
@@ -646,7 +644,7 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 				if (!(iURL.StartsWith("/")))
 					iURL = "/" + iURL;
 			}
-			System.String[] cmdAndDoc = frame.decodeCmdAndDoc(iURL);
+			System.String[] cmdAndDoc = decodeCmdAndDoc(iURL);
 			((CATDocumentManager) getRoot())._internalDoActivate(true, cmdAndDoc[0], cmdAndDoc[1]);
 		}
 		/// <summary>
@@ -656,12 +654,11 @@ namespace com.quavanex.catjdialog.catjdghtml.impl
 		[com.ms.vjsharp.cor.JavaFlags(0x0004)]
 		public virtual System.String hasURLChanged(System.String iURL)
 		{
-			CATJdgFrameImpl frame = this;
 			if (!isShowingURL())
 				return null;
 			if (getRoot() == null)
 				return null;
-			System.String[] cmdAndDoc = frame.decodeCmdAndDoc(iURL);
+			System.String[] cmdAndDoc = decodeCmdAndDoc(iURL);
 			System.String cmdName = null;
 			System.String docName = null;
 			CATDocumentManager rootMgr = (CATDocumentManager) getRoot();
