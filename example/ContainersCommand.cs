@@ -3,7 +3,7 @@ using com.quavanex.catjsystem;
 using com.quavanex.catjdialog;
 using GC = com.quavanex.catjdialog.GC;
 
-// Commands of issue 7, one per container: "Tabs" (a tab page), "Wizard" (a wizard whose first
+// Commands, one per container: "Tabs" (a tab page), "Wizard" (a wizard whose first
 // page is a user dialog), "WebPart" (web-part frames), "WorkArea" (a persistent and a transient
 // command container), "Browser" (toolbars, tree, properties and a content frame showing a command
 // or a URL), "Viewer" (the three viewers) and "Windows" (a popup command window and a URL window).

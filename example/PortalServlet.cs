@@ -2,7 +2,7 @@ using com.quavanex.catjsystem;
 using com.quavanex.catjdialog;
 using com.quavanex.catjdialog.catjdghtml;
 
-// J3: a portal page showing one portlet through CATHTMLPortletHelper (the portal's part and no
+// A portal page showing one portlet through CATHTMLPortletHelper (the portal's part and no
 // more). The portlet runs the command "Helpers"; its form posts back here, and the post is
 // handed to the portlet before it is rendered again.
 public class PortalServlet : CATServlet

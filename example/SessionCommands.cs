@@ -4,8 +4,8 @@ using System.Threading;
 using com.quavanex.catjsystem;
 using com.quavanex.catjdialog;
 
-// Commands of the session jobs (issue 10): "Async" (J8), "Upload" (J9), "Session" (J10) and
-// "Helpers" (J12, also the portlet of PortalServlet). Each callback writes what happened into
+// Commands of the session: "Async", "Upload", "Session" and "Helpers" (also the portlet of
+// PortalServlet). Each callback writes what happened into
 // the label "Result", which the next page shows.
 public class SessionCommands : ResultCommand
 {
@@ -22,7 +22,7 @@ public class SessionCommands : ResultCommand
         if (iCallback != null) b.addCallback(b.getActivateNotification(), this, iCallback, null);
     }
 
-    // ---- J8: the label is refreshed when another thread changes it
+    // ---- The label is refreshed when another thread changes it
     public static CATDialog createAsync(CATDocumentManager iDocMgr, string iDocument)
     {
         SessionCommands c = new SessionCommands(iDocMgr, "Async", "Asynchronous refresh");
@@ -42,7 +42,7 @@ public class SessionCommands : ResultCommand
         }) { IsBackground = true }.Start();
     }
 
-    // ---- J9: an upload form and a file input; their uploaders get each file's name and content
+    // ---- An upload form and a file input; their uploaders get each file's name and content
     public static CATDialog createUpload(CATDocumentManager iDocMgr, string iDocument)
     {
         SessionCommands c = new SessionCommands(iDocMgr, "Upload", "Upload a file");
@@ -79,7 +79,7 @@ public class SessionCommands : ResultCommand
         }
     }
 
-    // ---- J10: logout button, close or restart asked by the application, session ended at once
+    // ---- Logout button, close or restart asked by the application, session ended at once
     public static CATDialog createSession(CATDocumentManager iDocMgr, string iDocument)
     {
         SessionCommands c = new SessionCommands(iDocMgr, "Session", "End of session");
@@ -114,7 +114,7 @@ public class SessionCommands : ResultCommand
         _frame.getSession().close();
     }
 
-    // ---- J12: clipboard, bookmark, quick-bar message, focus
+    // ---- Clipboard, bookmark, quick-bar message, focus
     public static CATDialog createHelpers(CATDocumentManager iDocMgr, string iDocument)
     {
         SessionCommands c = new SessionCommands(iDocMgr, "Helpers", "Browser helpers");

@@ -2,7 +2,7 @@ using System;
 using com.quavanex.catjsystem;
 using com.quavanex.catjdialog;
 
-// Command "Widgets" (issue 6): each simple widget once (the file input is in the command
+// Command "Widgets": each simple widget once (the file input is in the command
 // "Upload"); every callback writes what happened into the label "Result" at the top (a heading).
 public class WidgetsCommand : ResultCommand
 {

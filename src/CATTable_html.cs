@@ -832,7 +832,7 @@ namespace com.quavanex.catjdialog.catjdghtml {
         /// The page posts "name&amp;Action" (Go/, Sort/, ShiftLeft/, ShiftRight/, Custo[/button],
         /// ToolbarCommand/, Link/, CellAction/, Filter/) and the fields Selection, ShiftSelectedID,
         /// and while customising ViewCol/, NbRows, ColConstr/, ColWidth/. Anything but a selection
-        /// changes the page, so the cached page (J13) is dropped.
+        /// changes the page, so the cached page is dropped.
         /// </summary>
         public override void translateMessage(CATNotificationList iNotifications, CATDialog iDialog, string iMessage, string iMessageEx) {
             CATTable table = (CATTable) iDialog;

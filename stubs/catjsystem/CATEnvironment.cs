@@ -62,8 +62,8 @@ namespace com.quavanex.catjsystem
     public class CATSetting
     {
         private readonly CATEnvironment _prefs;
-        // iFlag: always false in the callers (the preferences are not saved).
-        public CATSetting(CATEnvironment iEnv, bool iFlag) { _prefs = new CATEnvironment(iEnv); }
+        // iSaved: always false in the callers (the preferences are not saved).
+        public CATSetting(CATEnvironment iEnv, bool iSaved) { _prefs = new CATEnvironment(iEnv); }
         public virtual string getValue(string iName, string iDefault) { return _prefs.getValue(iName, iDefault); }
         public virtual void setValue(string iName, string iValue) { _prefs.setValue(iName, iValue); }
     }

@@ -64,8 +64,8 @@ namespace com.quavanex.catjsystem
             return iRestartURL != null ? url + "?Restart=" + Uri.EscapeDataString(iRestartURL) : url;
         }
 
-        // iArg5: 1 when the session timed out (every caller); the URL is the same.
-        public static string getUrlToLogoutServlet(CATSession iSession, bool iFlag, string iArg3, string iRestartURL, int iArg5)
+        // iTimedOut: 1 when the session timed out (every caller); the URL is the same.
+        public static string getUrlToLogoutServlet(CATSession iSession, bool iFlag, string iArg3, string iRestartURL, int iTimedOut)
         {
             return getUrlToLogoutServlet(iSession, iFlag, iArg3, iRestartURL);
         }
